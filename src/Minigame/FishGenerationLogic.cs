@@ -1,0 +1,234 @@
+using SocialFishing.UserProfile;
+using SocialFishing.Catalog;
+using UnityEngine;
+using Troschuetz.Random;
+
+namespace Minigame
+{
+	/// <summary>
+	/// Static helpers that pick a species for a cast and roll that fish's weight, strength and hard
+	/// roe.
+	/// </summary>
+	public static class FishGenerationLogic
+	{
+		private static log4net.ILog LOG = log4net.LogManager.GetLogger(typeof(FishGenerationLogic));
+
+		/// <summary>
+		/// One shared gamma distribution whose Alpha and Theta are overwritten before every weight
+		/// roll, so calls must not interleave.
+		/// </summary>
+		private static GammaDistribution m_distribution = new GammaDistribution();
+		
+		////////////////////////////////////////////////////////////////////////////////
+		public static Catchable GenerateFishToCatch(FishingLocationWrapper location
+			, UPFishFinder fishFinder
+				, FishSpecies specVisibleInFinder
+				, BaitWrapper bait
+				, FishFood[] workingChums
+				, UPRod rod
+				, int playerLevel
+				, bool extraStrong)
+		{
+			FishSpecies selectedSpec = SelectSpecie( location, fishFinder, specVisibleInFinder, bait, workingChums, rod, playerLevel );
+			// Species choice comes first because every rolled value below reads the chosen
+			// species' model.
+			Catchable catchable = GeneateFishInstance( selectedSpec, location, playerLevel, rod, extraStrong );
+			
+			return catchable;
+		}
+
+		////////////////////////////////////////////////////////////////////////////////
+		private static Catchable GeneateFishInstance ( FishSpecies selectedSpec,
+		                                               FishingLocationWrapper location,
+		                                               int playerLevel,
+		                                               UPRod rod,
+		                                               bool extraStrong )
+		{
+			IxleNor.Debug.Assert( selectedSpec != null, "selectedSpec != null" );
+			IxleNor.Debug.Assert( location != null, "location != null" );
+			IxleNor.Debug.Assert( (rod != null) || (!extraStrong), "(rod != null) || (!extraStrong)" );
+			
+			// A species with no model is the junk entry added in SelectSpecie, so it becomes junk
+			// instead of a fish.
+			if ( selectedSpec.XmlModel == null )
+			{
+				return new CrapInstance();
+			}
+			
+			float weight = CalculateFishWeight( selectedSpec, playerLevel );
+			if (extraStrong) {
+				// Extra strong fish ignore the rolled weight: a rod of power 4 gives a weight of
+				// 12.
+				weight = rod.Power * 3;
+			}
+			float strenght = CalculateFishStrenght( weight, selectedSpec, location );
+			if (extraStrong) {
+				strenght *= 2;
+			}
+			// Hard roe is rolled from the final weight, so an extra strong fish is compared using
+			// its rod-based weight.
+			bool hardRoe = CalculateHardRoe( weight, selectedSpec, playerLevel );
+			
+			FishInstance instance = new FishInstance( selectedSpec, weight, strenght, hardRoe );
+			
+			return instance;
+		}
+
+		////////////////////////////////////////////////////////////////////////////////
+		private static bool CalculateHardRoe ( float weight, FishSpecies selectedSpec, int playerLevel )
+		{
+			// Players below level 7 never get hard roe.
+			if ( playerLevel < 7 )
+			{
+				return false;
+			}
+
+			// Shape times scale is the mean of the gamma weight distribution, so only fish above
+			// average weight can carry roe.
+			return 	weight > selectedSpec.XmlModel.WeightDistribution.Shape * selectedSpec.XmlModel.WeightDistribution.Scale &&
+					selectedSpec.XmlModel.HardRoeChance > UnityEngine.Random.value;
+		}
+
+		////////////////////////////////////////////////////////////////////////////////
+		private static float CalculateFishStrenght ( float weight,
+		                                             FishSpecies selectedSpec,
+		                                             FishingLocationWrapper location )
+		{
+			// Strength scales with weight and a random factor in [0.5, 1.0): a 4 kg fish with
+			// species strength 2 gets between 4 and 8.
+			float strenght = weight * selectedSpec.XmlModel.Strength * UnityEngine.Random.Range( 0.5f, 1.0f );
+			
+			if ( location.IsStrongFish )
+			{
+				strenght *= 1.5f;
+			}
+
+			return strenght;
+		}
+
+		////////////////////////////////////////////////////////////////////////////////
+		private static float CalculateFishWeight ( FishSpecies selectedSpec, int playerLevel )
+		{
+			// Shape and scale must be set before sampling, since the distribution instance is
+			// shared by every species.
+			m_distribution.Alpha = selectedSpec.XmlModel.WeightDistribution.Shape;
+			m_distribution.Theta = selectedSpec.XmlModel.WeightDistribution.Scale;
+			
+			float weight = (float)m_distribution.NextDouble();
+			// The sample is clamped into [MinWeight, MaxWeight] before the level one halving, so a
+			// level one fish can weigh less than MinWeight.
+			if ( weight < selectedSpec.XmlModel.WeightDistribution.MinWeight )
+			{
+				weight = selectedSpec.XmlModel.WeightDistribution.MinWeight;
+			}
+			
+			if ( weight > selectedSpec.XmlModel.WeightDistribution.MaxWeight )
+			{
+				weight = selectedSpec.XmlModel.WeightDistribution.MaxWeight;
+			}
+
+			//for level one we need to reduce the weights
+			if ( playerLevel == 1 )
+			{
+				weight /= 2;
+			}
+			return weight;
+		}
+		
+		////////////////////////////////////////////////////////////////////////////////
+		private static FishSpecies SelectSpecie( FishingLocationWrapper location,
+                                          UPFishFinder fishFinder,
+                                          FishSpecies specVisibleInFinder,
+                                          BaitWrapper bait,
+                                          FishFood[] workingChums,
+                                          UPRod rod,
+			int playerLevel)
+		{
+			// Final weight for each species is location weight plus finder bonus, times bait, chum
+			// and rod factors; for example (1 + 0.5) * 0.01 * 1 * 1 = 0.015 with unmatched bait.
+			var species = location.SpecieProbabilityWeights;
+			var speciesProbailityMuls = new System.Collections.Generic.Dictionary<FishSpecies, float>();
+			foreach ( var specStampPair in species )
+			{
+				float weightMult = specStampPair.Value;
+				// The finder bonus is added before multiplying, so bait, chum and rod also scale
+				// the bonus.
+				if (specStampPair.Key.Equals(specVisibleInFinder) && fishFinder != null) {
+					weightMult += fishFinder.ProbabilityBonus;
+				}
+				
+				// A species the bait does not list, or any species when there is no bait, keeps
+				// only 1% of its weight.
+				float baitMult = bait != null && bait.FishSpeciesProbabilityWeightsMult.ContainsKey( specStampPair.Key ) ? bait.FishSpeciesProbabilityWeightsMult[ specStampPair.Key ] : 0.01f;
+				weightMult *= baitMult;
+
+				if ( workingChums != null ) 
+				{
+					foreach ( FishFood food in workingChums )
+					{
+						// Several active chums multiply together; a chum that does not list a
+						// species leaves that species unchanged.
+						float chumMult = food.AffectedFishSpecies.Multipliers.ContainsKey( specStampPair.Key ) ? food.AffectedFishSpecies.Multipliers[ specStampPair.Key ] : 1.0f;
+						weightMult *= chumMult;
+					}
+				}
+				
+				float rodCoef = CalculateRodCoef( specStampPair.Key, species.Keys, rod );
+				weightMult *= rodCoef;
+
+				// A unique species already in the player's stats gets zero weight, so it cannot be
+				// caught twice.
+				if ( specStampPair.Key.IsUnique && UserProfileManager.GetInstance().GetProfile().Profile.Stats.FishSpecies.IsObjectExists(specStampPair.Key.XmlModel.id) )
+				{
+					weightMult = 0.0f;
+				}
+
+				speciesProbailityMuls[specStampPair.Key] = weightMult;
+			}
+
+			// Above level 1 a junk entry with weight 50 goes into the pool; its null model makes
+			// GeneateFishInstance return junk.
+			if (playerLevel > 1) {
+				FishSpecies _boot = new FishSpecies(null);
+				speciesProbailityMuls.Add (_boot, 50.0f);
+			}
+			var selectedSpec = SelectFromDictionary<FishSpecies>.SelectRandomKey(speciesProbailityMuls);
+			return selectedSpec;
+		}
+		
+		////////////////////////////////////////////////////////////////////////////////
+		private static float CalculateRodCoef( FishSpecies spec, System.Collections.Generic.Dictionary<FishSpecies, float>.KeyCollection species, UPRod rod )
+		{
+			// With no rod every species gets the neutral factor 1.
+			if ( rod == null )
+			{
+				return 1;
+			}
+
+			var specWeightsAsArray = new System.Collections.Generic.List<FishSpecies>( species );
+			// Species are ranked by mean weight so that each one's rank can be matched against rod
+			// length.
+			specWeightsAsArray.Sort (new SpecieWeightMeanComparator());
+
+			float Rsf;
+			if (specWeightsAsArray.Count <= 1) {
+				Rsf = 1.0f;
+			} else {
+				// Rank is normalised to [0, 1]; with 5 species, the third has Rsf 0.5.
+				Rsf = (float)(specWeightsAsArray.IndexOf(spec))/
+					(float)(specWeightsAsArray.Count - 1);
+			}
+            //Normalized Rod Length from 4 to 14 feet
+			float Rsfr = (rod.Length - 4.0f)/10.0f;
+
+            // Distance between species position and rod length, reflects closeness to required weight range
+			float D = 5;
+			// Gaussian falloff: for a 9 ft rod (Rsfr 0.5) and Rsf 0.5 the factor is 1, and for Rsf
+			// 0 it is exp(-1.25), about 0.29.
+			float Rpdv = Mathf.Exp(-(float)D * Mathf.Pow(Rsf - Rsfr, 2));
+
+			return Rpdv;
+		}
+    }
+
+}

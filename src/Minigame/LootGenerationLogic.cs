@@ -1,0 +1,64 @@
+using SocialFishing.UserProfile;
+using SocialFishing.Catalog;
+using UnityEngine;
+
+namespace Minigame
+{
+    public class LootGenerationLogic
+    {
+        public LootGenerationLogic()
+        {
+        }
+
+        ////////////////////////////////////////////////////////////////////////////////
+
+        public static LootInstance GenerateLootToCatch(
+            FishingLocationWrapper location,
+            UPFishFinder fishFinder,
+            bool isLootVisibleInFishFinder )
+        {
+            var collections = location.LootCollectionProbabilityWeights;
+            var collectionProbailityMuls = new System.Collections.Generic.Dictionary<LootsCollection, float>();
+            
+            float bonus = 0.0f;
+            if ( isLootVisibleInFishFinder && fishFinder != null )
+            {
+                bonus = fishFinder.ProbabilityBonus;
+            }
+
+            foreach ( var collectionStampPair in collections )
+            {
+                collectionProbailityMuls[collectionStampPair.Key] = collectionStampPair.Value + bonus;
+            }
+			// The empty collection with weight 1000 usually outweighs real collections, so most
+			// rolls give no loot.
+			collectionProbailityMuls.Add (new LootsCollection(null), 1000);
+
+            var selectedCollection = SelectFromDictionary<LootsCollection>.SelectRandomKey( collectionProbailityMuls );
+            
+            return SelectLootInstanceForCollection( selectedCollection );
+        }
+        
+        ////////////////////////////////////////////////////////////////////////////////
+
+        private static LootInstance SelectLootInstanceForCollection ( LootsCollection lootsCollection )
+        {
+            // The empty entry added above has no model, and it stands for catching nothing.
+            if ( lootsCollection.XmlModel == null )
+            { //nothing is caught
+                return null;
+            }
+
+            // Integer Range excludes the upper bound, so the index is always valid; an empty Loots
+            // array would fail here.
+            int num = UnityEngine.Random.Range( 0, lootsCollection.Loots.Length );
+            SocialFishing.Catalog.Loot lootModel = lootsCollection.Loots[num];
+            return new LootInstance( lootModel, 
+                                     lootsCollection.XmlModel.Weight,
+                                     lootsCollection.XmlModel.Aggressiveness,
+                                     1.0f,
+                                     (int)lootsCollection.XmlModel.ExperienceValue);
+        }
+    }
+
+}

@@ -1,0 +1,24 @@
+using JsonCSharpClassGenerator;
+using Newtonsoft.Json.Linq;
+
+namespace SocialFishing.UserProfile.JSONModel {
+    /// <summary>
+    /// A caught fish. The weight helper's result is cast to float, so a wider value loses precision
+    /// here.
+    /// </summary>
+    public class JMFish {
+
+        public string species;
+        public float weight;
+        public bool roe;
+
+        public JMFish() {
+        }
+
+        public JMFish(JObject obj) {
+            species = JsonClassHelper.ReadString(JsonClassHelper.GetJToken<JValue>(obj, "species"));
+            weight = (float)JsonClassHelper.ReadFloat(JsonClassHelper.GetJToken<JValue>(obj, "weight"));
+            roe = JsonClassHelper.ReadBoolean(JsonClassHelper.GetJToken<JValue>(obj, "roe"));
+        }
+    }
+}

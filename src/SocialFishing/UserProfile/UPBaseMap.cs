@@ -1,0 +1,96 @@
+using System;
+
+using SocialFishing;
+using System.Collections.Generic;
+using System.Linq;
+
+using SocialFishing.Catalog;
+using SocialFishing.Catalog.XMLModel;
+using SocialFishing.UserProfile.JSONModel;
+
+namespace SocialFishing.UserProfile
+{
+	/// <summary>
+	/// Base for any map. 
+	/// </summary>
+	public abstract class UPBaseMap
+	{
+		/// <summary>
+		/// Raw map data; the building and plant collections wrap its lists.
+		/// </summary>
+		private JMBaseMap m_fieldRaw;
+
+		#region Constructors
+
+		/// <summary>
+		/// Loads a saved map, wrapping every saved building and plant. Both collections are keyed
+		/// by slot index, so one building and one plant per slot.
+		/// </summary>
+		public UPBaseMap (JMBaseMap fieldRaw, BaseMap baseMap)
+		{
+			m_fieldRaw = fieldRaw;
+			Buildings = new UPIrreplaceableIndentifiedCollection<UPBuilding, JMBuilding, int> (
+				objects : new List<UPBuilding>(m_fieldRaw.buildings.ConvertAll<UPBuilding>(x => new UPBuilding(x, baseMap))),
+				objectsRaw : m_fieldRaw.buildings,
+				objectRawConverter : x => x.BuildingRaw,
+				idConverter : x => x.Slot.XmlModel.Index);
+			Plants = new UPIrreplaceableIndentifiedCollection<UPPlant, JMPlant, int> (
+				objects: new List<UPPlant>(m_fieldRaw.plants.ConvertAll<UPPlant>(x => new UPPlant(x, baseMap))),
+				objectsRaw : m_fieldRaw.plants,
+				objectRawConverter: x => x.PlantRaw,
+				idConverter : x => x.Slot.XmlModel.Index);
+		}
+
+    /// <summary>
+    /// Used by subclasses that build new maps; they must call InitBaseMap before using Buildings or
+    /// Plants.
+    /// </summary>
+    public UPBaseMap()
+    {
+    }
+
+    /// <summary>
+    /// Binds empty building and plant collections to the lists of a new raw map.
+    /// </summary>
+    public void InitBaseMap(JMBaseMap fieldRaw)
+    {
+      m_fieldRaw = fieldRaw;
+      Buildings = new UPIrreplaceableIndentifiedCollection<UPBuilding, JMBuilding, int>(
+        objects: new List<UPBuilding>(),
+        objectsRaw: m_fieldRaw.buildings,
+        objectRawConverter: x => x.BuildingRaw,
+        idConverter: x => x.Slot.XmlModel.Index);
+      Plants = new UPIrreplaceableIndentifiedCollection<UPPlant, JMPlant, int>(
+        objects: new List<UPPlant>(),
+        objectsRaw: m_fieldRaw.plants,
+        objectRawConverter: x => x.PlantRaw,
+        idConverter: x => x.Slot.XmlModel.Index);
+    }
+
+		#endregion
+		#region Public Methods and Properties
+
+    /// <summary>
+    /// Gets the actual catalog map.
+    /// </summary>
+    /// <returns>The actual catalog map.</returns>
+    public abstract BaseMap GetBaseMap();
+
+		/// <summary>
+		/// Gets the identified collection of buildings in the lake.
+		/// </summary>
+		/// <value>The buildings.</value>
+		public UPIrreplaceableIndentifiedCollection<UPBuilding, JMBuilding, int> Buildings {
+			get; private set;
+		}
+
+		/// <summary>
+		/// Gets the identified collection of plants in the lake.
+		/// </summary>
+		/// <value>The plants.</value>
+		public UPIrreplaceableIndentifiedCollection<UPPlant, JMPlant, int> Plants {
+			get; private set;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,12 @@
+namespace SocialFishing.UserSession
+{
+	/// <summary>
+	/// Carries no data. Its presence alone signals that closing events succeeded.
+	/// </summary>
+	public class USCloseEventsResult
+	{
+		public USCloseEventsResult()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace SocialFishing.UserSession
+{
+    /// <summary>
+    /// Success carries no data; only the type of the outcome matters.
+    /// </summary>
+    public class USValidatePurchaseResult
+    {
+    }
+}

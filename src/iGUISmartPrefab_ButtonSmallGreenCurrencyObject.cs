@@ -1,0 +1,27 @@
+using UnityEngine;
+using iGUI;
+
+public class iGUISmartPrefab_ButtonSmallGreenCurrencyObject : CurrencySmartButtonBase
+{
+    [HideInInspector]
+    public iGUIButton button;
+    [HideInInspector]
+    public iGUILabel ButtonMoneyLabel;
+    [HideInInspector]
+    public iGUIImage CurrencyIcon;
+    [HideInInspector]
+    public iGUIContainer layoutContainer;
+
+    /// <summary>
+    /// Amount-only currency button with a small icon inside its own layout container.
+    /// </summary>
+    protected override void BindComponents(out iGUIButton button, out iGUILabel amountLabel, out iGUIImage currencyImage, out CurrencyResourceSize imageSize, out iGUIContainer layoutContainer)
+    {
+        // "this." is needed because the out parameter hides the field of the same name.
+        button = this.button;
+        amountLabel = this.ButtonMoneyLabel;
+        currencyImage = CurrencyIcon;
+        imageSize = CurrencyResourceSize.Small;
+        layoutContainer = this.layoutContainer;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using iGUI;
+
+public class iGUISmartPrefab_ButtonSmallRedObject : TextSmartButtonBase
+{
+    [HideInInspector]
+    public iGUIButton button;
+    [HideInInspector]
+    public iGUILabel ButtonLabel;
+
+    protected override void BindComponents(out iGUIButton button, out iGUILabel textLabel)
+    {
+        // "this." is needed because the out parameter hides the field of the same name.
+        button = this.button;
+        textLabel = ButtonLabel;
+    }
+}
