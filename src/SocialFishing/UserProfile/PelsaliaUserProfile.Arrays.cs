@@ -1,4 +1,3 @@
-using Torneza.UserProfile.ServerModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
 using IxleNor.Common;
-using IxleNor.Json;
 using JsonCSharpClassGenerator;
 using Newtonsoft.Json.Linq;
 using SocialFishing.UserProfile.JSONModel_1_0;

@@ -31,14 +31,14 @@ namespace SocialFishing.UserProfile
 			m_fieldRaw = fieldRaw;
 			Buildings = new UPIrreplaceableIndentifiedCollection<UPBuilding, JMBuilding, int> (
 				objects : new List<UPBuilding>(m_fieldRaw.buildings.ConvertAll<UPBuilding>(x => new UPBuilding(x, baseMap))),
-				objectsRaw : m_fieldRaw.buildings,
-				objectRawConverter : x => x.BuildingRaw,
-				idConverter : x => x.Slot.XmlModel.Index);
+				rawObjects : m_fieldRaw.buildings,
+				objectConverter : x => x.BuildingRaw,
+				identifierGetter : x => x.Slot.XmlModel.Index);
 			Plants = new UPIrreplaceableIndentifiedCollection<UPPlant, JMPlant, int> (
 				objects: new List<UPPlant>(m_fieldRaw.plants.ConvertAll<UPPlant>(x => new UPPlant(x, baseMap))),
-				objectsRaw : m_fieldRaw.plants,
-				objectRawConverter: x => x.PlantRaw,
-				idConverter : x => x.Slot.XmlModel.Index);
+				rawObjects : m_fieldRaw.plants,
+				objectConverter: x => x.PlantRaw,
+				identifierGetter : x => x.Slot.XmlModel.Index);
 		}
 
     /// <summary>
@@ -57,14 +57,14 @@ namespace SocialFishing.UserProfile
       m_fieldRaw = fieldRaw;
       Buildings = new UPIrreplaceableIndentifiedCollection<UPBuilding, JMBuilding, int>(
         objects: new List<UPBuilding>(),
-        objectsRaw: m_fieldRaw.buildings,
-        objectRawConverter: x => x.BuildingRaw,
-        idConverter: x => x.Slot.XmlModel.Index);
+        rawObjects: m_fieldRaw.buildings,
+        objectConverter: x => x.BuildingRaw,
+        identifierGetter: x => x.Slot.XmlModel.Index);
       Plants = new UPIrreplaceableIndentifiedCollection<UPPlant, JMPlant, int>(
         objects: new List<UPPlant>(),
-        objectsRaw: m_fieldRaw.plants,
-        objectRawConverter: x => x.PlantRaw,
-        idConverter: x => x.Slot.XmlModel.Index);
+        rawObjects: m_fieldRaw.plants,
+        objectConverter: x => x.PlantRaw,
+        identifierGetter: x => x.Slot.XmlModel.Index);
     }
 
 		#endregion

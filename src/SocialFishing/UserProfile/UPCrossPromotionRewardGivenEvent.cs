@@ -1,7 +1,6 @@
 using log4net;
 using System;
 using SocialFishing.UserProfile.JSONModel;
-using SocialFishing.Gifts;
 
 namespace SocialFishing.UserProfile
 {

@@ -1,6 +1,5 @@
 using System;
 using SocialFishing.UserProfile.JSONModel;
-using SocialFishing.Network;
 using SocialFishing.Catalog;
 
 namespace SocialFishing.UserProfile
@@ -22,7 +21,7 @@ namespace SocialFishing.UserProfile
         /// </summary>
         public static UPFriendRemoveEvent Create(String userID, String userName)
         {
-            JMEvent eventRaw = new JMEvent() { type = (Int32)UPEventType.FriendRemove, @params = new JMEventParams() { user_id = userID, user_name = userName } };
+            JMEvent eventRaw = new JMEvent() { type = (Int32)UPEvent.EventType.FriendRemoveEvent, @params = new JMEventParams() { user_id = userID, user_name = userName } };
             return new UPFriendRemoveEvent(eventRaw);
         }
 

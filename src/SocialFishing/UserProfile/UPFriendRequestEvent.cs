@@ -1,6 +1,5 @@
 using System;
 using SocialFishing.UserProfile.JSONModel;
-using SocialFishing.Network;
 using SocialFishing.Catalog;
 
 namespace SocialFishing.UserProfile
@@ -26,7 +25,7 @@ namespace SocialFishing.UserProfile
         {
             JMEvent eventRaw = new JMEvent() 
             { 
-                type = (Int32)UPEventType.FriendRequest, 
+                type = (Int32)UPEvent.EventType.FriendRequestEvent, 
                 @params = new JMEventParams() 
                 { 
                     user_id = userID, 

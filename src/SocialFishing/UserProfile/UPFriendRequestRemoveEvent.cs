@@ -1,6 +1,5 @@
 using System;
 using SocialFishing.UserProfile.JSONModel;
-using SocialFishing.Network;
 using SocialFishing.Catalog;
 
 namespace SocialFishing.UserProfile
@@ -20,7 +19,7 @@ namespace SocialFishing.UserProfile
         /// </summary>
         public static UPFriendRequestRemoveEvent Create(String userID)
         {
-            JMEvent eventRaw = new JMEvent() { type = (Int32)UPEventType.FriendRequestRemove, @params = new JMEventParams() { user_id = userID } };
+            JMEvent eventRaw = new JMEvent() { type = (Int32)UPEvent.EventType.FriendRequestRemoveEvent, @params = new JMEventParams() { user_id = userID } };
             return new UPFriendRequestRemoveEvent(eventRaw);
         }
 

@@ -1,6 +1,5 @@
 using System;
 using SocialFishing.UserProfile.JSONModel;
-using SocialFishing.Network;
 using SocialFishing.Catalog;
 
 
@@ -29,7 +28,7 @@ namespace SocialFishing.UserProfile
         {
             JMEvent eventRaw = new JMEvent()
             {
-                type = (Int32)UPEventType.FriendResponse,
+                type = (Int32)UPEvent.EventType.FriendResponseEvent,
                 @params = new JMEventParams()
                 {
                     user_id = userID,

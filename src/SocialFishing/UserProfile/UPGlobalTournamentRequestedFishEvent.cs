@@ -4,7 +4,7 @@ using SocialFishing.UserProfile.JSONModel;
 using IxleNor.Common;
 
 using SocialFishing.Catalog;
-using SocialFishing.Minigame;
+using Minigame;
 
 
 namespace SocialFishing.UserProfile {

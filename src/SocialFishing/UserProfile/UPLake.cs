@@ -5,7 +5,6 @@ using System.Linq;
 using SocialFishing;
 using SocialFishing.Catalog;
 using SocialFishing.Catalog.XMLModel;
-using SocialFishing.Time;
 using SocialFishing.UserProfile.JSONModel;
 
 namespace SocialFishing.UserProfile
@@ -75,17 +74,17 @@ namespace SocialFishing.UserProfile
 			FishPopulation = new UPIdentifiedCollection<UPFishPopulation, JMFishPopulation, string> (
 				objects: new List<UPFishPopulation> (LakeRaw.fish_population.ConvertAll<UPFishPopulation> (
 					x => new UPFishPopulation (x))),
-				objectsRaw: LakeRaw.fish_population,
-				objectRawConverter: x => x.FishPopulationRaw,
-				idConverter: x => x.Species.XmlModel.id);
+				rawObjects: LakeRaw.fish_population,
+				objectConverter: x => x.FishPopulationRaw,
+				identifierGetter: x => x.Species.XmlModel.id);
 
 			// Working food is keyed by fish food id.
 			WorkingFishFood = new UPIdentifiedCollection<UPWorkingFishFood, JMWorkingFishFood, string> (
 				objects: new List<UPWorkingFishFood> (LakeRaw.working_fish_food.ConvertAll<UPWorkingFishFood> (
 					x => new UPWorkingFishFood (x))),
-				objectsRaw: LakeRaw.working_fish_food,
-				objectRawConverter: x => x.WorkingFishFoodRaw,
-				idConverter: x => x.FishFood.XmlModel.id);
+				rawObjects: LakeRaw.working_fish_food,
+				objectConverter: x => x.WorkingFishFoodRaw,
+				identifierGetter: x => x.FishFood.XmlModel.id);
 		}
 
 		/// <summary>

@@ -1,6 +1,5 @@
 using System;
 
-using SocialFishing.Time;
 using SocialFishing.Catalog;
 using SocialFishing.UserProfile.JSONModel;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using SocialFishing.Time;
 using SocialFishing.Catalog;
 using SocialFishing.Catalog.XMLModel;
 using SocialFishing.UserProfile.JSONModel;

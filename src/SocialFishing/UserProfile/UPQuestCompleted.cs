@@ -1,4 +1,3 @@
-using SocialFishing.Time;
 using SocialFishing.Catalog;
 using SocialFishing.Catalog.XMLModel;
 using SocialFishing.UserProfile.JSONModel;

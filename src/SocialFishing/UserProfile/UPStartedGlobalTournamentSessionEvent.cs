@@ -1,5 +1,4 @@
 using JsonCSharpClassGenerator;
-using Torneza.UserProfile.ServerModel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SocialFishing.UserProfile;

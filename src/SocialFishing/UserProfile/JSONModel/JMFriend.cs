@@ -1,7 +1,7 @@
 using System;
 using JsonCSharpClassGenerator;
 using Newtonsoft.Json.Linq;
-using SocialFishing.Catalog.CatalogManager.Shared;
+using SocialFishing.Catalog;
 
 namespace SocialFishing.UserProfile.JSONModel {
     /// <summary>
@@ -35,7 +35,7 @@ namespace SocialFishing.UserProfile.JSONModel {
                 var jsonValue = JsonClassHelper.GetJToken<JValue>(obj, "is_invited");
                 if (jsonValue != null)
                     is_invited = JsonClassHelper.ReadBoolean(jsonValue);
-                else if (!userId.Equals(ConstantsManager.GetStringConstant("const.standard_friend_token")))
+                else if (!userId.Equals(CatalogManager.Shared.ConstantsManager.GetStringConstant("const.standard_friend_token")))
                     is_invited = true;
                 else
                     is_invited = false;

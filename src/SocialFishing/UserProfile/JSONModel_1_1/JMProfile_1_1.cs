@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using iGUI;
-using P31RestKit;
 using IxleNor;
 using JsonCSharpClassGenerator;
 using SocialFishing.UserProfile.JSONModel;

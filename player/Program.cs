@@ -1,0 +1,85 @@
+// The start: what Unity would run. Plays the engine's part and no more: the scene table, the frame loop,
+// a text view of the elements on screen instead of the renderer, and typed lines instead of the mouse.
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using iGUI;
+using UnityEngine;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        foreach (var scene in Scenes.Table) Engine.SceneTable[scene.Key] = scene.Value;
+        foreach (var name in args.Where(a => a.StartsWith("--location=")).Select(a => a.Substring(11)))
+            Engine.SceneTable[name] = Scenes.Location;
+        var input = new BlockingCollection<string>();
+        var reader = new Thread(() => { string line; while ((line = Console.ReadLine()) != null) input.Add(line); input.CompleteAdding(); }) { IsBackground = true };
+        reader.Start();
+        Engine.LoadScene(args.FirstOrDefault(a => !a.StartsWith("--")) ?? "startup");
+        string shown = null;
+        while (!Engine.QuitRequested)
+        {
+            Engine.Frame();
+            if (Time.frameCount % 10 == 0)
+            {
+                string view = View();
+                if (view != shown) Console.Write(shown = view);
+                string line;
+                if (input.TryTake(out line)) Command(line.Trim());
+                else if (input.IsCompleted) break;
+            }
+            Thread.Sleep(10);
+        }
+        return 0;
+    }
+
+    static void Command(string line)
+    {
+        if (line == "quit") { Engine.QuitRequested = true; return; }
+        if (!line.StartsWith("click ")) { Console.WriteLine("commands: click NAME, quit"); return; }
+        string name = line.Substring(6).Trim();
+        var element = Elements().FirstOrDefault(e => e.name == name && e.isClickable);
+        if (element != null) element.click();
+        else if (Engine.GuiButtons.Contains(name)) Engine.PendingGuiClick = name;
+        else Console.WriteLine("nothing to click named " + name);
+    }
+
+    static System.Collections.Generic.IEnumerable<iGUIElement> Elements()
+    {
+        return Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<iGUIElement>()).Where(Visible);
+    }
+
+    static bool Visible(iGUIElement e)
+    {
+        for (var x = e; x != null; x = x.container) if (!x || !x.enabled) return false;
+        return true;
+    }
+
+    static string View()
+    {
+        var sb = new StringBuilder("--- screen: " + Application.loadedLevelName + " ---\n");
+        foreach (var root in Engine.Objects.Where(o => o && o.transform.parent == null && o.activeInHierarchy)) Describe(root.transform, 0, sb);
+        foreach (var label in Engine.GuiButtons) sb.Append("[GUI.Button] ").Append(label).Append('\n');
+        return sb.ToString();
+    }
+
+    static void Describe(Transform t, int depth, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf) return;
+        var e = t.GetComponent<iGUIElement>();
+        if (e != null)
+        {
+            if (!e.enabled) return;
+            var label = e is iGUILabel ? ((iGUILabel)e).label : e is iGUIButton ? ((iGUIButton)e).label : e is iGUIPanel ? ((iGUIPanel)e).label : null;
+            sb.Append(' ', depth * 2).Append(e.name).Append(" (").Append(e.GetType().Name).Append(')');
+            if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
+            if (e.passive) sb.Append(" passive");
+            sb.Append('\n');
+            depth++;
+        }
+        for (int i = 0; i < t.childCount; i++) Describe(t.GetChild(i), depth, sb);
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt: holds the plain int (nothing is hidden).
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+	[System.Serializable]
+	public struct ObscuredInt
+	{
+		private int m_value;
+
+		private ObscuredInt(int value)
+		{
+			m_value = value;
+		}
+
+		public static implicit operator ObscuredInt(int value)
+		{
+			return new ObscuredInt(value);
+		}
+
+		public static implicit operator int(ObscuredInt value)
+		{
+			return value.m_value;
+		}
+
+		public override string ToString()
+		{
+			return m_value.ToString();
+		}
+	}
+}

@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.Application (Unity engine): level loading (done by Engine at the end of the frame), platform, URLs.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static string loadedLevelName { get; internal set; }
+        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+
+        /// <summary>Replaces the scene's objects (all but DontDestroyOnLoad ones) at the end of the frame.</summary>
+        public static void LoadLevel(string name) { Engine.s_pendingLevel = name; }
+
+        /// <summary>No browser here: the URL is written to the console.</summary>
+        public static void OpenURL(string url) { Debug.Log("[device] OpenURL " + url); }
+
+        /// <summary>No hosting web page here: the call is written to the console.</summary>
+        public static void ExternalCall(string functionName, params object[] args)
+        {
+            Debug.Log("[device] ExternalCall " + functionName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")");
+        }
+
+        public static void Quit() { Engine.QuitRequested = true; }
+    }
+}
