@@ -1,18 +1,6 @@
 using api;
 using api.network;
-using api.requests.backend;
-using iBoxDB.LocalServer;
 using Newtonsoft.Json;
-using P31RestKit.CustomCallbacks;
-using P31RestKit.Demo;
-using P31RestKit.Internal;
-using P31RestKit.Promise;
-using P31RestKit.Unity.JsonDotNet;
-using Socialfishing.Logic.Converstations;
-using SocialFishing.Logic.Fishing;
-using SocialFishing.RestQuery.Model.Converstations;
-using SocialFishing.RestQuery.Responses.ConversationPage;
-using SocialFishing.UI;
 using UnityEngine;
 
 /// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using Prime31;
 using IxleNor;
 using IxleNor.Common;
-using GuiOld;
+using IxleNor.Statistics.Google.Transport;
 using SocialFishing;
 
 public class FBRequestsHelper
@@ -54,9 +54,9 @@ public class FBRequestsHelper
 		// The script path is appended to the address with no separator added.
 		string restHost = serverAddr + scriptPath;
 		
-		WWWController controller = WWWController.CreateInstance();
+		WWWSender controller = WWWSender.CreateInstance();
 		controller.RequestUrl(
-			string.Format("{0}?object_id={1}&access_token={2}", restHost, requestId, accessToken), 
+			string.Format("{0}?object_id={1}&access_token={2}", restHost, requestId, accessToken), new Dictionary<string, string>(),
 			delegate (string result) {
 				LOG.Debug("Deleting apprequest successful: " + requestId);
 				// The controller is released in both callbacks and must not be used after either

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Xml.Serialization;
 using SocialFishing.Catalog;
 using SocialFishing.RoomModel;
-using SocialFishing.Catalog.Model;
 
 using SocialFishing.Common;
 using iGUI;

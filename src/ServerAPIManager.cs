@@ -673,7 +673,7 @@ public class ServerAPIManager : GameObjectGameSingleton<ServerAPIManager>
 
     private bool IsLostConnectionError(string errorDescription)
     {
-        return SocialFishing.NetworkHelper.IsConnectionProblemErrorString(errorDescription);
+        return FBRequestsHelper.IsNetworkErrorDescription(errorDescription);
     }
 
     private bool IsNotAuthorizedError(string errorDescription)

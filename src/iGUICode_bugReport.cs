@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using SocialFishing;
 using SocialFishing.Common;
-using SocialFishing.ApplicationServices;
-using SocialFishing.ApplicationServices.Helpers;
-using IxleNor.Analytics;
 using IxleNor.Common;
 
 /// <summary>

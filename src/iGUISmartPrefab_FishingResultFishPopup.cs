@@ -165,7 +165,7 @@ public class iGUISmartPrefab_FishingResultFishPopup : SmartObjectBase, IDialog
 		                                      iGUIImageProxy.ScaleMode.NoScale);
 
 		// Let's create experience anyway:
-		bool hasDecisionButtons = isMonster || isRecord || isTrothy;
+		bool hasDecisionButtons = isLegend || isRecord || isTrothy;
 
 		this.labelItemName.label.text = specieName;
 		this.SetSpecieWeight(weight);

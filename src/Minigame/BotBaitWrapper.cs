@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using SocialFishing.UserProfile;
-using SocialFishing.UserProfile.Models;
 using SocialFishing.Catalog;
 using SocialFishing.Catalog.XMLModel;
 

@@ -1,8 +1,6 @@
 using SocialFishing.UserProfile;
-using SocialFishing.Catalog.RecordsUnlock;
+using static SocialFishing.Catalog.RecordsUnlock;
 using SocialFishing.Catalog;
-using SocialFishing.Network;
-using SocialFishing.Services;
 using IxleNor;
 
 namespace Minigame

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using SocialFishing.Catalog;
 using SocialFishing.UserProfile;
-using SocialFishing.GameModel;
 
 namespace Minigame
 {

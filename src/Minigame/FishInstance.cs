@@ -1,6 +1,5 @@
 using SocialFishing.Catalog;
 using SocialFishing.Catalog.XMLModel;
-using SocialFishing.UserProfile.Models;
 using log4net;
 
 using UnityEngine;

@@ -4,7 +4,6 @@ using SocialFishing;
 using SocialFishing.UserProfile;
 using SocialFishing.Common;
 using iGUI;
-using esdk;
 using log4net;
 
 namespace Minigame
@@ -307,7 +306,7 @@ namespace Minigame
 		{
 			// Priority order: an individual tournament, then a record competition, then a global
 			// tournament. Only the first one that is not null is shown.
-			IMainOpponent mainOpp = m_logicDirector.CurrentTournament;
+			TournamentInstance mainOpp = m_logicDirector.CurrentTournament;
 			if (mainOpp != null) {
 				m_GUIContainer.SetTournamentMode (true, mainOpp);
 			} else {
@@ -315,7 +314,7 @@ namespace Minigame
 				if (rc != null) {
 					m_GUIContainer.SetTournamentMode (true, rc);
 				} else {
-					GlobalTournamentLiveUpdate gtlu = m_logicDirector.CurrentGlobalTournament;
+					GlobalTornamentInstance gtlu = m_logicDirector.CurrentGlobalTournament;
 					if (gtlu != null) {
 						m_GUIContainer.SetTournamentMode (true, gtlu);
 					} else {

@@ -1,7 +1,6 @@
 using SocialFishing;
 using SocialFishing.UserProfile;
 using SocialFishing.Common;
-using SocialFishing.GameModel;
 
 namespace Minigame
 {

@@ -4,7 +4,6 @@ using System.Linq;
 
 using SocialFishing;
 using SocialFishing.UserProfile;
-using SocialFishing.Catalog.RecordsUnlock;
 using SocialFishing.Common;
 
 namespace Minigame

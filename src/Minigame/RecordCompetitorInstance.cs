@@ -2,7 +2,7 @@ using System.Linq;
 
 using SocialFishing.UserProfile;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.RecordsUnlock;
+using static SocialFishing.Catalog.RecordsUnlock;
 
 namespace Minigame
 {
@@ -92,7 +92,7 @@ namespace Minigame
             float score = 0.0f;
             // LARGEST scores the heaviest fish; any other term scores total weight. An empty bag
             // scores 0.
-            if (m_term == RecordTerm.LARGEST)
+            if (m_term == RecordTerm.MaximumFishWeight)
             {
                 score = 0.0f;
 

@@ -7,7 +7,6 @@ using iGUI;
 
 using SocialFishing.UserProfile.JSONModel;
 using SocialFishing.RoomModel;
-using XMLCatalog = SocialFishing.Catalog.Model;
 using IxleNor;
 using SocialFishing.Common;
 using SocialFishing.Quests;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using SocialFishing.Minigame;
+using Minigame;
 using SocialFishing.Resources;
 using SocialFishing.UserProfile;
 

@@ -2,9 +2,6 @@ using api;
 using api.network;
 using api.@async;
 using Newtonsoft.Json;
-using SimpleJSON;
-using SocialFishing.AppConfig.ClientAppConfig;
-using SocialFishing.RestQuery;
 using SocialFishing.ServerAPI.JSONModel;
 using UnityEngine;
 

@@ -13,7 +13,7 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
+        public static void LogException(Exception exception) { Console.Error.WriteLine(exception); Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
     }
 }

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class WWW : IDisposable
     {
-        static readonly HttpClient s_client = new HttpClient();
+        static readonly HttpClient s_client = new HttpClient(new HttpClientHandler { UseCookies = false });
 
         readonly Task m_task;
         byte[] m_bytes = new byte[0];
@@ -44,6 +44,7 @@ namespace UnityEngine
                 using (var response = await s_client.SendAsync(request).ConfigureAwait(false))
                 {
                     m_bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    foreach (var h in response.Headers) m_headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                     if (!response.IsSuccessStatusCode) m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
@@ -54,6 +55,9 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
+        readonly Dictionary<string, string> m_headers = new Dictionary<string, string>();
+        /// <summary>The response's headers, names in upper case as Unity gives them.</summary>
+        public Dictionary<string, string> responseHeaders { get { return isDone ? m_headers : new Dictionary<string, string>(); } }
         public bool isDone { get { return m_task.IsCompleted; } }
         /// <summary>Null on success; the HTTP status line or the failure's message otherwise.</summary>
         public string error { get { return isDone ? m_error : null; } }

@@ -10,10 +10,5 @@ namespace IxleNor.Common
 			First = first;
 			Second = second;
 		}
-
-		public override string ToString()
-		{
-			return "(" + First + ", " + Second + ")";
-		}
 	}
 }

@@ -12,11 +12,11 @@ namespace SocialFishing.Catalog
 	public class BaseInventoryItem
 	{
 		#region Fields
-		private readonly UnlockCondition[] m_unlockConditions;
+		private readonly XMLModel.UnlockCondition[] m_unlockConditions;
 		#endregion
 
 		#region Constructor
-		public BaseInventoryItem( string id, Cost cost, UnlockCondition[] unlockConditions, string title, bool availableInShop, Asset image )
+		public BaseInventoryItem( string id, Cost cost, XMLModel.UnlockCondition[] unlockConditions, string title, bool availableInShop, Asset image )
 		{
 			Cost = new InventoryItemCost( cost );
 			Title = title;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SocialFishing.Minigame;
+using Minigame;
 using SocialFishing.Catalog;
 
 namespace SocialFishing.Common
@@ -98,7 +98,7 @@ namespace SocialFishing.Common
 
             switch (term)
             {
-                case RecordsUnlock.RecordTerm.HightestFishWeight:
+                case RecordsUnlock.RecordTerm.MaximumFishWeight:
                 {
                     conditionText = Localization.Translate("IDS_HIGHEST_FISH_WEIGHT");
                     break;

@@ -3,7 +3,6 @@ using SocialFishing.UserProfile;
 using SocialFishing.UserProfile.JSONModel;
 using System;
 using IxleNor;
-using XMLCatalog=SocialFishing.Catalog.Model;
 
 namespace SocialFishing.Quests
 {

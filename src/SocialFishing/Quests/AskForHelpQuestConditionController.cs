@@ -1,5 +1,4 @@
 using System;
-using XMLCatalog=SocialFishing.Catalog.Model;
 using SocialFishing.Catalog;
 using SocialFishing.UserProfile.JSONModel;
 using SocialFishing.Common;

@@ -2,7 +2,7 @@ using api.network;
 using api.@async;
 using System;
 using JsonCSharpClassGenerator;
-using SocialFishing.Catalog.CatalogManager.Shared;
+using SocialFishing.Catalog;
 
 namespace api.network
 {
@@ -20,7 +20,7 @@ namespace api.network
 
         public RequestRepeatingLogicForInvalidJsonResponse()
         {
-            m_triesCounter = ConstantsManager.GetIntConstant("const.repeat_request_for_empty_response_tries");
+            m_triesCounter = CatalogManager.Shared.ConstantsManager.GetIntConstant("const.repeat_request_for_empty_response_tries");
         }
 
         private static log4net.ILog LOG = log4net.LogManager.GetLogger(typeof(RequestRepeatingLogicForInvalidJsonResponse));

@@ -93,6 +93,7 @@ namespace IxleNor.Statistics.Google
 		/// attributes are refreshed each session.
 		/// </summary>
 		private void UserLogin() {
+			GoogleAnaliticsConfiguration.GetInstance().ClientId = GameObjectGameSingleton<UserProfileManager>.GetInstance().GetUserID();
 			IGSDimension[] dimensions = { new GSCurrentUserLevel(), new GSRegistrationDate(), new GSPaidUser(), new GSShinersBought(), new GSGender(), new GSAgeRange(), new GSCoinsRange(), new GSPlatform(), new GSGuestUser() };
 			GetInstance().SendEvent( new GSAppLaunch(), dimensions );
 		}

@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.LogType (Unity engine): the kind of a logged message.
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+}
