@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SocialFishing.UserProfile;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
+using Asset = SocialFishing.Catalog.XMLModel.Asset;
 
 namespace Minigame
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using SocialFishing.UserProfile;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
 
 namespace Minigame
 {

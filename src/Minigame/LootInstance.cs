@@ -1,5 +1,5 @@
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
+using Asset = SocialFishing.Catalog.XMLModel.Asset;
 
 namespace Minigame
 {

@@ -4,8 +4,8 @@ namespace SocialFishing
 {
 	/// <summary>
 	/// The server addresses the client talks to, one pool a kind of server, read from the
-	/// "_Configs/server" settings: the game server at "host" and "port", the static file servers
-	/// at "static_server" (the game server when absent).
+	/// "_Configs/server" settings: play_server_pool (the game server), apache_server_ssl_pool
+	/// (static files) and android_apache_server_pool (scene bundles).
 	/// </summary>
 	public class Balancer
 	{
@@ -43,20 +43,11 @@ namespace SocialFishing
 		private Balancer()
 		{
 			IxleNor.ConfigReader config = new IxleNor.ConfigReader("_Configs/server");
-			string playServer = s_playServerAddressOverride;
-			if (playServer == null)
-			{
-				playServer = "http://" + config.GetValue("host") + ":" + config.GetValue("port");
-			}
-			string staticServer = config.GetValue("static_server");
-			if (string.IsNullOrEmpty(staticServer))
-			{
-				staticServer = playServer;
-			}
-			LOG.Info("Game server: " + playServer + ", static files: " + staticServer);
-			PlayServerPool = new ServerAddressPool(playServer);
-			ApacheServerSSLPool = new ServerAddressPool(staticServer);
-			AndroidApacheServerPool = new ServerAddressPool(staticServer);
+			string playServers = s_playServerAddressOverride != null ? s_playServerAddressOverride : config.GetValue("play_server_pool");
+			LOG.Info("Game servers: " + playServers);
+			PlayServerPool = new ServerAddressPool(playServers);
+			ApacheServerSSLPool = new ServerAddressPool(config.GetValue("apache_server_ssl_pool"));
+			AndroidApacheServerPool = new ServerAddressPool(config.GetValue("android_apache_server_pool"));
 		}
 	}
 }

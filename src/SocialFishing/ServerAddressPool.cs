@@ -17,7 +17,7 @@ namespace SocialFishing
 		public ServerAddressPool(string addresses)
 		{
 			List<string> all = new List<string>();
-			foreach (string address in addresses.Split(','))
+			foreach (string address in (addresses ?? string.Empty).Split(','))
 			{
 				if (address.Trim().Length > 0)
 					all.Add(address.Trim().TrimEnd('/'));

@@ -1,7 +1,6 @@
 using System;
 using IxleNor;
 using SocialFishing.Catalog;
-using SocialFishing.Facebook;
 using SocialFishing.Common;
 using System.Collections.Generic;
 using SocialFishing.UserProfile;

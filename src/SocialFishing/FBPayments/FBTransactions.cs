@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using IxleNor;
-using SocialFishing.Facebook;
 using Newtonsoft.Json;
 using log4net;
 using SocialFishing.Catalog;
