@@ -2,7 +2,7 @@
 // this table names the root scripts each scene holds, as strings.
 using System.Collections.Generic;
 
-static class Scenes
+public static class Scenes
 {
     public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
     {

@@ -140,7 +140,7 @@ public class FBRequestsHelper
 					// the code 100 check, so that pairing always wins.
 					if (error != null && error.ContainsKey("code") && int.Parse(error["code"].ToString()) == 190 && error.ContainsKey("error_subcode") && int.Parse(error["error_subcode"].ToString()) == 460)
 					{
-						LOG.Warn("RequestProfileFields failed due to changed password, code = 160, error_subcode = 460");
+						LOG.Warn("RequestProfileFields failed due to changed password, code = 190, error_subcode = 460");
 						errorHandler(new GraphRequestError(GraphRequestError.ErrorCode.PasswordWasChanged));
 					}
 					else if (error != null && error.ContainsKey("code") && int.Parse(error["code"].ToString()) == 100 && error.ContainsKey("type") && error["type"] is string && ((string)error["type"]).Equals("GraphMethodException")) 
@@ -174,7 +174,7 @@ public class FBRequestsHelper
 				{
 					errorHandler(new GraphRequestError(GraphRequestError.ErrorCode.NetworkError, error));	
 				}
-				else if (error.Contains("400 bad request") || error.Contains("403 forbidden") || error.ToLower().Contains("invalid argument")) 
+				else if (error.ToLower().Contains("400 bad request") || error.ToLower().Contains("403 forbidden") || error.ToLower().Contains("invalid argument")) 
 				{
 					errorHandler(new GraphRequestError(GraphRequestError.ErrorCode.TokenExpired, error));	
 				}

@@ -1,13 +1,11 @@
 using UnityEngine;
 using System.Xml.Serialization;
 using SocialFishing.Catalog;
-using SocialFishing.RoomModel;
 
 using SocialFishing.Common;
 using iGUI;
 using SocialFishing.UserProfile.JSONModel;
 using Newtonsoft.Json;
-using RestKit;
 using SocialFishing;
 
 public class LotteryManager : GameObjectGameSingleton<LotteryManager>
@@ -19,6 +17,8 @@ public class LotteryManager : GameObjectGameSingleton<LotteryManager>
         GameEventsManager.SharedInstance.UserLogin += Init;
 
     }
+
+    private System.DateTime m_today = System.DateTime.MinValue;
 
     public bool IsNextDayInRowBecame { get; private set; }    
 
@@ -44,12 +44,41 @@ public class LotteryManager : GameObjectGameSingleton<LotteryManager>
         LOG.Debug("LotteryManager Init");
         Reset();
         GameEventsManager.SharedInstance.NewGameDayBecame += NewGameDayBecame;
-        
+        CheckGameDay();
+    }
+
+    void Update()
+    {
+        if (m_today != System.DateTime.MinValue && MainTimer.Now.Date != m_today)
+        {
+            CheckGameDay();
+        }
+    }
+
+    /// <summary>
+    /// The first visit of a game day counts the days in a row (back to 1 after a missed day), is
+    /// saved, raises NewGameDayBecame and schedules the notice of the next day's prize.
+    /// </summary>
+    private void CheckGameDay()
+    {
+        UserProfileManager manager = GameObjectGameSingleton<UserProfileManager>.GetInstance();
+        var profile = manager.GetProfile().Profile;
+        m_today = MainTimer.Now.Date;
+        if (profile.LastVisited.Date == m_today)
+        {
+            return;
+        }
+        profile.VisitedDaysInRow = profile.LastVisited.Date == m_today.AddDays(-1) ? profile.VisitedDaysInRow + 1 : 1;
+        profile.LastVisited = MainTimer.Now;
+        manager.UpdateProfile();
+        GameObjectGameSingleton<NotificationsManager>.GetInstance().ScheduleEventAt(NotificationsManager.NotificationEvent.LOTTERY_READY, m_today.AddDays(1));
+        GameEventsManager.SharedInstance.OnNewGameDayBecame();
     }
 
     private void Reset()
     {
         IsNextDayInRowBecame = false;
+        m_today = System.DateTime.MinValue;
         GameEventsManager.SharedInstance.NewGameDayBecame -= NewGameDayBecame;
     }
 

@@ -26,9 +26,8 @@ public class iGUICode_login : MonoBehaviour
 
         var createActiveOnlyDialogDisplay = new ActiveOnlyDialogDisplayImpl(authScreen);
         var msgCont = new MessagesGUIContainer(createActiveOnlyDialogDisplay);
-        // Two separate message containers share one dialog display, so both appear only through
-        // it.
+        // One message container serves both, so the throbber has one state.
         AuthorizationGUIDirector.GUIContainer = new AuthorizationGUIContainer(root1, authScreen, msgCont);
-        AuthorizationGUIDirector.MessagesContainer = new MessagesGUIContainer(createActiveOnlyDialogDisplay);
+        AuthorizationGUIDirector.MessagesContainer = msgCont;
 	}
 }

@@ -5,7 +5,7 @@ using System;
 using SocialFishing.Catalog;
 using SocialFishing.UserProfile;
 using SocialFishing.ShopAndInventory;
-using SocialFishing.Catalog.XMLModel;
+using FishSpeciesAmount = SocialFishing.Catalog.XMLModel.FishSpeciesAmount;
 
 #if iGUI
 using iGUI;

@@ -5,7 +5,6 @@ using UnityEngine;
 using iGUI;
 using SocialFishing;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
 
 /// <summary>
 /// Regional map popup: places a red pin for each unlocked location and a gray pin for each locked

@@ -252,7 +252,7 @@ public class iGUISmartPrefab_PanelTournamentDescrObject : SmartObjectBase {
 		Debug.Assert(m_prizes.Count <= 3);
 	}
 	
-	private void AddItemPrize(XMLModel.Asset image)
+	private void AddItemPrize(SocialFishing.Catalog.XMLModel.Asset image)
 	{
 		var prize = SmartPrefab<iGUISmartPrefab_PrizeObject>.Create(containerPrizes);
 		prize.Script.SetItemIcon(image);

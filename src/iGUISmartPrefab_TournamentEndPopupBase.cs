@@ -214,9 +214,8 @@ public abstract class iGUISmartPrefab_TournamentEndPopupBase : SmartObjectBase, 
             _Prefab_ObjPlacePanelRedObject.GuiElement.setOrder(i);
         }
 
-        // The bound uses standings.Length minus three, but indexing starts at secondPartStart, so
-        // a late place near the end of a short list can read past the array.
-        for (int i = 0; i < Mathf.Min(AdditionalPlacesCount(), standings.Length - topItemsToDisplay); i++)
+        // Bounded by the rows left after secondPartStart, so a late place never reads past the end.
+        for (int i = 0; i < Mathf.Min(AdditionalPlacesCount(), standings.Length - secondPartStart); i++)
         {
             SmartPrefab<iGUISmartPrefab_ObjPlacePanelRedObject> _Prefab_ObjPlacePanelRedObject = SmartPrefab<iGUISmartPrefab_ObjPlacePanelRedObject>.Create(panelPlaces);
             _Prefab_ObjPlacePanelRedObject.Script.SetCompetitor(standings[i + secondPartStart], i + secondPartStart, tournament.ResultFormat);
@@ -252,7 +251,7 @@ public abstract class iGUISmartPrefab_TournamentEndPopupBase : SmartObjectBase, 
             _Prefab_ObjPlacePanelRedObject.GuiElement.setOrder(i);
         }
 
-        for (int i = 0; i < Mathf.Min(AdditionalPlacesCount(), standings.Length - topItemsToDisplay); i++)
+        for (int i = 0; i < Mathf.Min(AdditionalPlacesCount(), standings.Length - secondPartStart); i++)
         {
             SmartPrefab<iGUISmartPrefab_ObjPlacePanelRedObject> _Prefab_ObjPlacePanelRedObject = SmartPrefab<iGUISmartPrefab_ObjPlacePanelRedObject>.Create(panelPlaces);
             _Prefab_ObjPlacePanelRedObject.Script.SetCompetitor(standings[i + secondPartStart], i + secondPartStart, competition.ResultFormat);

@@ -515,7 +515,7 @@ namespace Minigame
 						m_messagesGUIContainer.ShowFacebookRequiredDialog ();
 					} else {
 						tournEndDialog.Script.GetRootElement ().passive = true;
-						global::SocialFishing.FBDialogs.ShareingHelper.ShareRecordCompetitionResult (m_logicDirector.CurrentRecordCompetition.Competition.competitionOwnerName, MiscLogicHelper.GetRecordCompetitionName (m_logicDirector.CurrentRecordCompetition.Competition.competitionTerm), m_logicDirector.CurrentRecordCompetition.Player.Points, m_logicDirector.CurrentRecordCompetition.PlayerPlace.ToString (), delegate() {
+						global::SocialFishing.FBDialogs.ShareingHelper.ShareRecordCompetitionResult (m_logicDirector.CurrentRecordCompetition.Competition.competitionOwnerName, MiscLogicHelper.GetRecordCompetitionName (m_logicDirector.CurrentRecordCompetition.Competition.competitionTerm), m_logicDirector.CurrentRecordCompetition.Player.Points, (m_logicDirector.CurrentRecordCompetition.PlayerPlace + 1).ToString (), delegate() {
 							LogicDirector.LoadManagementScene();
 						}, delegate() {
 							tournEndDialog.Script.GetRootElement ().passive = false;

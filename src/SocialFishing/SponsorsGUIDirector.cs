@@ -107,8 +107,6 @@ namespace SocialFishing
         /// </summary>
 		public void ShowSponsorInfoScreen(String name, Asset picture, iGUISmartPrefab_SponsorInfoPopup.SponsoredItem[] unlockingItems, Action<iGUI.IDialog> dismissed)
         {
-            // The element is created in the display container, but ShowPopup is never called for
-            // it, unlike the other screens.
             SmartPrefab<iGUISmartPrefab_SponsorInfoPopup> sponsorInfoScreen = SmartPrefab<iGUISmartPrefab_SponsorInfoPopup>.Create(m_dialogDisplay.GetContainerToDisplay());
 			sponsorInfoScreen.Script.SetInfo(name, picture);
 			sponsorInfoScreen.Script.AddItems(unlockingItems);
@@ -116,6 +114,7 @@ namespace SocialFishing
             // Share and continue both dismiss the info popup, because this screen is for viewing
             // only.
             sponsorInfoScreen.Script.ShareOrContinue += sender => dismissed(sender);
+			m_dialogDisplay.ShowPopup(sponsorInfoScreen.Script);
         }
 
         /// <summary>
@@ -124,8 +123,7 @@ namespace SocialFishing
 		public void HideSponsorInfoScreen(IDialog sponsorScreen)
         {
             Debug.Assert(sponsorScreen != null);
-			// The info screen is only removed from the container, matching how it was shown
-			// without ShowPopup.
+			m_dialogDisplay.HideDialog (sponsorScreen);
 			m_dialogDisplay.GetContainerToDisplay().removeElement(sponsorScreen.GetRootElement());
 		}
 

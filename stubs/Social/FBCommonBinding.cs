@@ -1,8 +1,9 @@
 // Stand-in for the social network SDK plugin's FBCommonBinding (init, sign-in, graph requests, dialogs).
 // It signs in one local test identity that the "_Configs/facebook" settings name (test_user_id,
-// test_user_first_name; a test may set TestUserId / TestUserFirstName instead). The token it hands out is
-// "local:" + the id, which the game server stand-in accepts for that id. Graph requests answer about that
-// identity only; feed posts complete, friend requests and payments are not completed (nothing is paid).
+// test_user_first_name, test_user_friends: its social friends' ids, comma-separated; a test may set TestUserId /
+// TestUserFirstName / TestUserFriends instead). The token it hands out is "local:" + the id, which the game
+// server stand-in accepts for that id. Graph requests answer about that identity only; feed posts complete,
+// friend requests ("apprequests") go to the friends not excluded, payments are not completed (nothing is paid).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +15,8 @@ public class FBCommonBinding
 	public const string TokenPrefix = "local:";
 
 	static readonly FBCommonBinding s_instance = new FBCommonBinding();
-	static string s_testUserId, s_testUserFirstName;
+	static string s_testUserId, s_testUserFirstName, s_testUserFriends;
+	static int s_nextRequestId;
 	static bool s_settingsRead;
 
 	string m_accessToken;
@@ -23,6 +25,8 @@ public class FBCommonBinding
 
 	public static string TestUserId { get { ReadSettings(); return s_testUserId; } set { ReadSettings(); s_testUserId = value; } }
 	public static string TestUserFirstName { get { ReadSettings(); return s_testUserFirstName; } set { ReadSettings(); s_testUserFirstName = value; } }
+
+	public static string TestUserFriends { get { ReadSettings(); return s_testUserFriends; } set { ReadSettings(); s_testUserFriends = value; } }
 
 	static void ReadSettings()
 	{
@@ -38,6 +42,7 @@ public class FBCommonBinding
 			string key = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
 			if (key == "test_user_id") s_testUserId = value;
 			if (key == "test_user_first_name") s_testUserFirstName = value;
+			if (key == "test_user_friends") s_testUserFriends = value;
 		}
 	}
 
@@ -89,12 +94,27 @@ public class FBCommonBinding
 		successHandler(JsonConvert.SerializeObject(answer));
 	}
 
-	/// <summary>"feed" posts complete; "apprequests" (no friends to ask) and "pay" (unpaid) are not completed.</summary>
+	/// <summary>
+	/// "feed" posts complete; "apprequests" is sent to every friend of the test identity not in "exclude_ids"
+	/// (not completed when none is left); "pay" (unpaid) is not completed.
+	/// </summary>
 	public void showDialog(string dialogType, Dictionary<string, object> options)
 	{
 		if (dialogType == "feed")
+		{
 			FacebookManager.CurrentSceneManager().RaiseDialogCompleted();
-		else
-			FacebookManager.CurrentSceneManager().RaiseDialogDidNotComplete();
+			return;
+		}
+		if (dialogType == "apprequests")
+		{
+			var excluded = options != null && options.TryGetValue("exclude_ids", out object ids) && ids is IEnumerable<string> list ? list : new string[0];
+			string[] recipients = (TestUserFriends ?? "").Split(',').Select(id => id.Trim()).Where(id => id.Length > 0 && !excluded.Contains(id)).ToArray();
+			if (recipients.Length > 0)
+			{
+				FacebookManager.CurrentSceneManager().RaiseRequestCompleted("request" + (++s_nextRequestId), recipients);
+				return;
+			}
+		}
+		FacebookManager.CurrentSceneManager().RaiseDialogDidNotComplete();
 	}
 }

@@ -35,4 +35,5 @@ public class FacebookManager
 	internal void RaiseLoginFailed(string error) { if (loginFailedEvent != null) loginFailedEvent(error); }
 	internal void RaiseDialogCompleted() { if (dialogCompletedEvent != null) dialogCompletedEvent(); }
 	internal void RaiseDialogDidNotComplete() { if (dialogDidNotCompleteEvent != null) dialogDidNotCompleteEvent(); }
+	internal void RaiseRequestCompleted(string requestId, string[] recipients) { if (requestCompletedEvent != null) requestCompletedEvent(requestId, recipients); }
 }

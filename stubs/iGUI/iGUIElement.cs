@@ -214,6 +214,7 @@ namespace iGUI
 		{
 			if (clickCallback == null || !isClickable)
 				return false;
+			iGUIRoot.mouseOverElement = this;
 			clickCallback(this);
 			return true;
 		}

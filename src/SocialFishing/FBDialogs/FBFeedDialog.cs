@@ -35,9 +35,8 @@ namespace SocialFishing.FBDialogs
             Dictionary<string, object> eventParams = new Dictionary<string, object>();
             eventParams.Add("name", name);
             eventParams.Add("show_error", "true");
-            // The passed caption is sent as "description" and the description as "caption".
-            eventParams.Add("description", caption);
-            eventParams.Add("caption", description);
+            eventParams.Add("description", description);
+            eventParams.Add("caption", caption);
             eventParams.Add("link", fbConfigReader.GetValue("fb_url") + fbConfigReader.GetValue("fb_redirect") as string);
             // The picture URL is the SSL server address followed by the configured wall image path
             // and the template image name, joined with nothing between them.

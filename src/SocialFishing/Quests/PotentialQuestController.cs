@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Debug = IxleNor.Debug;
-using Facebook;
 using SocialFishing.Catalog;
 using SocialFishing.UserProfile;
 using SocialFishing.UserProfile.JSONModel;

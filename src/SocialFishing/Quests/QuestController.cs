@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Debug = IxleNor.Debug;
-using Facebook;
 
 using UPQuest = SocialFishing.UserProfile.UPQuest;
 using UPProfile = SocialFishing.UserProfile.UPProfile;
@@ -20,6 +19,7 @@ namespace SocialFishing.Quests
     public class QuestController
     {
         private bool m_initialized;
+        private int m_conditionsCount;
         private Action<QuestController> m_questCompleted;
         private Action<QuestController> m_questUpdated;
 
@@ -39,11 +39,14 @@ namespace SocialFishing.Quests
             m_initialized = true;
 
             // States and description conditions are matched by index, so Conditions must have at
-            // least as many entries as States.
+            // least as many entries as States. A disabled condition leaves a null slot: no controller.
+            m_conditionsCount = Quest.QuestDescription.Conditions.Count(c => c != null);
             for (int i = 0; i < Quest.States.Count; ++i)
             {
                 var state = Quest.States[i];
                 var cond = Quest.QuestDescription.Conditions[i];
+                if (cond == null)
+                    continue;
                 QuestConditions.Add(QuestConditionControllerFactory.CreateQuestConditionController(
                     ConditionBecameReady, ConditionUpdated, cond, state, userProfile));
             }
@@ -68,7 +71,7 @@ namespace SocialFishing.Quests
         {
             Debug.Assert(m_initialized);
             // Drops updates raised while Init is still creating controllers.
-            if (QuestConditions.Count != Quest.States.Count)
+            if (QuestConditions.Count != m_conditionsCount)
                 return;
 
             m_questUpdated(this);
@@ -82,7 +85,7 @@ namespace SocialFishing.Quests
             LOG.Debug("ConditionBecameReady (" + Quest.QuestDescription.XmlModel.id + "): " + condition.GetType());
 
             // Same guard as in ConditionUpdated: a partly built list must not be judged complete.
-            if (QuestConditions.Count != Quest.States.Count)
+            if (QuestConditions.Count != m_conditionsCount)
                 return;
 
             m_questUpdated(this);

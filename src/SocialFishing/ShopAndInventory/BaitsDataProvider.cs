@@ -46,7 +46,7 @@ namespace SocialFishing.ShopAndInventory
             ShopAndInventoryHelper.ExtractCost(m_baits.XmlModel.Cost, out amount, out currency);
         }
 
-        public UnlockConditionVariants GetUnlockConditions()
+        public Catalog.UnlockConditionVariants GetUnlockConditions()
         {
             return m_baits.UnlockConditionVariants;
         }

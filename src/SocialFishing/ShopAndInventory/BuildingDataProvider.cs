@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using iGUI;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
+using Asset = SocialFishing.Catalog.XMLModel.Asset;
 using UnityEngine;
 using IxleNor;
 

@@ -1,6 +1,6 @@
 using iGUI;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
+using Asset = SocialFishing.Catalog.XMLModel.Asset;
 using UnityEngine;
 
 namespace SocialFishing.ShopAndInventory

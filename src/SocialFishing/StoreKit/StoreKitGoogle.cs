@@ -6,7 +6,6 @@ using SocialFishing;
 using SocialFishing.Catalog;
 using SocialFishing.UserProfile;
 using IxleNor;
-using IxleNor.DataProviders.EditorXml.Catalog;
 using log4net;
 
 namespace SocialFishing.StoreKit

@@ -1,6 +1,6 @@
 using System.Linq;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
+using FishSpeciesAmount = SocialFishing.Catalog.XMLModel.FishSpeciesAmount;
 
 namespace SocialFishing.UserProfile
 {

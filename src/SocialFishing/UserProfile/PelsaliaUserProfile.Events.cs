@@ -190,6 +190,7 @@ namespace SocialFishing.UserProfile
             AmazonTransactionEvent = 0x405,
             FriendRequestRemoveEvent = 0x406,
             FriendRemoveEvent = 0x407,
+            GiftEvent = 0x408,
         }
 
         private static readonly log4net.ILog LOG = log4net.LogManager.GetLogger(typeof(UPEvent));
@@ -262,6 +263,15 @@ namespace SocialFishing.UserProfile
                     return null;
                 }
                 return new UPFriendRemoveEvent(eventRaw);
+            }
+            else if (eventRaw.type == (int)EventType.GiftEvent)
+            {
+                if (eventRaw.@params.user_id == null || eventRaw.@params.itemId == null)
+                {
+                    LOG.Error("Invalid GiftEvent parameters.");
+                    return null;
+                }
+                return new UPGiftEvent(eventRaw);
             }
             else if (eventRaw.type == (int)EventType.FriendResponseEvent)
             {

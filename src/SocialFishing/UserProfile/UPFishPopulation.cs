@@ -1,6 +1,6 @@
 using System;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
+using FishSpeciesAmount = SocialFishing.Catalog.XMLModel.FishSpeciesAmount;
 using SocialFishing.UserProfile.JSONModel;
 using IxleNor.Common;
 

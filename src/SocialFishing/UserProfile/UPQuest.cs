@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
 using SocialFishing.UserProfile.JSONModel;
 
 namespace SocialFishing.UserProfile

@@ -1,5 +1,4 @@
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
 using SocialFishing.UserProfile.JSONModel;
 
 namespace SocialFishing.UserProfile

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
 using IxleNor;
 using iGUI;
 using log4net;

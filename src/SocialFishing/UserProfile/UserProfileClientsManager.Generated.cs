@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using SocialFishing.Catalog;
-using SocialFishing.Catalog.XMLModel;
+using Asset = SocialFishing.Catalog.XMLModel.Asset;
 using IxleNor;
 using log4net;
 

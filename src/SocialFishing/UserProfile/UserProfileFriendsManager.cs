@@ -25,7 +25,7 @@ namespace SocialFishing.UserProfile
 			{
 				id = CatalogManager.Shared.ConstantsManager.GetStringConstant("const.standard_friend_token");
 			}
-			return UserProfileManager.GetInstance().GetProfile().Profile.Friends.GetObjectByIdentifier(id);
+			return Profile.Friends.GetObjectByIdentifier(id);
 		}
 		
 		/// <summary>

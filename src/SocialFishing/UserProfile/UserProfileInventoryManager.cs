@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using IxleNor;
 using System.Collections.Generic;
-using SocialFishing.Catalog.XMLModel;
 using iGUI;
 using UnityEngine;
 using Debug = IxleNor.Debug;
@@ -562,7 +561,11 @@ namespace SocialFishing.UserProfile
                 int price;
                 GetSellPrice(item, count, out price, out currency);
                 UserProfileResourcesHelper.AppendCost(Profile, price, currency);
-                countableItem.Amount -= count;
+                // The sale event reads the item's amount as the number of units sold.
+                int amountLeft = countableItem.Amount - count;
+                countableItem.Amount = count;
+                GameEventsManager.SharedInstance.OnInventoryWasSold(item, price, currency);
+                countableItem.Amount = amountLeft;
                 // The item is removed, and unequipped first, only when the stack is emptied. A
                 // partial sale keeps it equipped.
                 if (countableItem.Amount == 0)
@@ -573,7 +576,6 @@ namespace SocialFishing.UserProfile
                     }
                     Profile.Items.RemoveObject(item);
                 }
-                GameEventsManager.SharedInstance.OnInventoryWasSold(item, price, currency);
                 m_manager.EndUpdate();
             }
         }

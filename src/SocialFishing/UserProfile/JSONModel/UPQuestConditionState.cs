@@ -15,12 +15,13 @@ namespace SocialFishing.UserProfile.JSONModel
     }
 
     /// <summary>
-    /// Copies only the number; custom values are not copied.
+    /// Copies the number and the custom values.
     /// </summary>
     public UPQuestConditionState(UPQuestConditionState state)
     {
       StateRaw = new JMQuestConditionState();
       StateRaw.number = state.Number;
+      StateRaw.values.AddRange(state.StateRaw.values);
     }
 
     public UPQuestConditionState()

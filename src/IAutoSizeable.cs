@@ -1,0 +1,7 @@
+/// <summary>
+/// A smart object that sizes itself to its content.
+/// </summary>
+public interface IAutoSizeable
+{
+    void AutoSize();
+}

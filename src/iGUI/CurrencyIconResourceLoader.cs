@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace iGUI
+{
+	/// <summary>
+	/// Currency icons are resources named "icon_{currency}_{size}", e.g. "icon_coins_small".
+	/// </summary>
+	public static class CurrencyIconResourceLoader
+	{
+		public static string GetResourceNameForCurrency(Currency currency, CurrencyResourceSize size)
+		{
+			return string.Format("icon_{0}_{1}", currency.ToString().ToLowerInvariant(), size.ToString().ToLowerInvariant());
+		}
+
+		/// <summary>
+		/// Null when the resource is missing, as Resources.Load gives.
+		/// </summary>
+		public static Texture2D GetTextureForCurrency(Currency currency, CurrencyResourceSize size)
+		{
+			return Resources.Load(GetResourceNameForCurrency(currency, size), typeof(Texture2D)) as Texture2D;
+		}
+	}
+}

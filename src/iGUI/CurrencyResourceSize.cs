@@ -1,0 +1,12 @@
+namespace iGUI
+{
+	/// <summary>
+	/// Size of a currency icon.
+	/// </summary>
+	public enum CurrencyResourceSize
+	{
+		Small,
+		Medium,
+		Big
+	}
+}

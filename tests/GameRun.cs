@@ -1,0 +1,82 @@
+// Test helper: runs the program as player/ does (scene table, frames, clicks), against the game server
+// stand-in started in-process on a free loopback port, with preferences in a folder of the test's own.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using iGUI;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class GameRun
+{
+    public static GameServer.Server Server;
+
+    /// <summary>A fresh engine and preferences folder (a new device), then the scene; the server keeps its accounts.</summary>
+    public static void Start(string scene = "startup", bool newDevice = true)
+    {
+        Engine.Reset();
+        if (newDevice)
+            Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Directory.CreateTempSubdirectory("prefs").FullName);
+        if (Server == null)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Server = new GameServer.Server();
+            Server.Start(port);
+            SocialFishing.Balancer.PlayServerAddressOverride = "http://127.0.0.1:" + port;
+        }
+        foreach (var entry in Scenes.Table) Engine.SceneTable[entry.Key] = entry.Value;
+        Engine.LoadScene(scene);
+    }
+
+    /// <summary>Runs frames until the condition holds; false when it never did.</summary>
+    public static bool RunUntil(Func<bool> condition, int seconds = 20)
+    {
+        var end = DateTime.UtcNow.AddSeconds(seconds);
+        while (DateTime.UtcNow < end)
+        {
+            Engine.Frame();
+            if (condition()) return true;
+            Thread.Sleep(2);
+        }
+        return false;
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) { Engine.Frame(); Thread.Sleep(2); }
+    }
+
+    /// <summary>The visible element of that name, as the player's text view shows it; null when none.</summary>
+    public static T Find<T>(string name) where T : iGUIElement
+    {
+        return Engine.Objects.Where(o => o && o.activeInHierarchy && o.name == name)
+            .SelectMany(o => o.GetComponents<T>()).FirstOrDefault(Visible);
+    }
+
+    public static bool Visible(iGUIElement e)
+    {
+        for (var x = e; x != null; x = x.container) if (!x || !x.enabled) return false;
+        return true;
+    }
+
+    /// <summary>A typed `click NAME`: the element must be there and take the click.</summary>
+    public static void Click(string name)
+    {
+        var element = Find<iGUIElement>(name);
+        Assert.True(element != null && element.click(), "nothing to click named " + name);
+    }
+
+    public static string Label(string name)
+    {
+        var e = Find<iGUIElement>(name);
+        return e is iGUILabel ? ((iGUILabel)e).label.text : e is iGUIButton ? ((iGUIButton)e).label.text : e is iGUIPanel ? ((iGUIPanel)e).label.text : null;
+    }
+}
