@@ -12,6 +12,7 @@ static class Program
 {
     static int Main(string[] args)
     {
+        System.Reflection.Assembly.Load("Game"); // the game's scripts, as Unity loads Assembly-CSharp
         foreach (var scene in Scenes.Table) Engine.SceneTable[scene.Key] = scene.Value;
         foreach (var name in args.Where(a => a.StartsWith("--location=")).Select(a => a.Substring(11)))
             Engine.SceneTable[name] = Scenes.Location;

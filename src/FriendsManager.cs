@@ -419,6 +419,11 @@ public class FriendsManager : GameObjectGameSingleton<FriendsManager>
                 m_messages.Add((UPGiftEvent)evnt);
                 messagesChanged = true;
             }
+            else if (m_gui == null)
+            {
+                // Friend events wait for a friends panel to show them on.
+                continue;
+            }
             else if (evnt is UPFriendRequestEvent)
             {
                 ShowFriendRequest((UPFriendRequestEvent)evnt);

@@ -62,7 +62,7 @@ public class iGUICode_levelupTest : MonoBehaviour
 			{
 				root1.removeElement(popup.Script.GetRootElement());
 			};
-			popup.Script.ShareButtonClicked += delegate(iGUI.SmartObjectBase sender)
+			popup.Script.ShareButtonClicked += delegate(SmartObjectBase sender)
 			{
 				root1.removeElement(popup.Script.GetRootElement());
 			};

@@ -18,7 +18,7 @@ public class iGUISmartPrefab_ItemObject : SmartObjectBase
 {
     public enum BackColor
     {
-        Red,Green,Blue,Yellow
+        Red,Green,Blue,Yellow,Grey1,Grey2,Pink
     }
 
     public enum ButtonColor

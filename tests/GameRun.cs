@@ -32,6 +32,7 @@ public static class GameRun
             Server.Start(port);
             SocialFishing.Balancer.PlayServerAddressOverride = "http://127.0.0.1:" + port;
         }
+        System.Reflection.Assembly.Load("Game");
         foreach (var entry in Scenes.Table) Engine.SceneTable[entry.Key] = entry.Value;
         Engine.LoadScene(scene);
     }

@@ -176,7 +176,7 @@ namespace SocialFishing
 			screen.Script.SetDescription(Localization.Translate("IDS_DIALOG_STOCK_MESSAGE", item.XmlModel.Name));
 			screen.Script.SetButtonLable(Localization.Translate("IDS_CONTINUE"));
 			screen.Script.SetIcon (item.XmlModel.Image.Path);
-			screen.Script.SetStyle(false);
+			screen.Script.SetStyle(false, 0);
 			// One handler serves both the dismiss and continue events. It hides the dialog and
 			// then removes the root element, so this throwaway popup leaves nothing behind in the
 			// container.

@@ -225,7 +225,7 @@ namespace SocialFishing.ShopAndInventory
 			}
 		}
 
-		public static void FillActionSheetWithAdditionalLocks(iGUISmartPrefab_ActionSheet sheet, AdditionalLockReason[] additionalLocks){
+		public static void FillActionSheetWithAdditionalLocks(iGUISmartPrefab_ActionSheet sheet, params AdditionalLockReason[] additionalLocks){
 			if (additionalLocks != null) {
 				foreach (AdditionalLockReason reason in additionalLocks) {
 					sheet.AddLabel (reason.LongDescription);
