@@ -15,7 +15,7 @@ public class DelayedRoutineManager : GameObjectGameSingleton<DelayedRoutineManag
 	/// <summary>
 	/// Returns the id that CancelAndRemoveDelayedRoutine takes.
 	/// </summary>
-	public int RunDelayed(Action action, int delayMilliseconds)
+	public int RunDelayed(Action action, long delayMilliseconds)
 	{
 		int id = ++m_lastRoutineId;
 		m_routines[id] = StartCoroutine(RunAfter(id, action, delayMilliseconds / 1000f));

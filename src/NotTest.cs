@@ -1,9 +1,7 @@
 using UnityEngine;
 
 using System;
-using GameTime;
 using UnityEngine;
-using com.solremex.component;
 
 public class NotTest : MonoBehaviour {
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SocialFishing;
 using SocialFishing.Catalog;
-using SocialFishing.Errors;
 using SocialFishing.UserProfile;
 using SocialFishing.UserSession;
 using IxleNor;

@@ -1,7 +1,6 @@
 using System;
 using SocialFishing;
 using SocialFishing.Catalog;
-using SocialFishing.Errors;
 using SocialFishing.UserProfile;
 using SocialFishing.UserSession;
 using IxleNor;

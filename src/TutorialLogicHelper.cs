@@ -4,18 +4,8 @@ using iGUI;
 using log4net;
 using SocialFishing;
 using SocialFishing.Catalog;
-using SocialFishing.DataExchange;
-using SocialFishing.DebugPanel;
-using SocialFishing.GUI.Screens;
 using SocialFishing.UserProfile;
-using SocialFishing.Network;
-using SocialFishing.Flow;
 using SocialFishing.Common;
-using SocialFishing.Achievements;
-using SocialFishing.GUI.Controls;
-using SocialFishing.Mailbox;
-using SocialFishing.UserProfile.ActionHandlers;
-using SocialFishing.Gifts;
 
 /// <summary>
 /// Tracks which tutorial section and page the player is on and moves through the pages as the GUI

@@ -4,14 +4,11 @@ using UnityEngine;
 using log4net;
 
 
-using SocialFishing.GameModel ;
 using SocialFishing.Common;
 using SocialFishing.Catalog;
 using SocialFishing.Resources;
 using IxleNor;
 using IxleNor.Common;
-using IxleNor.Exitable;
-using IxleNor.iGUI;
 using SocialFishing;
 
 

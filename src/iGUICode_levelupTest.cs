@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using SocialFishing.UserProfile;
 using SocialFishing.Catalog;
-using SocialFishing.UI;
-using SocialFishing.UI.Components;
 
 /// <summary>
 /// Debug screen that opens the level-up popup for a level 2 test profile.

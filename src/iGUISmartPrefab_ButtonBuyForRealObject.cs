@@ -1,6 +1,5 @@
 using UnityEngine;
 using iGUI;
-using iGUI.iGUIScripts;
 
 /// <summary>
 /// Real-money purchase button: product picture, "Nx" count, price text and a caption that reads

@@ -1,6 +1,5 @@
 using UnityEngine;
 using iGUI;
-using iGUI.iGUIScripts;
 
 /// <summary>
 /// Green accept button for messages; its root element is the container, not the button.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SocialFishing;
 using iGUI;
-using iGUI.iGUIScripts;
 
 /// <summary>
 /// Fishing action button whose caption follows the catch stage: cast, then pull, then release.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using com.google.inject;
 using SocialFishing;
 using SocialFishing.ShopAndInventory;
 using SocialFishing.Catalog;

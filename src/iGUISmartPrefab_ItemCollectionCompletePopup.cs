@@ -2,7 +2,6 @@ using UnityEngine;
 using iGUI;
 using SocialFishing.Catalog;
 using SocialFishing.Common;
-using SocialFishing.CommonLib;
 
 #pragma warning disable 114
 

@@ -5,7 +5,6 @@ using log4net;
 using SocialFishing.Catalog;
 using SocialFishing.Catalog.XMLModel;
 using SocialFishing.Common;
-using SocialFishing.CommonLib;
 
 #pragma warning disable 114
 

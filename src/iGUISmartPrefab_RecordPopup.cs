@@ -1,6 +1,4 @@
 using iGUI;
-using BridaRio;
-using Model = SocialFishing.Model;
 
 public class iGUISmartPrefab_RecordPopup : iGUISmartPrefab_RecordPopupBase
 {

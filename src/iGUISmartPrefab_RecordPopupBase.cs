@@ -5,7 +5,6 @@ using UnityEngine;
 using SocialFishing.Catalog;
 using SocialFishing.Common;
 using System;
-using JsonFx.Json;
 using SocialFishing.UserProfile;
 using SocialFishing.Management;
 using Minigame;

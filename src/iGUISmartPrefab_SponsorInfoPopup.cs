@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SocialFishing.View;
 using iGUI;
 using SocialFishing.Catalog.XMLModel;
 

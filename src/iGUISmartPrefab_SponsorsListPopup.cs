@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using iGUI;
 using SocialFishing.Catalog.XMLModel;
-using SocialFishing.View;
 
 public class iGUISmartPrefab_SponsorsListPopup : SmartObjectBase, IDialog {
 

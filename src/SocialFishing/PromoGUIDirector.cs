@@ -6,7 +6,6 @@ using System.Diagnostics;
 using iGUI;
 
 using SocialFishing.UserProfile.JSONModel;
-using SocialFishing.RoomModel;
 using IxleNor;
 using SocialFishing.Common;
 using SocialFishing.Quests;

@@ -1,7 +1,6 @@
 using System;
 using iGUI;
 using SocialFishing.Catalog.XMLModel;
-using SocialFishing.GUI.Screens;
 
 namespace SocialFishing
 {

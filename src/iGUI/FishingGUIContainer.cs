@@ -6,11 +6,8 @@ using iGUI;
 
 using Minigame;
 
-using PrilaVik;
 using SocialFishing;
 using SocialFishing.Catalog;
-using SocialFishing.Files;
-using SocialFishing.Services;
 using SocialFishing.Common;
 
 
