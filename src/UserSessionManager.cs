@@ -125,6 +125,8 @@ public class UserSessionManager : GameObjectGameSingleton<UserSessionManager>
         {
             LOG.Info("New player, the starter profile is made");
             result.Profile = new UPUser(result.UserId);
+            // As the profile upgrade does, a player with no name gets the placeholder name.
+            result.Profile.Profile.Name = Localization.Translate("IDS_GUEST_PROFILE_INCOGNITO");
         }
         UserProfileManager.GetInstance().SetProfile(result.Profile);
         if (isNewPlayer)

@@ -131,6 +131,12 @@ namespace UnityEngine
             {
                 if (f.IsInitOnly || f.IsNotSerialized || !typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
                 if (f.GetValue(owner) is Object current && current) continue;
+                // iGUI keeps a scene's code-behind script on its root element, which holds all the others.
+                if (typeof(iGUI.iGUIRoot).IsAssignableFrom(f.FieldType) && owner.GetComponent<iGUI.iGUIRoot>() == null)
+                {
+                    f.SetValue(owner, AddComponent(owner.gameObject, f.FieldType, false));
+                    continue;
+                }
                 var go = new GameObject(f.Name, owner.gameObject.m_isAsset);
                 go.transform.SetParent(owner.transform, false);
                 Component c = f.FieldType == typeof(Transform) ? go.transform : AddComponent(go, f.FieldType, false);
@@ -235,6 +241,16 @@ namespace UnityEngine
 
         #region Frame
 
+        static void StartScripts(MonoBehaviour[] scripts)
+        {
+            foreach (var mb in scripts)
+            {
+                if (mb.m_started || !mb.m_awoken || !Runs(mb)) continue;
+                mb.m_started = true;
+                if (SendMessage(mb, "Start") is IEnumerator routine && mb.gameObject.activeInHierarchy) mb.StartCoroutine(routine);
+            }
+        }
+
         /// <summary>One frame: Start, Update, Invoke timers, coroutines, LateUpdate, OnGUI, deferred Destroy, pending level load.</summary>
         public static void Frame()
         {
@@ -245,16 +261,13 @@ namespace UnityEngine
             GuiButtons.Clear();
 
             var scripts = s_objects.ToArray().SelectMany(go => go.m_components.OfType<MonoBehaviour>()).Where(mb => mb.m_awoken).ToArray();
-            foreach (var mb in scripts)
-            {
-                if (mb.m_started || !Runs(mb)) continue;
-                mb.m_started = true;
-                if (SendMessage(mb, "Start") is IEnumerator routine && mb.gameObject.activeInHierarchy) mb.StartCoroutine(routine);
-            }
+            StartScripts(scripts);
             Run(scripts, "Update");
             foreach (var inv in s_invokes.Where(i => i.At <= Time.time).ToArray())
             {
                 s_invokes.Remove(inv);
+                // A script added during this frame gets its Start before its first invoke, as in Unity.
+                if (inv.Owner && !inv.Owner.m_started) StartScripts(new[] { inv.Owner });
                 if (inv.Owner) SendMessage(inv.Owner, inv.Method);
             }
             foreach (var co in s_coroutines.ToArray())
