@@ -27,7 +27,7 @@ static class Program
             if (Time.frameCount % 10 == 0)
             {
                 string view = View();
-                if (view != shown) Console.Write(shown = view);
+                if (view != shown) Console.Write(Changes(shown, shown = view));
                 string line;
                 if (input.TryTake(out line)) Command(line.Trim());
                 else if (input.IsCompleted) break;
@@ -65,6 +65,16 @@ static class Program
         foreach (var root in Engine.Objects.Where(o => o && o.transform.parent == null && o.activeInHierarchy)) Describe(root.transform, 0, sb);
         foreach (var label in Engine.GuiButtons) sb.Append("[GUI.Button] ").Append(label).Append('\n');
         return sb.ToString();
+    }
+
+    /// <summary>The whole view when elements came or went, else only the lines whose label changed.</summary>
+    static string Changes(string before, string now)
+    {
+        var a = (before ?? "").Split('\n');
+        var b = now.Split('\n');
+        Func<string, string> shape = l => l.Split('"')[0];
+        if (a.Length != b.Length || a.Where((l, i) => shape(l) != shape(b[i])).Any()) return now;
+        return string.Concat(b.Where((l, i) => l != a[i]).Select(l => "~ " + l.TrimStart() + "\n"));
     }
 
     static void Describe(Transform t, int depth, StringBuilder sb)

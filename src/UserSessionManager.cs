@@ -127,6 +127,9 @@ public class UserSessionManager : GameObjectGameSingleton<UserSessionManager>
             result.Profile = new UPUser(result.UserId);
             // As the profile upgrade does, a player with no name gets the placeholder name.
             result.Profile.Profile.Name = Localization.Translate("IDS_GUEST_PROFILE_INCOGNITO");
+            // The guest login routine marks only a parsed profile as a guest's; a new guest is marked here.
+            if (result.Type == USBaseLoginResult.LoginType.Guest)
+                LocalAccountCredentials.GetInstance().SetGuestFlag(true);
         }
         UserProfileManager.GetInstance().SetProfile(result.Profile);
         if (isNewPlayer)

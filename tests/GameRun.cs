@@ -75,6 +75,17 @@ public static class GameRun
         Assert.True(element != null && element.click(), "nothing to click named " + name);
     }
 
+    /// <summary>Runs frames, closing each popup that shows (its cross button), until the condition holds.</summary>
+    public static bool CloseDialogsUntil(Func<bool> condition, int seconds = 20)
+    {
+        return RunUntil(() =>
+        {
+            var cross = Find<iGUIButton>("crossButton");
+            if (cross != null && cross.isClickable) cross.click();
+            return condition();
+        }, seconds);
+    }
+
     public static string Label(string name)
     {
         var e = Find<iGUIElement>(name);

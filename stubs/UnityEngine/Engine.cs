@@ -305,7 +305,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets pending work (a fresh engine, e.g. between tests).</summary>
         public static void Reset()
         {
-            foreach (var go in s_objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
+            // OnDestroy may make new objects (a singleton asked for again): those go too.
+            for (int i = 0; i < 5 && s_objects.Count > 0; i++)
+                foreach (var go in s_objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
             s_objects.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_toDestroy.Clear();
             s_pendingLevel = null; PendingGuiClick = null; QuitRequested = false; GuiButtons.Clear();
         }
