@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using iGUI;
 using UnityEngine;
@@ -20,6 +21,7 @@ public static class GameRun
     public static void Start(string scene = "startup", bool newDevice = true)
     {
         Engine.Reset();
+        NewProcess();
         if (newDevice)
             Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Directory.CreateTempSubdirectory("prefs").FullName);
         if (Server == null)
@@ -35,6 +37,21 @@ public static class GameRun
         System.Reflection.Assembly.Load("Game");
         foreach (var entry in Scenes.Table) Engine.SceneTable[entry.Key] = entry.Value;
         Engine.LoadScene(scene);
+    }
+
+    /// <summary>
+    /// Each start is a new process: a class whose statics still hold an engine object of the last run
+    /// starts again (those objects and its own instance are forgotten).
+    /// </summary>
+    static void NewProcess()
+    {
+        const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        foreach (var type in typeof(UserProfileManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            var fields = type.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
+            if (!fields.Any(f => f.GetValue(null) is UnityEngine.Object)) continue;
+            foreach (var f in fields.Where(f => f.GetValue(null) is UnityEngine.Object || f.FieldType == type)) f.SetValue(null, null);
+        }
     }
 
     /// <summary>Runs frames until the condition holds; false when it never did.</summary>

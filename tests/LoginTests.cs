@@ -32,4 +32,14 @@ public class LoginTests
         Assert.True(GameRun.RunUntil(OnFishery), "the saved guest was not logged in again");
         Assert.Equal(user.UserId, UserProfileManager.GetInstance().GetUserID());
     }
+
+    [Fact]
+    public void SocialSignInArrivesAtTheFisheryAsTheSignedInIdentity()
+    {
+        GameRun.Start();
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginFacebookButton") != null), "no login screen");
+        GameRun.Click("loginFacebookButton");
+        Assert.True(GameRun.RunUntil(OnFishery), "no fishery after the social sign-in");
+        Assert.Equal("fbk:" + FBCommonBinding.Shared().getAccessToken().Substring("local:".Length), UserProfileManager.GetInstance().GetUserID());
+    }
 }

@@ -25,6 +25,7 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         /// <summary>Raised for each exception the engine logs (Debug.LogException).</summary>
         public static event LogCallback logMessageReceived;
+        internal static void ResetLog() { logMessageReceived = null; }
         internal static void RaiseLog(string condition, string stackTrace, LogType type) { var h = logMessageReceived; if (h != null) h(condition, stackTrace, type); }
     }
 }

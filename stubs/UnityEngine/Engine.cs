@@ -310,6 +310,7 @@ namespace UnityEngine
                 foreach (var go in s_objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
             s_objects.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_toDestroy.Clear();
             s_pendingLevel = null; PendingGuiClick = null; QuitRequested = false; GuiButtons.Clear();
+            Application.ResetLog();
         }
 
         #endregion
