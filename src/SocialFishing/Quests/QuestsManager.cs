@@ -26,6 +26,7 @@ namespace SocialFishing.Quests
         private Action m_shownScreen;
         private HashSet<string> m_newQuests = new HashSet<string>();
         private HashSet<string> m_questsOnPanel = new HashSet<string>();
+        private bool m_progressChanged;
 
         protected override void InitSingletonInstance()
         {
@@ -143,7 +144,9 @@ namespace SocialFishing.Quests
                 m_guiDirector.SetQuestPanelObjectProgress(id, controller.ResolvedQuestConditionsCount);
                 m_guiDirector.SetQuestsPanelObjectHintUpdated(id);
             }
-            UserProfileManager.GetInstance().UpdateProfile();
+            // Saved on the next frame: a save raises UserProfileWasUpdated, which the condition
+            // controllers handle, and this call comes from inside one of them.
+            m_progressChanged = true;
         }
 
         /// <summary>
@@ -239,9 +242,22 @@ namespace SocialFishing.Quests
             m_shownScreen();
         }
 
+        /// <summary>
+        /// The next screen comes on the next frame: a window closes after its callback has run, and
+        /// the intro window is reused.
+        /// </summary>
         private void OnScreenClosed()
         {
             m_shownScreen = null;
+        }
+
+        private void Update()
+        {
+            if (m_progressChanged)
+            {
+                m_progressChanged = false;
+                UserProfileManager.GetInstance().UpdateProfile();
+            }
             ShowNextScreen();
         }
 
