@@ -26,7 +26,12 @@ public class QuestsTests
     public void NewPlayersWelcomePaysOnContinue_ThenTheCatchQuestAppears_AndThreeCatchesPayItsReward()
     {
         ToFishery();
-        Assert.True(GameRun.RunUntil(() => GameRun.Label("informationPopup") == "Welcome"), "no welcome quest");
+        Assert.True(GameRun.RunUntil(() =>
+        {
+            var lottery = GameRun.Find<iGUIButton>("lotteryCrossButton");
+            if (lottery != null && lottery.isClickable) lottery.click();
+            return GameRun.Label("informationPopup") == "Welcome";
+        }), "no welcome quest");
         int coins = Manager.GetProfile().Profile.Coins;
         GameRun.Click("continueButton");
         Assert.True(GameRun.RunUntil(() => GameRun.Label("informationPopup") == "Catch your first fish"), "no intro of the next quest");
@@ -41,14 +46,18 @@ public class QuestsTests
         for (int i = 0; i < 3; i++)
             GameEventsManager.SharedInstance.OnFishWasCaught(species, false, false, 1f, null, null, null, null, null, null);
         Assert.True(GameRun.RunUntil(() => Done("quest.qFishingCatchingTutorial")), "not completed");
+        int lotteryPrize = 0;
         Assert.True(GameRun.CloseDialogsUntil(() =>
         {
+            // The daily lottery may show in between; what it pays is counted apart.
             var lottery = GameRun.Find<iGUIButton>("lotteryCrossButton");
+            int before = Manager.GetProfile().Profile.Coins;
             if (lottery != null && lottery.isClickable) lottery.click();
+            lotteryPrize += Manager.GetProfile().Profile.Coins - before;
             return GameRun.Find<iGUIButton>("questCompleteCrossButton") != null;
         }), "no prize screen");
         Assert.True(Done("quest.qFishingCatchingTutorial") && !HasQuest("quest.qFishingCatchingTutorial"));
-        Assert.Equal(coins + 50, Manager.GetProfile().Profile.Coins);
+        Assert.Equal(coins + 50 + lotteryPrize, Manager.GetProfile().Profile.Coins);
         Assert.Equal(experience + 10, Manager.GetProfile().Profile.Experience);
         // The next quest is triggered by the completed one.
         Assert.True(HasQuest("quest.qBuildCafe"));
