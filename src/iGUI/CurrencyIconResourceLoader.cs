@@ -13,11 +13,11 @@ namespace iGUI
 		}
 
 		/// <summary>
-		/// Null when the resource is missing, as Resources.Load gives.
+		/// The blank placeholder (Art/blank) while the icon's art is missing.
 		/// </summary>
 		public static Texture2D GetTextureForCurrency(Currency currency, CurrencyResourceSize size)
 		{
-			return Resources.Load(GetResourceNameForCurrency(currency, size), typeof(Texture2D)) as Texture2D;
+			return (Resources.Load(GetResourceNameForCurrency(currency, size), typeof(Texture2D)) ?? Resources.Load("Art/blank", typeof(Texture2D))) as Texture2D;
 		}
 	}
 }
