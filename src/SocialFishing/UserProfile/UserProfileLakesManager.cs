@@ -252,9 +252,11 @@ namespace SocialFishing.UserProfile
             GetCostToFinish(population, RemovingTime, out amount, out currency);
         }
 
+        /// <summary>
+        /// Finishes nothing: the lake window asks this of a population it has just seen breeding or removing.
+        /// </summary>
         private void GetCostToFinish(UPFishPopulation population, TimeSpan total, out int amount, out Currency currency)
         {
-            FinishElapsedProcesses();
             TimeSpan left = total - (MainTimer.Now - population.GrowthTime);
             amount = UserProfileResourcesHelper.GetMoneyToFinishTimedAction(left, ProfileManagerConstants.MoneyToFinishBreedingOrRemovingBase);
             currency = Currency.Money;
