@@ -47,6 +47,15 @@ public class MOSite : MonoBehaviour
         get { return GameObjectSceneSingleton<ManagementLogicDirector>.GetInstance().GUIDirector; }
     }
 
+    /// <summary>
+    /// Breeding and removing whose time ran out finish here, before the frame's screens read the lakes.
+    /// </summary>
+    private void Update()
+    {
+        if (!VisitorMode)
+            UserProfileManager.GetInstance().Lakes.FinishElapsedProcesses();
+    }
+
     public static MOSite Create(SiteViewController siteView, iGUIContainer container, bool visitorMode)
     {
         MOSite site = container.gameObject.AddComponent<MOSite>();

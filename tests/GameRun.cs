@@ -40,18 +40,15 @@ public static class GameRun
     }
 
     /// <summary>
-    /// Each start is a new process: a class whose statics still hold an engine object of the last run
-    /// starts again (those objects and its own instance are forgotten).
+    /// Each start is a new process: the game's singletons (a static field of its own class) and the
+    /// engine objects its statics still hold from the last run are forgotten.
     /// </summary>
     static void NewProcess()
     {
         const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         foreach (var type in typeof(UserProfileManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-        {
-            var fields = type.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
-            if (!fields.Any(f => f.GetValue(null) is UnityEngine.Object)) continue;
-            foreach (var f in fields.Where(f => f.GetValue(null) is UnityEngine.Object || f.FieldType == type)) f.SetValue(null, null);
-        }
+            foreach (var f in type.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                if (f.FieldType == type || f.GetValue(null) is UnityEngine.Object) f.SetValue(null, null);
     }
 
     /// <summary>Runs frames until the condition holds; false when it never did.</summary>

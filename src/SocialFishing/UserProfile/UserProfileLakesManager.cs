@@ -358,7 +358,7 @@ namespace SocialFishing.UserProfile
         /// <summary>
         /// Finishes every breeding and removing whose time has run out, saving once if any did.
         /// </summary>
-        private void FinishElapsedProcesses()
+        public void FinishElapsedProcesses()
         {
             if (Profile == null)
                 return;
