@@ -202,7 +202,7 @@ namespace iGUI
 					return false;
 				for (iGUIContainer parent = container; parent != null; parent = parent.container)
 				{
-					if (!parent.enabled)
+					if (!parent.enabled || parent.passive)
 						return false;
 				}
 				return true;
