@@ -95,7 +95,14 @@ namespace SocialFishing.UserProfile
 
         public void GetSellPrice(UPFish fish, out int price, out Currency currency)
         {
-            // The fish price depends on species, weight and roe, and is floored to whole coins.
+            // The fish price depends on species, weight and roe, and is floored to whole coins; a
+            // unique fish sells for its fixed price in shiners, as on the fishing screen.
+            if (fish.Species.IsUnique)
+            {
+                price = Mathf.RoundToInt(fish.Species.XmlModel.SellingPrice);
+                currency = Currency.Money;
+                return;
+            }
             price = Mathf.FloorToInt(MiscLogicHelper.GetFishSellPrice(fish.Species, fish.Weight, fish.Roe));
             currency = Currency.Coins;
         }
@@ -179,7 +186,7 @@ namespace SocialFishing.UserProfile
             Debug.Assert(countableItem != null, "Item is not IUPCountableItem", "Item: {0}", item);
             // A countable purchase is charged per pack, so the amount is turned into a number of
             // packs before the cost is checked and deducted.
-            float baseItemPacks = countableItem.Amount / countableItem.CountableType.PackSize;
+            float baseItemPacks = (float)countableItem.Amount / countableItem.CountableType.PackSize;
             LOG.DebugFormat("Buying countable item: {0}, {1}x{2} packs", item, baseItemPacks, countableItem.CountableType.PackSize);
             Debug.Assert((int)(baseItemPacks) == baseItemPacks,
                 "Trying to buy not full pack of items");
