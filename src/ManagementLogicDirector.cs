@@ -29,6 +29,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
     private TutorialLogicHelper m_tutorial;
     private RecordsLogicHelper m_records;
     private LotteryGUIDirector m_lottery;
+    private int m_level;
 
     #region Public members
 
@@ -79,6 +80,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
 
     private void OnDestroy()
     {
+        GameEventsManager.SharedInstance.UserProfileWasUpdated -= OnUserProfileWasUpdated;
         if (m_emergencyHandler != null)
         {
             m_emergencyHandler.Die();
@@ -127,6 +129,8 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         FriendsGUIDirector.FriendClicked += OnFriendClicked;
         FriendsManager.GetInstance().SetGUIDirector(FriendsGUIDirector);
         ShowFriends();
+        m_level = UserProfileManager.GetInstance().GetProfile().Profile.Level;
+        GameEventsManager.SharedInstance.UserProfileWasUpdated += OnUserProfileWasUpdated;
 
         m_tutorial = new TutorialLogicHelper(HELPERS_ID);
         m_tutorial.SetGUIDirector(new TutorialGUIDirector(GUIDirector));
@@ -214,6 +218,48 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
             SocialFishing.FBDialogs.ShareingHelper.ShareLotteryReward(() => takePrize(prizeScreen), () => m_lottery.EnableLotteryPrize(prizeScreen),
                 error => SocialFishing.FBDialogs.ShareingHelper.HandleErrorWithMessage("ShareLotteryReward", error, m_lottery.m_messagesGUI, () => m_lottery.EnableLotteryPrize(prizeScreen)));
         });
+    }
+
+    #endregion
+
+    #region Level-up
+
+    /// <summary>
+    /// A level gained on this screen (a reward, an experience pack) shows the level-up popup; as
+    /// on the fishing screen, each level-up seen pays one shiner.
+    /// </summary>
+    private void OnUserProfileWasUpdated(UPProfile profile)
+    {
+        int level = m_level;
+        m_level = profile.Level;
+        if (profile.Level > level)
+        {
+            UserProfileManager.GetInstance().Resource.ChangeMoney(1);
+            ShowLevelUp(profile);
+        }
+    }
+
+    private void ShowLevelUp(UPProfile profile)
+    {
+        PopupController<iGUISmartPrefab_LevelupPopup> popup = GUIDirector.ShowLevelUpScreen();
+        popup.Dialog.SetNewLevelValue(profile.Level);
+        popup.Dialog.SetUnlockedItems(profile);
+        popup.Dialog.ShareButtonClicked += sender =>
+        {
+            if (UserSessionManager.GetInstance().IsUserAGuest())
+            {
+                GUIDirector.Messages.ShowFacebookRequiredDialog();
+                return;
+            }
+            iGUIElement root = popup.Dialog.GetRootElement();
+            root.passive = true;
+            SocialFishing.FBDialogs.ShareingHelper.ShareNewLevel(profile.Level, () =>
+            {
+                UserProfileManager.GetInstance().Resource.ReceiveSharingReward();
+                popup.Hide();
+            }, () => root.passive = false,
+            error => SocialFishing.FBDialogs.ShareingHelper.HandleErrorWithMessage("ShareNewLevel", error, GUIDirector.Messages, () => root.passive = false));
+        };
     }
 
     #endregion
