@@ -416,8 +416,12 @@ public class FriendsManager : GameObjectGameSingleton<FriendsManager>
         {
             if (evnt is UPGiftEvent)
             {
-                m_messages.Add((UPGiftEvent)evnt);
-                messagesChanged = true;
+                // Fetched again after a scene change: the gift is among the messages already.
+                if (!m_messages.Any(message => message.ID == evnt.ID))
+                {
+                    m_messages.Add((UPGiftEvent)evnt);
+                    messagesChanged = true;
+                }
             }
             else if (m_gui == null)
             {

@@ -29,6 +29,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
     private TutorialLogicHelper m_tutorial;
     private RecordsLogicHelper m_records;
     private LotteryGUIDirector m_lottery;
+    private bool m_newMessages;
 
     #region Public members
 
@@ -91,6 +92,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         {
             FriendsGUIDirector.Reset();
             FriendsManager.GetInstance().SetGUIDirector(null);
+            FriendsManager.GetInstance().MessagesChanged -= OnMessagesChanged;
         }
     }
 
@@ -153,6 +155,8 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         m_records.SetGUIDirector(new RecordsGUIDirector(GUIDirector, messages));
         m_lottery = new LotteryGUIDirector(GUIDirector, messages);
         ClientsLogicHelper.Create(ClientsGUIDirector);
+        FriendsManager.GetInstance().MessagesChanged += OnMessagesChanged;
+        OnMessagesChanged();
     }
 
     #region Owner mode
@@ -177,6 +181,10 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         else if (m_sponsors.IsNewSponsorAvailable())
         {
             m_sponsors.ShowNewSponsorScreen();
+        }
+        else if (m_newMessages)
+        {
+            ShowMessages();
         }
     }
 
@@ -255,7 +263,63 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         {
             FriendsGUIDirector.HideFriendPopup(popup);
             VisitFriend(friendId);
-        }, popup => FriendsGUIDirector.HideFriendPopup(popup));
+        }, popup => FriendsGUIDirector.HideFriendPopup(popup), popup =>
+        {
+            FriendsGUIDirector.HideFriendPopup(popup);
+            ShowSendGift(friendId);
+        });
+    }
+
+    /// <summary>
+    /// The player chooses one of the unlocked gifts for the friend; it is sent at once, or the
+    /// alert tells that the friend's gift of the day is spent.
+    /// </summary>
+    private void ShowSendGift(string friendId)
+    {
+        UPFriend friend = UserProfileManager.GetInstance().Friends.GetFriendById(friendId);
+        var popup = SmartPrefab<iGUISmartPrefab_SendGiftPopup>.Create(GUIDirector.GetContainerToDisplay());
+        System.Action hide = () =>
+        {
+            GUIDirector.HideDialog(popup.Script);
+            popup.GuiElement.RemoveFromParent();
+        };
+        popup.Script.Dismissed += dialog => hide();
+        popup.Script.SetGifts(FriendsManager.GetInstance().GetAvailableGifts(), gift =>
+        {
+            hide();
+            if (friend == null || !FriendsManager.GetInstance().SendGift(friend, gift, () => { }, () => FriendsGUIDirector.ShowLostConnection()))
+            {
+                GUIDirector.Messages.ShowAlert(Localization.Translate("IDS_GIFT_LIMIT"));
+            }
+        });
+        GUIDirector.ShowPopup(popup.Script);
+    }
+
+    /// <summary>
+    /// The gifts received, each to accept or throw away.
+    /// </summary>
+    private void ShowMessages()
+    {
+        m_newMessages = false;
+        var popup = SmartPrefab<iGUISmartPrefab_MessagesPopup>.Create(GUIDirector.GetContainerToDisplay());
+        popup.Script.Dismissed += dialog =>
+        {
+            GUIDirector.HideDialog(popup.Script);
+            popup.GuiElement.RemoveFromParent();
+        };
+        foreach (UPGiftEvent message in FriendsManager.GetInstance().Messages)
+        {
+            UPGiftEvent each = message;
+            Gift gift = CatalogManager.Shared.GiftsManager.GetGift(each.GiftId);
+            popup.Script.AddMessage(Localization.Translate("IDS_MESSAGE_GIFT", each.UserName, gift != null ? gift.XmlModel.Title : each.GiftId),
+                () => FriendsManager.GetInstance().AcceptGift(each), () => FriendsManager.GetInstance().DeclineGift(each));
+        }
+        GUIDirector.ShowPopup(popup.Script);
+    }
+
+    private void OnMessagesChanged()
+    {
+        m_newMessages = FriendsManager.GetInstance().Messages.Length > 0;
     }
 
     /// <summary>

@@ -1,8 +1,9 @@
+using System;
 using UnityEngine;
 using iGUI;
 
 [AddComponentMenu("Smart/Popup/MessageCellObject")]
-public class iGUISmartPrefab_MessageCellObject : MonoBehaviour
+public class iGUISmartPrefab_MessageCellObject : SmartObjectBase
 {
     [HideInInspector]
     public iGUIPanel messageCell;
@@ -19,6 +20,9 @@ public class iGUISmartPrefab_MessageCellObject : MonoBehaviour
 
     private static iGUISmartPrefab_MessageCellObject instance;
 
+    private Action m_accept;
+    private Action m_decline;
+
     void Awake()
     {
         instance = this;
@@ -30,9 +34,18 @@ public class iGUISmartPrefab_MessageCellObject : MonoBehaviour
     }
 
     /// <summary>
-    /// No click handlers are wired here, so the buttons do nothing from this script.
+    /// The accept button takes the message, the cross throws it away.
     /// </summary>
-    public void Start()
+    protected override void Init()
     {
+        iGUIButtonActionWrapper.WrapButtonClickCallback(AcceptButton, caller => m_accept());
+        iGUIButtonActionWrapper.WrapButtonClickCallback(crossButton, caller => m_decline());
+    }
+
+    public void SetMessage(string text, Action accept, Action decline)
+    {
+        requestLabel.label.text = text;
+        m_accept = accept;
+        m_decline = decline;
     }
 }

@@ -1,8 +1,9 @@
+using System;
 using UnityEngine;
 using iGUI;
 
 [AddComponentMenu("Smart/Popup/MessagesPopup")]
-public class iGUISmartPrefab_MessagesPopup : MonoBehaviour
+public class iGUISmartPrefab_MessagesPopup : SmartObjectBase, IDismissableDialog
 {
     [HideInInspector]
     public iGUIButton messagesCrossButton;
@@ -12,6 +13,8 @@ public class iGUISmartPrefab_MessagesPopup : MonoBehaviour
     public iGUIScrollView messagesSV;
 
     private static iGUISmartPrefab_MessagesPopup instance;
+
+    public event Action<IDismissableDialog> Dismissed;
 
     void Awake()
     {
@@ -23,15 +26,41 @@ public class iGUISmartPrefab_MessagesPopup : MonoBehaviour
         return instance;
     }
 
-    public void Start()
+    protected override void Init()
     {
         iGUIButtonActionWrapper.WrapButtonClickCallback(messagesCrossButton, OnCrossButtonClick);
     }
 
+    public iGUIElement GetRootElement()
+    {
+        return messagesPopup;
+    }
+
+    public void OnShow()
+    {
+        GameObjectGameSingleton<AudioManager>.GetInstance().PlaySound(AudioManager.Effects.OtherPopups);
+    }
+
+    public void OnHide()
+    {
+    }
+
     /// <summary>
-    /// The close click is handled here but does nothing.
+    /// Adds a message cell; its accept or cross button answers it and takes the cell away.
+    /// </summary>
+    public void AddMessage(string text, Action accept, Action decline)
+    {
+        var cell = SmartPrefab<iGUISmartPrefab_MessageCellObject>.Create(messagesSV);
+        cell.Script.SetMessage(text, () => { cell.GuiElement.RemoveFromParent(); accept(); }, () => { cell.GuiElement.RemoveFromParent(); decline(); });
+    }
+
+    /// <summary>
+    /// The cross closes the popup; messages not answered stay.
     /// </summary>
     public void OnCrossButtonClick(iGUIElement caller)
     {
+        if (Dismissed != null)
+            Dismissed(this);
+        GameObjectGameSingleton<AudioManager>.GetInstance().PlaySound(AudioManager.Effects.ButtonClick);
     }
 }

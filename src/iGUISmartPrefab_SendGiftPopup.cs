@@ -1,7 +1,9 @@
+using System;
 using UnityEngine;
 using iGUI;
+using SocialFishing.Catalog;
 
-public class iGUISmartPrefab_SendGiftPopup : MonoBehaviour 
+public class iGUISmartPrefab_SendGiftPopup : SmartObjectBase, IDismissableDialog
 {
 	[HideInInspector]
 	public iGUIPanel sendGiftPopup;
@@ -23,6 +25,8 @@ public class iGUISmartPrefab_SendGiftPopup : MonoBehaviour
 	/// </summary>
 	private static iGUISmartPrefab_SendGiftPopup instance;
 	
+	public event Action<IDismissableDialog> Dismissed;
+
 	void Awake()
 	{
 		instance = this;
@@ -36,16 +40,43 @@ public class iGUISmartPrefab_SendGiftPopup : MonoBehaviour
 		return instance;
 	}
 	
-	/// <summary>
-	/// The close button is wired in Start instead of Awake, so clicks only reach this handler after
-	/// the first frame.
-	/// </summary>
-	public void Start()
+	protected override void Init()
 	{
 		iGUIButtonActionWrapper.WrapButtonClickCallback(sendGiftCrossButton, OnCrossButtonClick);
 	}
 	
+	public iGUIElement GetRootElement()
+	{
+		return sendGiftPopup;
+	}
+
+	public void OnShow()
+	{
+		GameObjectGameSingleton<AudioManager>.GetInstance().PlaySound(AudioManager.Effects.OtherPopups);
+	}
+
+	public void OnHide()
+	{
+	}
+
+	/// <summary>
+	/// One button a gift, labelled with its title; a click chooses that gift.
+	/// </summary>
+	public void SetGifts(Gift[] gifts, Action<Gift> chosen)
+	{
+		foreach (Gift gift in gifts)
+		{
+			Gift each = gift;
+			var button = SmartPrefab<iGUISmartPrefab_ButtonSmallGreenObject>.Create(giftSV);
+			button.Script.SetLabel(gift.XmlModel.Title);
+			button.Script.SetClickAction(() => chosen(each));
+		}
+	}
+
 	public void OnCrossButtonClick(iGUIElement caller)
 	{
+		if (Dismissed != null)
+			Dismissed(this);
+		GameObjectGameSingleton<AudioManager>.GetInstance().PlaySound(AudioManager.Effects.ButtonClick);
 	}
 }

@@ -281,7 +281,7 @@ namespace SocialFishing
 		/// The action sheet is created by PopupBase rather than the dialog display, so it is shown
 		/// even after Reset and is closed through HideFriendPopup, not HideNotCachedIDialog.
 		/// </summary>
-		public void ShowFriendPopup(iGUISmartPrefab_FriendObject sender, bool canVisit, bool canRemove, Action<PopupBase> onVisitClickCallback, Action<PopupBase> onRemoveClickCallback)
+		public void ShowFriendPopup(iGUISmartPrefab_FriendObject sender, bool canVisit, bool canRemove, Action<PopupBase> onVisitClickCallback, Action<PopupBase> onRemoveClickCallback, Action<PopupBase> onGiftClickCallback = null)
 		{
 			var friendPopup = PopupBase.Create<iGUISmartPrefab_ActionSheet>();
 			// Each lambda passes the sheet itself back so the callback can dismiss it; the
@@ -290,6 +290,8 @@ namespace SocialFishing
 			{
 				onVisitClickCallback(friendPopup.Script);
 			});
+			if (onGiftClickCallback != null)
+				friendPopup.Script.AddButton(Localization.Translate("IDS_BUTTON_SEND_GIFT"), true, () => onGiftClickCallback(friendPopup.Script));
 			friendPopup.Script.AddRedButton(Localization.Translate("IDS_BUTTON_REMOVE"), canRemove, () =>
 			{
 				onRemoveClickCallback(friendPopup.Script);
