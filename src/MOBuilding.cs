@@ -85,6 +85,10 @@ public class MOBuilding : MonoBehaviour
         }
         if (VisitorMode)
         {
+            // A visitor helps the friend in the building, as often a day as the friend allows.
+            UPFriend friend = UserProfileManager.GetInstance().Friends.GetFriendById(FriendVisitingManager.GetInstance().FriendUser.UserId);
+            if (friend != null && !FriendsManager.GetInstance().HelpFriend(friend))
+                m_site.GUIDirector.Messages.ShowAlert(Localization.Translate("IDS_HELP_LIMIT"));
             return;
         }
         foreach (BaseBuildingFeature feature in m_features)
