@@ -1,0 +1,171 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using iGUI;
+using SocialFishing.UserProfile;
+using Xunit;
+
+/// <summary>Issue 13: friends, visits, gifts, help and messages between two accounts on the server stand-in.</summary>
+public class FriendsTests
+{
+    static string s_a, s_b;
+
+    static bool OnFishery()
+    {
+        return Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null;
+    }
+
+    static UPProfile Profile { get { return UserProfileManager.GetInstance().GetProfile().Profile; } }
+
+    /// <summary>A new device signs in through the social sign-in stand-in as that identity; the player closes what the fishery shows.</summary>
+    static void SocialLogin(string id, string friends)
+    {
+        FBCommonBinding.TestUserId = id;
+        FBCommonBinding.TestUserFirstName = "Player" + id;
+        FBCommonBinding.TestUserFriends = friends;
+        GameRun.Start();
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginFacebookButton") != null), "no login screen");
+        GameRun.Click("loginFacebookButton");
+        Assert.True(GameRun.RunUntil(OnFishery), "no fishery after the social login of " + id);
+        CloseOtherPopupsUntil(() => false, 2);
+    }
+
+    /// <summary>Closes what the fishery shows by itself (what's new, lottery, quests), not a friend's popup or the messages.</summary>
+    static bool CloseOtherPopupsUntil(Func<bool> condition, int seconds = 20)
+    {
+        return GameRun.RunUntil(() =>
+        {
+            var cross = GameRun.Find<iGUIButton>("crossButton");
+            if (cross != null && cross.isClickable && Visible<iGUISmartPrefab_FriendPopup>(p => p.continueButton) == null && Visible<iGUISmartPrefab_MessageCellObject>(c => c.AcceptButton) == null)
+                cross.click();
+            return condition();
+        }, seconds);
+    }
+
+    /// <summary>The button of a visible script of that kind, null when none is shown.</summary>
+    static iGUIButton Visible<T>(Func<T, iGUIButton> button) where T : Component
+    {
+        return Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).Select(button).FirstOrDefault(b => GameRun.Visible(b));
+    }
+
+    static iGUISmartPrefab_FriendObject FriendSlot(Func<iGUISmartPrefab_FriendObject, bool> which)
+    {
+        return Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<iGUISmartPrefab_FriendObject>())
+            .FirstOrDefault(f => GameRun.Visible(f.friendButton) && which(f));
+    }
+
+    /// <summary>A typed click on the visible green button with that label (the action sheet's and gift popup's buttons share a name).</summary>
+    static void ClickLabelled(string text)
+    {
+        var button = Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<iGUISmartPrefab_ButtonSmallGreenObject>())
+            .FirstOrDefault(b => GameRun.Visible(b.button) && b.ButtonLabel.label.text == text);
+        Assert.True(button != null && button.button.click(), "nothing to click labelled " + text);
+        GameRun.Frames(2);
+    }
+
+    /// <summary>On A's fishery: opens the action sheet of friend B's slot.</summary>
+    static void ClickFriend(string id)
+    {
+        var slot = FriendSlot(f => f.FriendId == "fbk:" + id);
+        Assert.True(slot != null && slot.friendButton.click(), "no slot of friend " + id);
+        GameRun.Frames(2);
+    }
+
+    /// <summary>A asks B from a free friend slot; B accepts the request shown at the next start; A logs in again.</summary>
+    static void MakeFriends()
+    {
+        if (s_a != null) return;
+        string a = "7" + DateTime.UtcNow.Ticks % 1000000, b = "8" + DateTime.UtcNow.Ticks % 1000000;
+        SocialLogin(b, a);
+        SocialLogin(a, b);
+        var add = FriendSlot(f => f.addFriendPanel.enabled);
+        Assert.True(add != null && add.friendButton.click(), "no free friend slot");
+        Assert.True(GameRun.RunUntil(() => FriendSlot(f => f.pendingPanel.enabled && f.FriendId == "fbk:" + b) != null), "no pending friend");
+        GameRun.Frames(30);
+
+        SocialLogin(b, a);
+        Assert.True(CloseOtherPopupsUntil(() => Visible<iGUISmartPrefab_FriendPopup>(p => p.continueButton) != null), "no friend request shown");
+        Assert.True(Visible<iGUISmartPrefab_FriendPopup>(p => p.continueButton).click());
+        Assert.True(GameRun.RunUntil(() => Profile.Friends.IsObjectExists("fbk:" + a) && FriendSlot(f => f.neighbourPanel.enabled && f.FriendId == "fbk:" + a) != null), "B has no friend A");
+        GameRun.Frames(30);
+
+        SocialLogin(a, b);
+        Assert.True(GameRun.RunUntil(() => Profile.Friends.IsObjectExists("fbk:" + b) && FriendSlot(f => f.neighbourPanel.enabled && f.FriendId == "fbk:" + b) != null), "A has no friend B");
+        Assert.Empty(Profile.FriendRequests.Objects);
+        s_a = a; s_b = b;
+    }
+
+    [Fact]
+    public void AFriendRequestSentByOneAccountIsAcceptedByTheOther_AndBothSeeTheFriend()
+    {
+        s_a = null;
+        MakeFriends();
+        Assert.NotNull(GameRun.Server.GetProfile("fbk:" + s_a)["friends"].FirstOrDefault(f => (string)f["userId"] == "fbk:" + s_b));
+        Assert.NotNull(GameRun.Server.GetProfile("fbk:" + s_b)["friends"].FirstOrDefault(f => (string)f["userId"] == "fbk:" + s_a));
+    }
+
+    [Fact]
+    public void VisitingAFriendLoadsTheFriendsFisheryInVisitorMode()
+    {
+        MakeFriends();
+        SocialLogin(s_a, s_b);
+        ClickFriend(s_b);
+        ClickLabelled("Visit");
+        Assert.True(GameRun.RunUntil(() => OnFishery() && ManagementLogicDirector.GetInstance() != null && ManagementLogicDirector.GetInstance().IsVisitorMode), "no visit");
+        Assert.Equal("fbk:" + s_b, ManagementLogicDirector.GetInstance().VisitedFriend.UserId);
+        Assert.Equal("fbk:" + s_b, FriendVisitingManager.GetInstance().FriendUser.UserId);
+        Assert.True(GameRun.Find<iGUIButton>("returnButton").enabled);
+    }
+
+    [Fact]
+    public void AGiftSentArrivesAsAMessage_AndAcceptingItAddsTheGift()
+    {
+        MakeFriends();
+        SocialLogin(s_a, s_b);
+        ClickFriend(s_b);
+        ClickLabelled("Send a gift");
+        ClickLabelled("Coins");
+        GameRun.Frames(30);
+
+        SocialLogin(s_b, s_a);
+        Assert.True(CloseOtherPopupsUntil(() => Visible<iGUISmartPrefab_MessageCellObject>(c => c.AcceptButton) != null), "no gift among the messages");
+        Assert.Contains("Coins", GameRun.Label("requestLabel"));
+        int coins = Profile.Coins;
+        GameRun.Click("AcceptButton");
+        Assert.Equal(coins + 50, Profile.Coins);
+        Assert.Empty(FriendsManager.GetInstance().Messages);
+        Assert.True(GameRun.RunUntil(() => (int)GameRun.Server.GetProfile("fbk:" + s_b)["coins"] == coins + 50), "the gift was not saved");
+    }
+
+    static bool Shows(string text)
+    {
+        return Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<iGUILabel>())
+            .Any(e => GameRun.Visible(e) && e.label.text == text);
+    }
+
+    [Fact]
+    public void TheDailyGiftAndHelpLimitsRefuseOneTooMany()
+    {
+        MakeFriends();
+        SocialLogin(s_a, s_b);
+        for (int i = 0; i < 2; i++)
+        {
+            ClickFriend(s_b);
+            ClickLabelled("Send a gift");
+            ClickLabelled("Coins");
+        }
+        Assert.True(GameRun.RunUntil(() => Shows("You have already sent this friend a gift today.")), "a second gift was not refused");
+        Assert.Equal(0, UserProfileManager.GetInstance().Friends.GetFriendById("fbk:" + s_b).GiftActions);
+
+        GameRun.CloseDialogsUntil(() => false, 1);
+        ClickFriend(s_b);
+        ClickLabelled("Visit");
+        Assert.True(GameRun.RunUntil(() => OnFishery() && ManagementLogicDirector.GetInstance().IsVisitorMode), "no visit");
+        int quests = 0;
+        SocialFishing.GameEventsManager.SharedInstance.HelpFriendInBuildings += friend => quests++;
+        for (int i = 0; i < 3; i++)
+            GameRun.Click("building_field_2");
+        Assert.Equal(2, quests);
+        Assert.True(GameRun.RunUntil(() => Shows("You have already helped this friend enough today.")), "a third help was not refused");
+    }
+}
