@@ -259,24 +259,25 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
     {
         string friendId = sender.FriendId;
         bool canVisit = !IsVisitorMode || friendId != VisitedFriend.UserId;
+        // The standard friend has no account to send a gift to.
+        UPFriend friend = UserProfileManager.GetInstance().Friends.GetFriendById(friendId);
         FriendsGUIDirector.ShowFriendPopup(sender, canVisit, false, popup =>
         {
             FriendsGUIDirector.HideFriendPopup(popup);
             VisitFriend(friendId);
-        }, popup => FriendsGUIDirector.HideFriendPopup(popup), popup =>
+        }, popup => FriendsGUIDirector.HideFriendPopup(popup), friend == null || friend.IsDefaultFriend() ? null : (System.Action<PopupBase>)(popup =>
         {
             FriendsGUIDirector.HideFriendPopup(popup);
-            ShowSendGift(friendId);
-        });
+            ShowSendGift(friend);
+        }));
     }
 
     /// <summary>
     /// The player chooses one of the unlocked gifts for the friend; it is sent at once, or the
     /// alert tells that the friend's gift of the day is spent.
     /// </summary>
-    private void ShowSendGift(string friendId)
+    private void ShowSendGift(UPFriend friend)
     {
-        UPFriend friend = UserProfileManager.GetInstance().Friends.GetFriendById(friendId);
         var popup = SmartPrefab<iGUISmartPrefab_SendGiftPopup>.Create(GUIDirector.GetContainerToDisplay());
         System.Action hide = () =>
         {
@@ -287,7 +288,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         popup.Script.SetGifts(FriendsManager.GetInstance().GetAvailableGifts(), gift =>
         {
             hide();
-            if (friend == null || !FriendsManager.GetInstance().SendGift(friend, gift, () => { }, () => FriendsGUIDirector.ShowLostConnection()))
+            if (!FriendsManager.GetInstance().SendGift(friend, gift, () => { }, () => FriendsGUIDirector.ShowLostConnection()))
             {
                 GUIDirector.Messages.ShowAlert(Localization.Translate("IDS_GIFT_LIMIT"));
             }
