@@ -125,8 +125,10 @@ public class UserSessionManager : GameObjectGameSingleton<UserSessionManager>
         {
             LOG.Info("New player, the starter profile is made");
             result.Profile = new UPUser(result.UserId);
-            // As the profile upgrade does, a player with no name gets the placeholder name.
-            result.Profile.Profile.Name = Localization.Translate("IDS_GUEST_PROFILE_INCOGNITO");
+            // As the profile upgrade does, the social network's name, and a player with no name gets the placeholder name.
+            string nameFromFB = result is USFBLoginResult ? ((USFBLoginResult)result).NameFromFB
+                : result is USLoginFBWithGuestUpgradeResult ? ((USLoginFBWithGuestUpgradeResult)result).NameFromFB : null;
+            result.Profile.Profile.Name = !string.IsNullOrEmpty(nameFromFB) ? nameFromFB : Localization.Translate("IDS_GUEST_PROFILE_INCOGNITO");
             // The guest login routine marks only a parsed profile as a guest's; a new guest is marked here.
             if (result.Type == USBaseLoginResult.LoginType.Guest)
                 LocalAccountCredentials.GetInstance().SetGuestFlag(true);

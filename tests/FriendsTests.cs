@@ -92,6 +92,7 @@ public class FriendsTests
         SocialLogin(a, b);
         Assert.True(GameRun.RunUntil(() => Profile.Friends.IsObjectExists("fbk:" + b) && FriendSlot(f => f.neighbourPanel.enabled && f.FriendId == "fbk:" + b) != null), "A has no friend B");
         Assert.Empty(Profile.FriendRequests.Objects);
+        Assert.Equal("Player" + b, Profile.Friends.GetObjectByIdentifier("fbk:" + b).Name);
         s_a = a; s_b = b;
     }
 
