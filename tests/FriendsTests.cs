@@ -116,6 +116,12 @@ public class FriendsTests
         Assert.Equal("fbk:" + s_b, ManagementLogicDirector.GetInstance().VisitedFriend.UserId);
         Assert.Equal("fbk:" + s_b, FriendVisitingManager.GetInstance().FriendUser.UserId);
         Assert.True(GameRun.Find<iGUIButton>("returnButton").enabled);
+
+        // The friend's lake: fishing there waits for the friend's complete fish collection.
+        GameRun.Click("lake_lake.smallPond");
+        var go = Visible<iGUISmartPrefab_ButtonBigRedVeryLongObject>(b => b.Button);
+        Assert.True(go != null && go.click(), "no locked fishing button");
+        Assert.True(GameRun.RunUntil(() => Shows("This lake's fish collection is not complete yet.")));
     }
 
     [Fact]
