@@ -14,7 +14,7 @@ using SocialFishing.Quests;
 /// (visitor mode, SceneLoader.ManagementParams names the friend). When the management screen has
 /// built its panels it makes the scene's GUI directors and logic helpers and joins them to the
 /// panels; in owner mode it then shows, one at a time while no dialog is open, what waits for the
-/// player: what's new, the daily lottery prize, a promotion, a new sponsor.
+/// player: what's new, the daily lottery prize, a promotion, a new sponsor, the gifts received.
 /// </summary>
 public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicDirector>
 {
