@@ -14,7 +14,7 @@ using SocialFishing.Quests;
 /// (visitor mode, SceneLoader.ManagementParams names the friend). When the management screen has
 /// built its panels it makes the scene's GUI directors and logic helpers and joins them to the
 /// panels; in owner mode it then shows, one at a time while no dialog is open, what waits for the
-/// player: what's new, the daily lottery prize, a promotion, a new sponsor.
+/// player: what's new, the daily lottery prize, a promotion, a new sponsor, the gifts received.
 /// </summary>
 public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicDirector>
 {
@@ -30,6 +30,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
     private RecordsLogicHelper m_records;
     private LotteryGUIDirector m_lottery;
     private int m_level;
+    private bool m_newMessages;
 
     #region Public members
 
@@ -93,6 +94,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         {
             FriendsGUIDirector.Reset();
             FriendsManager.GetInstance().SetGUIDirector(null);
+            FriendsManager.GetInstance().MessagesChanged -= OnMessagesChanged;
         }
     }
 
@@ -157,6 +159,8 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         m_records.SetGUIDirector(new RecordsGUIDirector(GUIDirector, messages));
         m_lottery = new LotteryGUIDirector(GUIDirector, messages);
         ClientsLogicHelper.Create(ClientsGUIDirector);
+        FriendsManager.GetInstance().MessagesChanged += OnMessagesChanged;
+        OnMessagesChanged();
     }
 
     #region Owner mode
@@ -181,6 +185,10 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         else if (m_sponsors.IsNewSponsorAvailable())
         {
             m_sponsors.ShowNewSponsorScreen();
+        }
+        else if (m_newMessages)
+        {
+            ShowMessages();
         }
     }
 
@@ -297,11 +305,68 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
     {
         string friendId = sender.FriendId;
         bool canVisit = !IsVisitorMode || friendId != VisitedFriend.UserId;
+        // The standard friend has no account to send a gift to.
+        UPFriend friend = UserProfileManager.GetInstance().Friends.GetFriendById(friendId);
         FriendsGUIDirector.ShowFriendPopup(sender, canVisit, false, popup =>
         {
             FriendsGUIDirector.HideFriendPopup(popup);
             VisitFriend(friendId);
-        }, popup => FriendsGUIDirector.HideFriendPopup(popup));
+        }, popup => FriendsGUIDirector.HideFriendPopup(popup), friend == null || friend.IsDefaultFriend() ? null : (System.Action<PopupBase>)(popup =>
+        {
+            FriendsGUIDirector.HideFriendPopup(popup);
+            ShowSendGift(friend);
+        }));
+    }
+
+    /// <summary>
+    /// The player chooses one of the unlocked gifts for the friend; it is sent at once, or the
+    /// alert tells that the friend's gift of the day is spent.
+    /// </summary>
+    private void ShowSendGift(UPFriend friend)
+    {
+        var popup = SmartPrefab<iGUISmartPrefab_SendGiftPopup>.Create(GUIDirector.GetContainerToDisplay());
+        System.Action hide = () =>
+        {
+            GUIDirector.HideDialog(popup.Script);
+            popup.GuiElement.RemoveFromParent();
+        };
+        popup.Script.Dismissed += dialog => hide();
+        popup.Script.SetGifts(FriendsManager.GetInstance().GetAvailableGifts(), gift =>
+        {
+            hide();
+            if (!FriendsManager.GetInstance().SendGift(friend, gift, () => { }, () => FriendsGUIDirector.ShowLostConnection()))
+            {
+                GUIDirector.Messages.ShowAlert(Localization.Translate("IDS_GIFT_LIMIT"));
+            }
+        });
+        GUIDirector.ShowPopup(popup.Script);
+    }
+
+    /// <summary>
+    /// The gifts received, each to accept or throw away.
+    /// </summary>
+    private void ShowMessages()
+    {
+        m_newMessages = false;
+        var popup = SmartPrefab<iGUISmartPrefab_MessagesPopup>.Create(GUIDirector.GetContainerToDisplay());
+        popup.Script.Dismissed += dialog =>
+        {
+            GUIDirector.HideDialog(popup.Script);
+            popup.GuiElement.RemoveFromParent();
+        };
+        foreach (UPGiftEvent message in FriendsManager.GetInstance().Messages)
+        {
+            UPGiftEvent each = message;
+            Gift gift = CatalogManager.Shared.GiftsManager.GetGift(each.GiftId);
+            popup.Script.AddMessage(Localization.Translate("IDS_MESSAGE_GIFT", each.UserName, gift != null ? gift.XmlModel.Title : each.GiftId),
+                () => FriendsManager.GetInstance().AcceptGift(each), () => FriendsManager.GetInstance().DeclineGift(each));
+        }
+        GUIDirector.ShowPopup(popup.Script);
+    }
+
+    private void OnMessagesChanged()
+    {
+        m_newMessages = FriendsManager.GetInstance().Messages.Length > 0;
     }
 
     /// <summary>
