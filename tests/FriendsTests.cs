@@ -6,8 +6,18 @@ using SocialFishing.UserProfile;
 using Xunit;
 
 /// <summary>Issue 13: friends, visits, gifts, help and messages between two accounts on the server stand-in.</summary>
-public class FriendsTests
+public class FriendsTests : IDisposable
 {
+    // The social identity of the settings file, back for the tests that come after.
+    readonly string m_id = FBCommonBinding.TestUserId, m_name = FBCommonBinding.TestUserFirstName, m_friends = FBCommonBinding.TestUserFriends;
+
+    public void Dispose()
+    {
+        FBCommonBinding.TestUserId = m_id;
+        FBCommonBinding.TestUserFirstName = m_name;
+        FBCommonBinding.TestUserFriends = m_friends;
+    }
+
     static string s_a, s_b;
 
     static bool OnFishery()

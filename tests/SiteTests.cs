@@ -18,13 +18,27 @@ public class SiteTests
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
         GameRun.Click("loginGuestButton");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUIButton>("lake_lake.smallPond") != null), "no site");
-        GameRun.CloseDialogsUntil(() => false, 2);
-        if (GameRun.Find<iGUIButton>("lotteryCrossButton") != null) // the first start of the day
-            GameRun.Click("lotteryCrossButton");
+        // The player closes what shows by itself: quests, what's new, the day's lottery, then the level-up.
+        CloseShown(3);
         UPProfile profile = UserProfileManager.GetInstance().GetProfile().Profile;
         profile.Level = level;
         profile.Coins = coins;
+        UserProfileManager.GetInstance().UpdateProfile();
+        CloseShown(1);
         return profile;
+    }
+
+    static void CloseShown(int seconds)
+    {
+        GameRun.RunUntil(() =>
+        {
+            foreach (string name in new[] { "crossButton", "lotteryCrossButton", "levelupCrossButton" })
+            {
+                var button = GameRun.Find<iGUIButton>(name);
+                if (button != null && button.isClickable) button.click();
+            }
+            return false;
+        }, seconds);
     }
 
     static JToken Saved(string path)
