@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using iGUI;
+using Newtonsoft.Json.Linq;
+using SocialFishing;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 14: the daily lottery, sponsors, promotions from the server on the running fishery.</summary>
+public class SmallJobsTests
+{
+    static UserProfileManager Manager { get { return UserProfileManager.GetInstance(); } }
+
+    static bool OnFishery()
+    {
+        return Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null;
+    }
+
+    /// <summary>
+    /// A start as a new process: the game events also forget the listeners that were the last run's
+    /// engine objects (GameRun's new start keeps the events, which hold no engine object directly).
+    /// </summary>
+    static void Start(bool newDevice)
+    {
+        GameRun.Start(newDevice: newDevice);
+        var events = GameEventsManager.SharedInstance;
+        foreach (var field in typeof(GameEventsManager).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+        {
+            var handler = field.GetValue(events) as Delegate;
+            if (handler == null) continue;
+            var kept = handler.GetInvocationList().Where(d => !(d.Target is UnityEngine.Object) || (UnityEngine.Object)d.Target).ToArray();
+            field.SetValue(events, Delegate.Combine(kept));
+        }
+    }
+
+    static void ToFishery()
+    {
+        Start(true);
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+        GameRun.Click("loginGuestButton");
+        Assert.True(GameRun.RunUntil(OnFishery), "no fishery");
+    }
+
+    /// <summary>Closes, for a while, what the fishery shows with the buttons named; true when the one sought showed.</summary>
+    static bool CloseUntil(Func<bool> shown, int seconds = 8, params string[] closers)
+    {
+        return GameRun.RunUntil(() =>
+        {
+            if (shown()) return true;
+            foreach (string name in Others.Concat(closers))
+            {
+                var button = GameRun.Find<iGUIButton>(name);
+                if (button != null && button.isClickable) button.click();
+            }
+            return false;
+        }, seconds);
+    }
+
+    /// <summary>The saved player starts again.</summary>
+    static void StartAgain()
+    {
+        Start(false);
+        Assert.True(GameRun.RunUntil(OnFishery), "the saved guest was not logged in again");
+    }
+
+    static readonly string[] Others = { "crossButton", "continueButton", "questCompleteCrossButton" };
+
+    static bool Shown(string name) { return GameRun.Find<iGUIElement>(name) != null; }
+
+    [Fact]
+    public void TheLotteryPaysTheDaysPrizeOnce_AndNotAgainTheSameDay_AndTheNextDayInARowPaysTheNextPrize()
+    {
+        ToFishery();
+        Assert.True(CloseUntil(() => Shown("lotteryCrossButton")), "no lottery prize for the first day");
+        var profile = Manager.GetProfile().Profile;
+        Assert.Equal(1, profile.VisitedDaysInRow);
+        int coins = profile.Coins;
+        GameRun.Click("lotteryCrossButton");
+        GameRun.Frames(5);
+        Assert.Equal(coins + 100, Manager.GetProfile().Profile.Coins);
+        Assert.False(CloseUntil(() => Shown("lotteryCrossButton"), 3), "a second prize the same day");
+
+        // The same player the same day: no prize.
+        StartAgain();
+        Assert.False(CloseUntil(() => Shown("lotteryCrossButton"), 3), "a second prize the same day after a new start");
+        Assert.Equal(1, Manager.GetProfile().Profile.VisitedDaysInRow);
+
+        // Last seen yesterday: the second day in a row, the second day's prize.
+        Manager.BeginUpdate();
+        Manager.GetProfile().Profile.LastVisited = MainTimer.Now.AddDays(-1);
+        Manager.UpdateProfile();
+        Manager.EndUpdate();
+        Assert.True(GameRun.RunUntil(() => (DateTime)GameRun.Server.GetProfile(Manager.GetUserID())["lastVisited"] < MainTimer.Now.Date), "not saved");
+        StartAgain();
+        Assert.True(CloseUntil(() => Shown("lotteryCrossButton")), "no prize the next day");
+        Assert.Equal(2, Manager.GetProfile().Profile.VisitedDaysInRow);
+        coins = Manager.GetProfile().Profile.Coins;
+        GameRun.Click("lotteryCrossButton");
+        GameRun.Frames(5);
+        Assert.Equal(coins + 200, Manager.GetProfile().Profile.Coins);
+    }
+
+    [Fact]
+    public void APromotionFromTheServerIsShownOnce()
+    {
+        var promo = new JObject { ["type"] = 5, ["params"] = new JObject { ["action_enabled"] = "true", ["action_title"] = "Spring sale", ["action_description"] = "Half price rods" } };
+        Start(true);
+        GameRun.Server.ActionAnswers["get_promo_action"] = new List<JObject> { promo };
+        try
+        {
+            Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+            GameRun.Click("loginGuestButton");
+            Assert.True(CloseUntil(() => Shown("promoPopup"), 8, "lotteryCrossButton"), "no promotion");
+            Assert.Equal("Spring sale", GameRun.Label("promoPopup"));
+            Assert.Equal("Half price rods", GameRun.Label("labelInfoText"));
+            GameRun.Click("okButton");
+            Assert.False(CloseUntil(() => Shown("promoPopup"), 3, "lotteryCrossButton"), "the promotion again");
+        }
+        finally
+        {
+            GameRun.Server.ActionAnswers["get_promo_action"] = new List<JObject>();
+        }
+    }
+
+    [Fact]
+    public void ASponsorComesAfterLoginOnceTheReputationIsAboveItsNeed_AndClosingItsScreenRecordsIt()
+    {
+        ToFishery();
+        Assert.True(GameRun.CloseDialogsUntil(() => !AppVersion.SharedInstance.IsNewAppVersion()));
+        Assert.False(CloseUntil(() => Shown("sponsorInfoPopup"), 2), "a sponsor without reputation");
+        Manager.BeginUpdate();
+        Manager.GetProfile().Profile.Reputation = 510;
+        Manager.UpdateProfile();
+        Manager.EndUpdate();
+        Assert.True(GameRun.RunUntil(() => (int?)GameRun.Server.GetProfile(Manager.GetUserID())["reputation"] == 510), "not saved");
+
+        StartAgain();
+        // The chance a check is the reputation above the need in 500: sponsor 1 (needs 10) comes
+        // for sure, each on its own screen.
+        Assert.True(CloseUntil(() => Shown("sponsorInfoPopup")), "no new sponsor " + Manager.GetProfile().Profile.Reputation + " " + SponsorManager.GetInstance().IsNewSponsorAvailable() + " " + UserSessionManager.GetInstance().IsAuthorized() + Manager.IsInitialized() + " " + string.Join(",", Manager.GetProfile().Profile.Sponsors.Objects.Select(x => x.ToString())));
+        Assert.StartsWith("Sponsor ", GameRun.Label("labelSponsorName"));
+        Assert.True(GameRun.RunUntil(() =>
+        {
+            var cross = GameRun.Find<iGUIButton>("sponsorCrossButton");
+            if (cross != null && cross.isClickable) cross.click();
+            return Manager.GetProfile().Profile.Sponsors.IsObjectExists("sponsor.sponsor1");
+        }), "sponsor 1 not recorded");
+        Assert.True(Manager.GetProfile().Profile.Sponsors.IsObjectExists("sponsor.sponsor1"));
+    }
+}
