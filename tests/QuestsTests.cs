@@ -16,7 +16,7 @@ public class QuestsTests
 
     static void ToFishery()
     {
-        GameRun.Start();
+        SmallJobsTests.Start(true);
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
         GameRun.Click("loginGuestButton");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery");
@@ -52,5 +52,93 @@ public class QuestsTests
         Assert.Equal(experience + 10, Manager.GetProfile().Profile.Experience);
         // The next quest is triggered by the completed one.
         Assert.True(HasQuest("quest.qBuildCafe"));
+    }
+
+    static T[] All<T>() where T : Component
+    {
+        return Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToArray();
+    }
+
+    /// <summary>To the fishery, closing what it shows until the new player's quests wait and no dialog is open.</summary>
+    static void ToQuietFishery()
+    {
+        SmallJobsTests.Start(true);
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+        GameRun.Click("loginGuestButton");
+        CloseAllUntil(() => HasQuest("quest.qFishingCatchingTutorial") && ManagementLogicDirector.GetInstance().GUIDirector.GetActiveDialog() == null);
+    }
+
+    /// <summary>Closes what shows until the condition has held for a while.</summary>
+    static void CloseAllUntil(System.Func<bool> condition)
+    {
+        int held = 0;
+        Assert.True(GameRun.CloseDialogsUntil(() =>
+        {
+            foreach (string name in new[] { "lotteryCrossButton", "continueButton" })
+            {
+                var button = GameRun.Find<iGUIButton>(name);
+                if (button != null && button.isClickable) button.click();
+            }
+            held = Application.loadedLevelName == "management" && condition() ? held + 1 : 0;
+            return held == 30;
+        }), "the fishery did not settle");
+    }
+
+    [Fact]
+    public void HelpInTheMainMenuShowsTheTutorialSections_AndTheFirstSectionsPagesInTurn()
+    {
+        ToQuietFishery();
+        GameRun.Click("mainMenuButton");
+        GameRun.Click("helpButton");
+        GameRun.Frames(3);
+        var sections = All<iGUISmartPrefab_ButtonBigBlueInsideObject>().Where(b => GameRun.Visible(b.Button)).Select(b => b.ButtonLabel.label.text).ToArray();
+        Assert.Equal(new[] { "Return", "Fishing", "Building" }, sections);
+
+        Assert.True(All<iGUISmartPrefab_ButtonBigBlueInsideObject>().Single(b => b.ButtonLabel.label.text == "Fishing").Button.click());
+        GameRun.Frames(3);
+        Assert.Equal("Welcome", GameRun.Label("informationPopup"));
+        GameRun.Click("continueButton");
+        GameRun.Frames(3);
+        Assert.Equal("Catch your first fish", GameRun.Label("informationPopup"));
+        // After the section's last page, back to the list.
+        GameRun.Click("continueButton");
+        GameRun.Frames(3);
+        Assert.Null(GameRun.Find<iGUIPanel>("informationPopup"));
+        Assert.True(All<iGUISmartPrefab_ButtonBigBlueInsideObject>().Any(b => b.ButtonLabel.label.text == "Fishing" && GameRun.Visible(b.Button)));
+    }
+
+    [Fact]
+    public void SkippingAConditionWithoutMoneyAlerts_AndThePickedQuestOpensAgain_AndWithMoneyTheSkipPays()
+    {
+        ToQuietFishery();
+        // Level 2 triggers the shopping quest, whose coins condition can be skipped for 5.
+        Manager.BeginUpdate();
+        Manager.Resource.AddExperience(Manager.Resource.GetExperienceToNextLevel());
+        Manager.EndUpdate();
+        CloseAllUntil(() => HasQuest("quest.qShopping") && ManagementLogicDirector.GetInstance().GUIDirector.GetActiveDialog() == null);
+
+        var shopping = All<iGUISmartPrefab_QuestObject>().Last(q => GameRun.Visible(q.Button));
+        System.Func<iGUISmartPrefab_QuestCellObject> skipRow = () => All<iGUISmartPrefab_QuestCellObject>().Single(c => GameRun.Visible(c.Button) && c.gizmoButtonSkip.enabled);
+        Assert.True(shopping.Button.click());
+        Assert.Equal("Go shopping", GameRun.Label("questInfo3Popup"));
+        Assert.True(skipRow().Button.click());
+        Assert.Equal(Localization.Translate("IDS_NO_ENOUGH_MONEY"), GameRun.Label("warningTextLabel"));
+        Assert.True(All<iGUISmartPrefab_WarningPopup>().SelectMany(w => w.GetComponentsInChildren<iGUIButton>()).First(GameRun.Visible).click());
+        GameRun.Frames(3);
+        Assert.False(GameRun.Find<iGUIPanel>("questInfo3Popup").passive);
+        GameRun.Click("questInfo3CrossButton");
+        GameRun.Frames(3);
+
+        Assert.True(shopping.Button.click());
+        GameRun.Frames(3);
+        Assert.Equal("Go shopping", GameRun.Label("questInfo3Popup"));
+        Manager.BeginUpdate();
+        Manager.Resource.ChangeMoney(7);
+        Manager.EndUpdate();
+        var row = skipRow();
+        Assert.True(row.Button.click());
+        Assert.Equal(2, Manager.GetProfile().Profile.Money);
+        Assert.True(row.imageDone.enabled && !row.gizmoButtonSkip.enabled);
+        Assert.True(HasQuest("quest.qShopping"), "the other condition is still open");
     }
 }

@@ -18,10 +18,11 @@ public class SmallJobsTests
     }
 
     /// <summary>
-    /// A start as a new process: the game events also forget the listeners that were the last run's
-    /// engine objects (GameRun's new start keeps the events, which hold no engine object directly).
+    /// A start as a new process: the game events also forget the last run's listeners that a new
+    /// process would not have, its destroyed engine objects and its quest trigger and condition
+    /// controllers (GameRun's new start keeps the events, which hold no engine object directly).
     /// </summary>
-    static void Start(bool newDevice)
+    internal static void Start(bool newDevice)
     {
         GameRun.Start(newDevice: newDevice);
         var events = GameEventsManager.SharedInstance;
@@ -29,7 +30,8 @@ public class SmallJobsTests
         {
             var handler = field.GetValue(events) as Delegate;
             if (handler == null) continue;
-            var kept = handler.GetInvocationList().Where(d => !(d.Target is UnityEngine.Object) || (UnityEngine.Object)d.Target).ToArray();
+            var kept = handler.GetInvocationList().Where(d => d.Target is UnityEngine.Object ? (bool)(UnityEngine.Object)d.Target
+                : d.Target == null || !(d.Target.GetType().Name.Contains("Quest") && d.Target.GetType().Name.EndsWith("Controller"))).ToArray();
             field.SetValue(events, Delegate.Combine(kept));
         }
     }
