@@ -148,6 +148,41 @@ public class SmallJobsTests
             if (cross != null && cross.isClickable) cross.click();
             return Manager.GetProfile().Profile.Sponsors.IsObjectExists("sponsor.sponsor1");
         }), "sponsor 1 not recorded");
+
+        // The player's sponsors, and one's own screen from the list.
+        Assert.True(CloseUntil(() => Manager.GetProfile().Profile.Sponsors.IsObjectExists("sponsor.sponsor1") && !Shown("sponsorInfoPopup") && !Shown("lotteryCrossButton"), 8, "sponsorCrossButton", "lotteryCrossButton"));
+        GameRun.Click("sponsorsButton");
+        var entry = Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<iGUISmartPrefab_ObjSponsorObject>())
+            .First(x => x.labelName.label.text == "Sponsor 1" && GameRun.Visible(x.button));
+        Assert.True(entry.button.click());
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("labelSponsorName") == "Sponsor 1"), "no sponsor screen from the list");
+        GameRun.Click("sponsorCrossButton");
+        Assert.True(GameRun.RunUntil(() => Shown("sponsorsListPopup") && !Shown("sponsorInfoPopup")), "not back to the list");
         Assert.True(Manager.GetProfile().Profile.Sponsors.IsObjectExists("sponsor.sponsor1"));
+    }
+
+    [Fact]
+    public void TheServersWhatsNewNotesShowOnTheFirstFishery_AndNotOnTheNextStart()
+    {
+        var notes = new JObject { ["type"] = 6, ["params"] = new JObject { ["new_version"] = "1.0", ["new_changes"] = "Faster boats" } };
+        Start(true);
+        var old = GameRun.Server.ActionAnswers["get_whats_new"];
+        GameRun.Server.ActionAnswers["get_whats_new"] = new List<JObject> { notes };
+        try
+        {
+            Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+            GameRun.Click("loginGuestButton");
+            Assert.True(CloseUntil(() => Shown("whatsNewPopup")), "no what's new");
+            Assert.Equal("Faster boats", GameRun.Label("labelInfoText"));
+            GameRun.Click("okButton");
+            GameRun.Frames(3);
+            Assert.False(Shown("whatsNewPopup"));
+            StartAgain();
+            Assert.False(CloseUntil(() => Shown("whatsNewPopup"), 3, "lotteryCrossButton"), "what's new again");
+        }
+        finally
+        {
+            GameRun.Server.ActionAnswers["get_whats_new"] = old;
+        }
     }
 }

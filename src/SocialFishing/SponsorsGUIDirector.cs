@@ -114,7 +114,8 @@ namespace SocialFishing
             // Share and continue both dismiss the info popup, because this screen is for viewing
             // only.
             sponsorInfoScreen.Script.ShareOrContinue += sender => dismissed(sender);
-			m_dialogDisplay.ShowPopup(sponsorInfoScreen.Script);
+			// Shown in front of the sponsors list popup it is opened from (a popup waits behind it).
+			m_dialogDisplay.ShowAlert(sponsorInfoScreen.Script);
         }
 
         /// <summary>
@@ -124,7 +125,7 @@ namespace SocialFishing
         {
             Debug.Assert(sponsorScreen != null);
 			m_dialogDisplay.HideDialog (sponsorScreen);
-			m_dialogDisplay.GetContainerToDisplay().removeElement(sponsorScreen.GetRootElement());
+			sponsorScreen.GetRootElement().RemoveFromParent();
 		}
 
 		/// <summary>
