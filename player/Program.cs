@@ -43,9 +43,21 @@ static class Program
         if (!line.StartsWith("click ")) { Console.WriteLine("commands: click NAME, quit"); return; }
         string name = line.Substring(6).Trim();
         var element = Elements().FirstOrDefault(e => e.name == name && e.isClickable);
-        if (element != null) element.click();
+        if (element != null && element.clickCallback == null) Press(element);
+        else if (element != null) element.click();
         else if (Engine.GuiButtons.Contains(name)) Engine.PendingGuiClick = name;
         else Console.WriteLine("nothing to click named " + name);
+    }
+
+    static iGUIElement s_pressed;
+
+    /// <summary>An element that reads the mouse itself (a knob): a click presses it and holds it down, the next click on it lets go.</summary>
+    static void Press(iGUIElement element)
+    {
+        bool down = s_pressed != element;
+        Engine.PendingMouseEvent = new Event { type = down ? EventType.MouseDown : EventType.MouseUp, mousePosition = new Vector2(element.rect.x, element.rect.y) };
+        s_pressed = down ? element : null;
+        Console.WriteLine(down ? "holding " + element.name + " (click it again to let go)" : "let go of " + element.name);
     }
 
     static System.Collections.Generic.IEnumerable<iGUIElement> Elements()

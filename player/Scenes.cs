@@ -4,6 +4,9 @@ using System.Collections.Generic;
 
 public static class Scenes
 {
+    /// <summary>The fishing locations' scenes (the catalog's FishingLocation Scene) all hold the same scripts.</summary>
+    public static readonly string[] Location = { "iGUICode_01_LohNess", "MiniGameLogicDirector", "Main Camera:Camera" };
+
     public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
     {
         { "startup", new[] { "StartupLogicDirector" } },
@@ -18,8 +21,7 @@ public static class Scenes
         { "SponsorTests", new[] { "iGUICode_SponsorTests" } },
         { "levelupTest", new[] { "iGUICode_levelupTest" } },
         { "NotTest", new[] { "NotTest" } },
+        { "lakeMichigan", Location },
+        { "riverBank", Location },
     };
-
-    /// <summary>The fishing locations' scenes (the catalog's FishingLocation Scene) all hold the same scripts.</summary>
-    public static readonly string[] Location = { "iGUICode_01_LohNess", "MiniGameLogicDirector" };
 }

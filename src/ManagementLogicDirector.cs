@@ -112,6 +112,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         tools.ShopClicked += () => site.WatchShop(GUIDirector.ShowShop(iGUISmartPrefab_ShopPopup.AllCategories));
         tools.InventoryClicked += () => GUIDirector.ShowInventory();
         tools.MainMenuClicked += ShowMainMenu;
+        tools.WorldMapClicked += GUIDirector.ShowWorldMap;
         tools.ReturnClicked += SceneLoader.LoadManagementSceneOwnerMode;
 
         iGUISmartPrefab_ResourcesPanel resources = screen.ResourcesPanel.Script;

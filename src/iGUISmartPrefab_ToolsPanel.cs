@@ -22,6 +22,8 @@ public class iGUISmartPrefab_ToolsPanel : SmartObjectBase
     [HideInInspector]
     public iGUIButton mainMenuButton;
     [HideInInspector]
+    public iGUIButton worldMapButton;
+    [HideInInspector]
     public iGUIImage manipulateModeImage;
     [HideInInspector]
     public iGUIContainer fishFinderPanel;
@@ -36,6 +38,7 @@ public class iGUISmartPrefab_ToolsPanel : SmartObjectBase
     public event Action InventoryClicked;
     public event Action ShopClicked;
     public event Action MainMenuClicked;
+    public event Action WorldMapClicked;
 
     private bool m_fishingMode;
 
@@ -45,6 +48,7 @@ public class iGUISmartPrefab_ToolsPanel : SmartObjectBase
         iGUIButtonActionWrapper.WrapButtonClickCallback(inventoryButton, (caller) => Raise(InventoryClicked));
         iGUIButtonActionWrapper.WrapButtonClickCallback(shopButton, (caller) => Raise(ShopClicked));
         iGUIButtonActionWrapper.WrapButtonClickCallback(mainMenuButton, (caller) => Raise(MainMenuClicked));
+        iGUIButtonActionWrapper.WrapButtonClickCallback(worldMapButton, (caller) => Raise(WorldMapClicked));
 
         SetManipulateModeEnabled(false);
         SetFishFinderVisibleNone();
@@ -69,6 +73,7 @@ public class iGUISmartPrefab_ToolsPanel : SmartObjectBase
     {
         m_fishingMode = true;
         returnButton.enabled = true;
+        worldMapButton.enabled = false;
         fishFinderPanel.enabled = false;
     }
 

@@ -17,6 +17,8 @@ namespace UnityEngine
         public static readonly List<string> GuiButtons = new List<string>();
         /// <summary>A GUI.Button with this label returns true once.</summary>
         public static string PendingGuiClick;
+        /// <summary>A mouse press or release that the next frame's OnGUI handles (the mouse stand-in for scripts that read Event.current).</summary>
+        public static Event PendingMouseEvent;
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
         /// <summary>How deep FillReferences goes into the components it creates.</summary>
@@ -54,11 +56,14 @@ namespace UnityEngine
                 Debug.LogError("scene " + scene + " is not in the scene table");
                 return;
             }
-            foreach (var script in scripts)
+            foreach (var entry in scripts)
             {
-                Type type = FindScriptType(script);
+                // "Object name:Type" puts a script or an engine component (a camera) on an object of that name.
+                int colon = entry.IndexOf(':');
+                string script = entry.Substring(colon + 1);
+                Type type = FindScriptType(script) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + script);
                 if (type == null) Console.WriteLine("scene " + scene + ": script " + script + " is not in the build");
-                else CreateScript(new GameObject(type.Name), type);
+                else CreateScript(new GameObject(colon < 0 ? type.Name : entry.Substring(0, colon)), type);
             }
         }
 
@@ -129,6 +134,13 @@ namespace UnityEngine
             if (depth >= FillDepthLimit) return;
             foreach (var f in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
+                if (f.FieldType == typeof(GameObject) && !(f.GetValue(owner) is GameObject g && g))
+                {
+                    var child = new GameObject(f.Name, owner.gameObject.m_isAsset);
+                    child.transform.SetParent(owner.transform, false);
+                    f.SetValue(owner, child);
+                    continue;
+                }
                 if (f.IsInitOnly || f.IsNotSerialized || !typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
                 if (f.GetValue(owner) is Object current && current) continue;
                 // iGUI keeps a scene's code-behind script on its root element, which holds all the others.
@@ -277,7 +289,8 @@ namespace UnityEngine
             }
             s_coroutines.RemoveAll(co => co.m_done);
             Run(scripts, "LateUpdate");
-            Event.current = new Event();
+            Event.current = PendingMouseEvent ?? new Event();
+            PendingMouseEvent = null;
             Run(scripts, "OnGUI");
             Event.current = null;
 
@@ -309,7 +322,7 @@ namespace UnityEngine
             for (int i = 0; i < 5 && s_objects.Count > 0; i++)
                 foreach (var go in s_objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
             s_objects.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_toDestroy.Clear();
-            s_pendingLevel = null; PendingGuiClick = null; QuitRequested = false; GuiButtons.Clear();
+            s_pendingLevel = null; PendingGuiClick = null; PendingMouseEvent = null; QuitRequested = false; GuiButtons.Clear();
         }
 
         #endregion

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources (Unity engine): loads from the "Resources" folder beside the binaries (a copy of src/Resources);
-// a path with no file whose last segment names a MonoBehaviour type gives a prefab: an inactive template carrying that script.
+// a path with no file whose last segment names a MonoBehaviour type gives a prefab: an inactive template carrying that script;
+// a file PATH.prefab (art left out) names the scripts its template carries, one a line.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,11 +54,13 @@ namespace UnityEngine
         static Object LoadPrefab(string path)
         {
             string typeName = path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1);
-            Type type = Engine.FindScriptType(typeName);
-            if (type == null) return null;
+            string listed = Path.Combine(Folder, path + ".prefab");
+            Type[] types = (File.Exists(listed) ? File.ReadAllLines(listed).Where(l => l.Trim() != "") : new[] { typeName })
+                .Select(n => Engine.FindScriptType(n.Trim())).ToArray();
+            if (types.Length == 0 || types.Contains(null)) return null;
             var template = new GameObject(typeName, true);
             template.m_activeSelf = false;
-            Engine.AddComponent(template, type, false);
+            foreach (Type type in types) Engine.AddComponent(template, type, false);
             return template;
         }
     }
