@@ -153,6 +153,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         m_records.SetGUIDirector(new RecordsGUIDirector(GUIDirector, messages));
         m_lottery = new LotteryGUIDirector(GUIDirector, messages);
         ClientsLogicHelper.Create(ClientsGUIDirector);
+        SocialFishing.StoreKit.InAppPurchaseManager.GetInstance().FinishPendingTransactions(null);
     }
 
     #region Owner mode

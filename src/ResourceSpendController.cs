@@ -1,10 +1,12 @@
 using System;
+using iGUI;
 using SocialFishing;
+using SocialFishing.StoreKit;
 using log4net;
 
 /// <summary>
 /// What the management scene does when the player lacks a resource: tells so and leads to where
-/// it can be had (the shop's resources for coins and shiners, its consumables for energy). With
+/// it can be had (the buy-money popup for shiners, the shop's resources for coins, its consumables for energy). With
 /// isGoingToReffil the player has already chosen to refill, so no question is asked; the
 /// callback runs before the shop opens.
 /// </summary>
@@ -24,21 +26,21 @@ public class ResourceSpendController : GameObjectSceneSingleton<ResourceSpendCon
         {
             return true;
         }
-        Handle("IDS_NO_ENOUGH_ENERGY", false, null, shop => shop.ShowConsumables());
+        Handle("IDS_NO_ENOUGH_ENERGY", false, null, gui => gui.ShowShop(iGUISmartPrefab_ShopPopup.AllCategories).ShowConsumables());
         return false;
     }
 
     public void HandleNotEnoughMoney(bool isGoingToReffil, Action refillStarted = null)
     {
-        Handle("IDS_NO_ENOUGH_MONEY", isGoingToReffil, refillStarted, shop => shop.ShowResources());
+        Handle("IDS_NO_ENOUGH_MONEY", isGoingToReffil, refillStarted, ShowBuyMoney);
     }
 
     public void HandleNotEnoughCoins(bool isGoingToReffil, Action refillStarted = null)
     {
-        Handle("IDS_NO_ENOUGH_COINS", isGoingToReffil, refillStarted, shop => shop.ShowResources());
+        Handle("IDS_NO_ENOUGH_COINS", isGoingToReffil, refillStarted, gui => gui.ShowShop(iGUISmartPrefab_ShopPopup.AllCategories).ShowResources());
     }
 
-    private void Handle(string messageKey, bool isGoingToReffil, Action refillStarted, Action<iGUISmartPrefab_ShopPopup> showPage)
+    private void Handle(string messageKey, bool isGoingToReffil, Action refillStarted, Action<ManagementGUIDirector> showPage)
     {
         LOG.Info("Not enough: " + messageKey + ", going to refill: " + isGoingToReffil);
         ManagementGUIDirector guiDirector = GameObjectSceneSingleton<ManagementLogicDirector>.GetInstance().GUIDirector;
@@ -48,7 +50,7 @@ public class ResourceSpendController : GameObjectSceneSingleton<ResourceSpendCon
             {
                 refillStarted();
             }
-            showPage(guiDirector.ShowShop(iGUISmartPrefab_ShopPopup.AllCategories));
+            showPage(guiDirector);
         };
         if (isGoingToReffil)
         {
@@ -58,5 +60,16 @@ public class ResourceSpendController : GameObjectSceneSingleton<ResourceSpendCon
         {
             guiDirector.Messages.ShowYesNoAlert(Localization.Translate(messageKey), refill, null);
         }
+    }
+
+    /// <summary>
+    /// The shiners shop: the store's products for real money (InAppPurchaseManager), closed by its cross.
+    /// </summary>
+    private static void ShowBuyMoney(ManagementGUIDirector guiDirector)
+    {
+        iGUISmartPrefab_BuyMoneyPopup popup = SmartPrefab<iGUISmartPrefab_BuyMoneyPopup>.Create(guiDirector.GetContainerToDisplay()).Script;
+        popup.Dismissed += dialog => { guiDirector.HideDialog(dialog); dialog.GetRootElement().RemoveFromParent(); };
+        guiDirector.ShowPopup(popup);
+        InAppPurchaseManager.GetInstance().FillBuyMoneyPopup(popup, status => LOG.Info("Purchase ended: " + status));
     }
 }

@@ -47,6 +47,9 @@ namespace GameServer
 
         public int Port { get; private set; }
 
+        /// <summary>A server that disagrees: this many next profile saves are answered but not kept.</summary>
+        public int ProfileSavesToIgnore;
+
         public void Start(int port)
         {
             Port = port;
@@ -142,7 +145,8 @@ namespace GameServer
                     return "{}";
                 case "/api/account/update":
                     Account target = GetOrCreate((string)request["userId"] ?? userId);
-                    target.Profile = (JObject)request["profile"];
+                    if (ProfileSavesToIgnore > 0) ProfileSavesToIgnore--;
+                    else target.Profile = (JObject)request["profile"];
                     Close(target, request["closeEvents"]);
                     return new JObject { ["userId"] = target.UserId }.ToString();
                 case "/api/account/events":
