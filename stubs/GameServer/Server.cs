@@ -31,18 +31,31 @@ namespace GameServer
         Thread m_thread;
         int m_nextId;
 
+        /// <summary>A global tournament session: its casts left, the fish it may draw, the drawn fish not reported yet, its points.</summary>
+        class GlobalTournamentSession
+        {
+            public string UserId, TournamentId;
+            public int CastsLeft;
+            public string[] Fishes;
+            public readonly Dictionary<string, float> Drawn = new Dictionary<string, float>();
+            public float Points;
+        }
+
+        readonly Dictionary<string, GlobalTournamentSession> m_gtSessions = new Dictionary<string, GlobalTournamentSession>();
+        readonly Random m_random = new Random();
+
         /// <summary>
         /// The events each action type answers with (ids are given when sent); "start_tournament" is
-        /// answered from the accounts instead. Replace an entry to change an answer.
+        /// answered from the accounts instead, and "gt_start_session", "gt_generate_fish", "gt_catch_fish"
+        /// from the sessions started in the tournaments "gt_get_tournaments" lists (each session draws
+        /// its fish among the tournament's "fishes", weight 0.5..5, and takes each drawn fish's catch once).
+        /// Replace an entry to change an answer.
         /// </summary>
         public readonly Dictionary<string, List<JObject>> ActionAnswers = new Dictionary<string, List<JObject>>
         {
             { "get_promo_action", new List<JObject>() },
             { "get_whats_new", new List<JObject> { Event(6, new JObject { ["new_version"] = "1.0", ["new_changes"] = "" }) } },
             { "gt_get_tournaments", new List<JObject> { Event(8, new JObject { ["code"] = "OK", ["tournaments"] = new JArray() }) } },
-            { "gt_start_session", new List<JObject> { Event(7, new JObject { ["code"] = "TOURNAMENT_NOT_FOUND" }) } },
-            { "gt_generate_fish", new List<JObject> { Event(9, new JObject { ["code"] = "SESSION_IS_OVER" }) } },
-            { "gt_catch_fish", new List<JObject> { Event(10, new JObject { ["code"] = "SESSION_IS_OVER" }) } },
         };
 
         public int Port { get; private set; }
@@ -209,12 +222,55 @@ namespace GameServer
                     players[id] = id;
                 return new JArray(Numbered(Event(4, players)));
             }
+            if (type == "gt_start_session" || type == "gt_generate_fish" || type == "gt_catch_fish")
+                return new JArray(Numbered(GlobalTournament(userId, type, (JObject)action["params"] ?? new JObject())));
             if (!ActionAnswers.TryGetValue(type ?? "", out var answers))
             {
                 status = 400;
                 return new JArray();
             }
             return new JArray(answers.Select(e => Numbered((JObject)e.DeepClone())));
+        }
+
+        JObject GlobalTournament(string userId, string type, JObject p)
+        {
+            if (type == "gt_start_session")
+            {
+                JToken tournament = ActionAnswers["gt_get_tournaments"].SelectMany(e => e["params"]?["tournaments"] ?? new JArray())
+                    .FirstOrDefault(t => (string)t["tournamentId"] == (string)p["tournament_id"]);
+                if (tournament == null)
+                    return Event(7, new JObject { ["code"] = "TOURNAMENT_NOT_FOUND" });
+                var session = new GlobalTournamentSession { UserId = userId, TournamentId = (string)tournament["tournamentId"], CastsLeft = (int?)tournament["castsCount"] ?? 0,
+                    Fishes = (tournament["fishes"] ?? new JArray()).Select(f => (string)f).ToArray() };
+                string sessionId = NewId();
+                m_gtSessions[sessionId] = session;
+                return Event(7, new JObject { ["code"] = "OK", ["tournamentId"] = session.TournamentId, ["sessionId"] = sessionId, ["startTime"] = Now(), ["castsLeft"] = session.CastsLeft });
+            }
+            if (!m_gtSessions.TryGetValue((string)p["session_id"] ?? "", out var s) || s.UserId != userId)
+                return Event(type == "gt_generate_fish" ? 9 : 10, new JObject { ["code"] = "SESSION_IS_OVER" });
+            if (type == "gt_catch_fish")
+            {
+                string number = (string)p["uniqueFishNumber"] ?? "";
+                if (!s.Drawn.TryGetValue(number, out float weight))
+                    return Event(10, new JObject { ["code"] = "WRONG_FISH_ID" });
+                s.Drawn.Remove(number);
+                s.Points += weight;
+                return Event(10, new JObject { ["code"] = "OK" });
+            }
+            if (s.CastsLeft <= 0 || s.Fishes.Length == 0)
+                return Event(9, new JObject { ["code"] = "SESSION_IS_OVER" });
+            s.CastsLeft--;
+            float drawn = (float)Math.Round(0.5 + m_random.NextDouble() * 4.5, 2);
+            string unique = NewId();
+            s.Drawn[unique] = drawn;
+            return Event(9, new JObject { ["code"] = "OK", ["fishId"] = s.Fishes[m_random.Next(s.Fishes.Length)], ["weight"] = drawn,
+                ["strength"] = drawn, ["castsLeft"] = s.CastsLeft, ["uniqueFishNumber"] = unique });
+        }
+
+        /// <summary>The points a global tournament session has from the catches it reported.</summary>
+        public float GlobalTournamentPoints(string sessionId)
+        {
+            lock (m_lock) return m_gtSessions.TryGetValue(sessionId, out var s) ? s.Points : 0;
         }
 
         JObject Numbered(JObject evnt)
