@@ -100,14 +100,24 @@ public class CompetitionTests
     }
 
     [Fact]
-    public void ATournamentChargesItsFeeRunsBotsAndPaysThePrizeForThePlayersPlace()
+    public void TournamentBotsFishTheTournamentsWater_TheStandingsRankByTotalWeightAndThePlayersPlaceIsPaid()
     {
         Fishery();
-        Log();
-        var profile = UserProfileManager.GetInstance().GetProfile().Profile;
-        profile.Coins = 100;
-        CompeteTournament("trnmt.lakeMichiganBasic");
-        Assert.True(GameRun.RunUntil(() => MiniGameGUIDirector.LogicDirector != null && MiniGameGUIDirector.LogicDirector.CurrentTournament != null), "no tournament");
-        GameRun.Frames(100);
+        var manager = UserProfileManager.GetInstance();
+        var profile = manager.GetProfile().Profile;
+        Tournament tournament = CatalogManager.Shared.TournamentsManager.GetAllTournaments().First(t => t.XmlModel.id == "trnmt.lakeMichiganBasic");
+        var instance = new TournamentInstance(tournament, new[] { profile });
+        instance.InitBots();
+        instance.StartFishing();
+        Assert.True(GameRun.RunUntil(() => instance.Standings.Any(c => !c.IsPlayer && c.Points > 0), 15), "the bot caught nothing");
+        instance.StopFishing();
+        instance.DestroyBots();
+        Assert.Equal(1, instance.PlayerPlace);
+        Assert.True(instance.Standings[0].Points > instance.Standings[1].Points);
+
+        int coins = profile.Coins;
+        manager.Tournaments.FinishTournamentAtPlace(tournament, instance.PlayerPlace);
+        Assert.Equal(coins + 150, profile.Coins);
     }
+
 }

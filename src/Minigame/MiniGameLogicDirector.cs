@@ -244,9 +244,20 @@ namespace Minigame
 					LOG.Warn("Tournament fee was not charged: " + gameParams.Tournament.XmlModel.id);
 				}
 				GameEventsManager.SharedInstance.OnTournamentWasJoined(gameParams.Tournament);
-				CurrentTournament = new TournamentInstance(gameParams.Tournament, gameParams.CompetitorsProfiles ?? new UPProfile[0]);
-				CurrentTournament.InitBots();
-				CurrentTournament.StartFishing();
+				Tournament tournament = gameParams.Tournament;
+				if (gameParams.CompetitorsProfiles != null)
+				{
+					StartTournament(tournament, gameParams.CompetitorsProfiles);
+				}
+				else
+				{
+					// The opponents are other players' profiles from the server, fished by bots; without
+					// an answer the player fishes alone.
+					GameObjectGameSingleton<ServicesInteractionManager>.GetInstance().GetRandomUserProfiles(tournament.XmlModel.PlayersNumber - 1,
+						Math.Max(1, Profile.Level - 1), Profile.Level + 1, ProfileDeserializer.GetInstance().SerializeProfile2JSON(Manager.GetProfile()),
+						result => StartTournament(tournament, result.Profiles.Where(user => user != null).Select(user => user.Profile).ToArray()),
+						error => StartTournament(tournament, new UPProfile[0]));
+				}
 			}
 			else if (gameParams.Competition != null)
 			{
@@ -259,6 +270,17 @@ namespace Minigame
 				CurrentGlobalTournament = new GlobalTornamentInstance(gt.name, gt.sessionId, gt.castsLeft, gt.fishesCount, gt.fishSpecies,
 					gt.competitors != null ? gt.competitors.ToArray() : new GlobalTournamentCompetitor[0], gt.prizes, true);
 			}
+		}
+
+		private void StartTournament(Tournament tournament, UPProfile[] competitors)
+		{
+			if (!this)
+			{
+				return;
+			}
+			CurrentTournament = new TournamentInstance(tournament, competitors);
+			CurrentTournament.InitBots();
+			CurrentTournament.StartFishing();
 		}
 
 		/// <summary>
