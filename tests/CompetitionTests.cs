@@ -5,21 +5,13 @@ using SocialFishing.Catalog;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 16: tournaments against bots, record competitions, global tournaments.</summary>
+/// <summary>Issue 16: tournaments against bots and global tournaments (the runs in the fishing scene: TournamentFlowTests on branch verify).</summary>
 public class CompetitionTests
 {
-    static void Log()
-    {
-        var app = new log4net.Appender.ConsoleAppender { Layout = new log4net.Layout.SimpleLayout() }; app.ActivateOptions();
-        ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository(typeof(LogReport).Assembly)).Root.AddAppender(app);
-    }
-
     /// <summary>Guest login; the fishery's own dialogs closed.</summary>
     static void Fishery()
     {
         GameRun.Start();
-        foreach (var location in CatalogManager.Shared.FishingLocationsManager.GetAllFishingLocations())
-            if (!Engine.SceneTable.ContainsKey(location.XmlModel.Scene)) Engine.SceneTable[location.XmlModel.Scene] = Scenes.Location;
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
         GameRun.Click("loginGuestButton");
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery");
