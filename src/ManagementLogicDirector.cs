@@ -162,6 +162,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         ClientsLogicHelper.Create(ClientsGUIDirector);
         FriendsManager.GetInstance().MessagesChanged += OnMessagesChanged;
         OnMessagesChanged();
+        SocialFishing.StoreKit.InAppPurchaseManager.GetInstance().FinishPendingTransactions(null);
     }
 
     #region Owner mode
