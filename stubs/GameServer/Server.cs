@@ -92,6 +92,12 @@ namespace GameServer
             lock (m_lock) return m_accounts.TryGetValue(userId, out var a) ? (JObject)a.Profile.DeepClone() : null;
         }
 
+        /// <summary>The events waiting for a user (sent to them and not closed yet).</summary>
+        public JObject[] PendingEvents(string userId)
+        {
+            lock (m_lock) return m_accounts.TryGetValue(userId, out var a) ? a.Events.Select(e => (JObject)e.DeepClone()).ToArray() : new JObject[0];
+        }
+
         static JObject Event(int type, JObject parameters)
         {
             return new JObject { ["type"] = type, ["params"] = parameters };
