@@ -57,3 +57,63 @@ public class TournamentFlowTests
         Assert.Contains("\"best_place\": " + (place + 1), GameRun.Server.GetProfile(manager.GetUserID()).ToString());
     }
 }
+
+/// <summary>Issue 16 (with issue 15's fishing): a record competition from a friend's records building.</summary>
+public class RecordFlowTests
+{
+    [Fact]
+    public void ARecordCompetitionPutsTheHeavierFishOnTheOwnersRecordsTable()
+    {
+        // The owner: a player with a records building by the lake.
+        TournamentFlowTestsAccess.Login();
+        var manager = UserProfileManager.GetInstance();
+        string ownerId = manager.GetUserID();
+        Building records = CatalogManager.Shared.BuildingManager.GetAllBuildings().First(b => b.Abilities.Any(a => a is RecordsUnlock));
+        var lake = manager.GetProfile().Profile.Lakes.Objects.First();
+        var slot = lake.LakeDescription.GetAllBuildingSlots().First(s => records.BuildingSlotTypes.Contains(s.SlotType) && lake.Buildings.Objects.All(b => b.Slot != s));
+        manager.GetProfile().Profile.Coins += records.XmlModel.Cost.Coins;
+        var building = manager.Buildings.BuyBuilding(records, slot);
+        Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile(ownerId).ToString().Contains(records.XmlModel.id)), "the building was not saved");
+
+        // The visitor opens the owner's fishery, the records building, and competes.
+        TournamentFlowTestsAccess.Login();
+        manager = UserProfileManager.GetInstance();
+        SocialFishing.UserProfile.UPUser owner = null;
+        UserSessionManager.GetInstance().GetUserProfiles(new[] { ownerId }, r => owner = r.Profiles[0], e => Assert.Fail(e.ToString()));
+        Assert.True(GameRun.RunUntil(() => owner != null));
+        SocialFishing.SceneLoader.LoadManagementSceneVisitorMode(owner);
+        Assert.True(GameRun.CloseDialogsUntil(() => Object.FindObjectsOfType(typeof(MOBuilding)).Cast<MOBuilding>().Any(b => b.BuildingInfo.XmlModel.id == records.XmlModel.id)), "no records building " + Application.loadedLevelName + " " + string.Join(",", Object.FindObjectsOfType(typeof(MOBuilding)).Cast<MOBuilding>().Select(b => b.name + ":" + b.BuildingInfo.XmlModel.id)));
+        Assert.True(GameRun.CloseDialogsUntil(() => ManagementLogicDirector.GetInstance().GUIDirector.GetActiveDialog() == null), "a dialog stays open");
+        Object.FindObjectsOfType(typeof(MOBuilding)).Cast<MOBuilding>().First(b => b.BuildingInfo.XmlModel.id == records.XmlModel.id).GetComponent<iGUIButton>().click();
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("competeButton") != null), "no records table " + ManagementLogicDirector.GetInstance().GUIDirector.GetActiveDialog() + " " + string.Join(",", Object.FindObjectsOfType(typeof(iGUIButton)).Cast<iGUIButton>().Where(b => b.name == "competeButton").Select(b => b.enabled + "/" + GameRun.Visible(b))));
+        GameRun.Click("competeButton");
+        Assert.True(GameRun.RunUntil(() => MiniGameGUIDirector.LogicDirector != null && MiniGameGUIDirector.LogicDirector.CurrentRecordCompetition != null), "no record competition");
+
+        // The catch itself is issue 15's fight; the fish goes into the competition's bag as the landing does.
+        var competition = MiniGameGUIDirector.LogicDirector.CurrentRecordCompetition;
+        var species = CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.perch");
+        competition.AddFishToPlayerBag(new FishInstance(species, 3.5f, 3.5f, false));
+        MainTimer.InitTimer(MainTimer.Now.AddSeconds(competition.Competition.competitionDurationSeconds + 60));
+        Assert.True(GameRun.RunUntil(() => !competition.IsFishing), "the competition did not end");
+        Assert.Equal(0, competition.PlayerPlace);
+        Assert.Equal(3.5f, competition.Player.Points);
+        // The visitor's own record against the owner's table, saved; the owner told of it.
+        Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile(manager.GetUserID())["my_records"].ToString().Contains(ownerId)), "the record was not saved");
+        Assert.Contains("3.5", GameRun.Server.GetProfile(manager.GetUserID())["my_records"].ToString());
+        Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile(ownerId) != null && GameRun.Server.PendingEvents(ownerId).Any(e => e.ToString().Contains(manager.GetUserID()))), "the owner was not told");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("tournamentEndPopup") != null), "no end popup");
+        GameRun.Click("tournamentEndCrossButton");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "not back at the fishery");
+    }
+}
+
+static class TournamentFlowTestsAccess
+{
+    public static void Login()
+    {
+        GameRun.Start();
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+        GameRun.Click("loginGuestButton");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery");
+    }
+}
