@@ -244,7 +244,6 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         m_level = profile.Level;
         if (profile.Level > level)
         {
-            UserProfileManager.GetInstance().Resource.ChangeMoney(1);
             ShowLevelUp(profile);
         }
     }

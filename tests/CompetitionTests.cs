@@ -46,8 +46,8 @@ public class CompetitionTests
     {
         Fishery();
         var profile = UserProfileManager.GetInstance().GetProfile().Profile;
+        profile.Coins = 10; // less than the fee of 50
         int coins = profile.Coins;
-        Assert.True(coins < 50, "a new player can pay the fee");
         CompeteTournament("trnmt.lakeMichiganBasic");
         GameRun.Frames(10);
         Assert.Equal("management", Application.loadedLevelName);

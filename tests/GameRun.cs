@@ -40,15 +40,16 @@ public static class GameRun
     }
 
     /// <summary>
-    /// Each start is a new process: the game's singletons (a static field of its own class) and the
-    /// engine objects its statics still hold from the last run are forgotten.
+    /// Each start is a new process: the game's singletons (a static field of its own class), its static
+    /// flags (none starts true) and the engine objects its statics still hold from the last run are forgotten.
     /// </summary>
     static void NewProcess()
     {
         const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         foreach (var type in typeof(UserProfileManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
             foreach (var f in type.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                if (f.FieldType == type || f.GetValue(null) is UnityEngine.Object) f.SetValue(null, null);
+                if (f.FieldType == typeof(bool)) f.SetValue(null, false); // flags: a handler installed, scene loads refused
+                else if (f.FieldType == type || f.GetValue(null) is UnityEngine.Object) f.SetValue(null, null);
     }
 
     /// <summary>Runs frames until the condition holds; false when it never did.</summary>

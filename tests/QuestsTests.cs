@@ -83,7 +83,7 @@ public class QuestsTests
         int held = 0;
         Assert.True(GameRun.CloseDialogsUntil(() =>
         {
-            foreach (string name in new[] { "lotteryCrossButton", "continueButton" })
+            foreach (string name in new[] { "lotteryCrossButton", "continueButton", "levelupCrossButton" })
             {
                 var button = GameRun.Find<iGUIButton>(name);
                 if (button != null && button.isClickable) button.click();

@@ -91,13 +91,14 @@ public class ShopInventoryTests
     {
         OnFishery();
         int coins = Profile.Coins;
-        GameRun.Click("moreCashButton");
+        GameRun.Click("moreCoinsButton");
         Assert.NotNull(Cell("Coins"));
         ClickCellButton("Coins");
         Assert.Equal(coins, Profile.Coins);
         Assert.Equal(0, Profile.Money);
         ClickLabelled("Get shiners");
-        Assert.NotNull(Cell("Coins"));
+        ClickLabelled("Yes");
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("buyMoneyPopup") == "Shiners", 5), "no buy-money popup");
     }
 
     [Fact]
@@ -169,7 +170,7 @@ public class ShopInventoryTests
     }
 
     [Fact]
-    public void EnoughExperienceShowsTheLevelUpPopup_AndPaysAShiner()
+    public void EnoughExperienceShowsTheLevelUpPopup()
     {
         OnFishery();
         Assert.True(Manager.Resource.AddExperience(Manager.Resource.GetExperienceToNextLevel()));
@@ -178,7 +179,6 @@ public class ShopInventoryTests
         var popup = GameRun.Find<iGUIPanel>("levelupPopup");
         Assert.NotNull(popup);
         Assert.Equal("level 2!", popup.GetComponentsInChildren<iGUILabel>().First(l => l.name == "levelLabel").label.text);
-        Assert.Equal(1, Profile.Money);
         Assert.Equal("2", GameRun.Label("levelAmountLabel"));
         GameRun.Click("levelupCrossButton");
         GameRun.Frames(3);
