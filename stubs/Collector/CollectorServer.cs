@@ -59,7 +59,11 @@ namespace Collector
             string body;
             using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                 body = reader.ReadToEnd();
-            lock (m_received) m_received.Add(ParseForm(body));
+            var fields = ParseForm(body);
+            lock (m_received) m_received.Add(fields);
+            string ec, ea;
+            fields.TryGetValue("ec", out ec); fields.TryGetValue("ea", out ea);
+            Console.WriteLine("collector: " + ec + "/" + ea);
             context.Response.StatusCode = 200;
             context.Response.Close();
         }

@@ -15,7 +15,7 @@ public class GoogleAnaliticsConfiguration
 	
 	public string ServerUrl { 
 		get; 
-		private set; 
+		set; 
 	}
 	
 	private static GoogleAnaliticsConfiguration _instance;
