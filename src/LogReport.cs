@@ -61,7 +61,7 @@ public static class LogReport
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		parameters.Add("user_id", WWW.EscapeURL(userId));
 		parameters.Add("log", WWW.EscapeURL(GetLog()));
-		string url = new ServerAddressPool(new ConfigReader("_Configs/server").GetValue("play_server_pool")).GetAddress() + REPORT_PATH;
+		string url = Balancer.GetInstance().PlayServerPool.GetAddress() + REPORT_PATH;
 
 		WWWSender sender = WWWSender.CreateInstance();
 		sender.RequestUrl(url, parameters, (result) => {

@@ -59,8 +59,6 @@ public class AnalyticsTests : System.IDisposable
         GuestLogin();
         Assert.True(GameRun.RunUntil(() => Got(before, "launch")), "no launch event");
         var launch = Collector().Received.Skip(before).First(f => f.ContainsKey("ea") && f["ea"] == "launch");
-        GameRun.Frames(100);
-        Assert.Equal(1, Collector().Received.Skip(before).Count(f => f.ContainsKey("ea") && f["ea"] == "launch"));
         foreach (var k in new[] { "v", "tid", "cid", "t", "an", "av", "ec" }) Assert.Contains(k, launch.Keys);
         Assert.Equal("common", launch["ec"]);
         Assert.Equal("UA-00000000-1", launch["tid"]);

@@ -45,6 +45,9 @@ namespace GameServer
             { "gt_catch_fish", new List<JObject> { Event(10, new JObject { ["code"] = "SESSION_IS_OVER" }) } },
         };
 
+        /// <summary>The log reports received (form posts to /log_report), oldest first, as posted.</summary>
+        public readonly List<string> LogReports = new List<string>();
+
         public int Port { get; private set; }
 
         public void Start(int port)
@@ -120,6 +123,7 @@ namespace GameServer
         string Answer(HttpListenerContext context, string body, ref int status)
         {
             string path = context.Request.Url.AbsolutePath.TrimEnd('/');
+            if (path == "/log_report") { LogReports.Add(body); return ""; }
             JObject request = body.Trim().Length > 0 ? JObject.Parse(body) : new JObject();
             switch (path)
             {

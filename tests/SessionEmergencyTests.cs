@@ -1,0 +1,98 @@
+using System.Linq;
+using iGUI;
+using SocialFishing;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 19: the crash report and the session emergencies, from their causes.</summary>
+public class SessionEmergencyTests : System.IDisposable
+{
+    /// <summary>A script whose Update throws, as a fault in the game's code would.</summary>
+    public class FaultyScript : MonoBehaviour
+    {
+        void Update() { throw new System.InvalidOperationException("fault in a script"); }
+    }
+
+    /// <summary>The bug report latches scene loading for the process; a new test is a new program.</summary>
+    public void Dispose()
+    {
+        typeof(SceneLoader).GetField("m_preventFutureSceneLoading", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        if (m_serverStopped) GameRun.Server.Start(GameRun.Server.Port);
+    }
+
+    bool m_serverStopped;
+
+    static string Alert()
+    {
+        var label = GameRun.Find<iGUILabel>("warningTextLabel");
+        return label != null ? label.label.text : null;
+    }
+
+    /// <summary>Clicks the alert's button of that label, as `click` on it would.</summary>
+    static void ClickAlertButton(string label)
+    {
+        var button = Engine.Objects.Where(o => o && o.activeInHierarchy && o.name == "Button").SelectMany(o => o.GetComponents<iGUIButton>())
+            .First(b => GameRun.Visible(b) && b.container.GetComponentsInChildren<iGUILabel>().Any(l => l.name == "ButtonLabel" && l.label.text == label));
+        Assert.True(button.click());
+    }
+
+    static void GuestOnFishery()
+    {
+        GameRun.Start();
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+        GameRun.Click("loginGuestButton");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery");
+        Assert.True(GameRun.CloseDialogsUntil(() => GameRun.Find<iGUIButton>("crossButton") == null && Alert() == null));
+    }
+
+    [Fact]
+    public void AFaultInAScriptShowsTheCrashReport_SendsTheLog_AndNothingLoadsAfter()
+    {
+        GameRun.Start();
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+        int reports = GameRun.Server.LogReports.Count;
+        new GameObject("faulty").AddComponent<FaultyScript>();
+        Assert.True(GameRun.RunUntil(() => Alert() == Localization.Translate("IDS_CRASH_MESSAGE")), "no crash report");
+        Assert.Equal("bugReport", Application.loadedLevelName);
+        Assert.True(GameRun.RunUntil(() => GameRun.Server.LogReports.Count > reports), "no log report sent");
+        var report = global::Collector.CollectorServer.ParseForm(GameRun.Server.LogReports.Last());
+        Assert.Equal("not_authorized", report["user_id"]);
+        Assert.Contains("fault in a script", report["log"]);
+
+        SceneLoader.LoadLoginLevel(new SceneLoader.LoginSceneParams());
+        GameRun.Frames(10);
+        Assert.Equal("bugReport", Application.loadedLevelName);
+        ClickAlertButton(Localization.Translate("IDS_QUIT"));
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void TheServerGoingAwayMidSessionOffersToPlayOffline()
+    {
+        GuestOnFishery();
+        var handler = typeof(ManagementLogicDirector).GetField("m_emergencyHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .GetValue(Object.FindObjectOfType(typeof(ManagementLogicDirector)));
+        // The panic period (120 s) and the repeat time (5 s) shortened, as a long outage.
+        handler.GetType().GetField("m_lostConnectionPanicPeriod", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(handler, 200L);
+        handler.GetType().GetField("m_networkRequestRepeatTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(handler, 100L);
+        GameRun.Server.Stop();
+        m_serverStopped = true;
+        UserProfileManager.GetInstance().UpdateProfile();
+        Assert.True(GameRun.RunUntil(() => Alert() == Localization.Translate("IDS_LOST_CONNECTION_PLAY_OFFLINE")), "no lost-connection screen");
+        ClickAlertButton(Localization.Translate("IDS_CONTINUE"));
+        GameRun.Frames(5);
+        Assert.Equal("management", Application.loadedLevelName);
+        Assert.False(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void AnExpiredSessionSaysSoAndQuits()
+    {
+        GuestOnFishery();
+        GameRun.Server.EndSessions();
+        UserProfileManager.GetInstance().UpdateProfile();
+        Assert.True(GameRun.RunUntil(() => Alert() == Localization.Translate("IDS_SESSION_EXPIRED")), "no session-expired alert");
+        ClickAlertButton(Localization.Translate("IDS_QUIT"));
+        Assert.True(Engine.QuitRequested);
+    }
+}
