@@ -89,6 +89,7 @@ public class iGUICode_gameSimulatorScene : MonoBehaviour
 
         Debug.Log(1.123);
         Debug.Log(1.123);
+        CreateProfile();
     }
 
     /// <summary>
@@ -157,8 +158,8 @@ public class iGUICode_gameSimulatorScene : MonoBehaviour
         sfUser.Profile.EquippedItems.Lure = lure;
         sfUser.Profile.EquippedItems.FishFinder = finder;
 
-        // The building takes field slot 2 from the catalog's field map and the current timer time.
-        UPBuilding building = new UPBuilding(CatalogManager.Shared.BuildingManager.GetBuilding("building.lostAndFound"), CatalogManager.Shared.PlayerSiteManager.FieldMap.GetBuildingSlot(2), MainTimer.Now);
+        // The building takes field slot 3 (a new profile's bivvy holds slot 2) from the catalog's field map and the current timer time.
+        UPBuilding building = new UPBuilding(CatalogManager.Shared.BuildingManager.GetBuilding("building.lostAndFound"), CatalogManager.Shared.PlayerSiteManager.FieldMap.GetBuildingSlot(3), MainTimer.Now);
         sfUser.Profile.Field.Buildings.AddObject(building);
 
     }
@@ -208,7 +209,7 @@ public class iGUICode_gameSimulatorScene : MonoBehaviour
 
     public void button4_Click(iGUI.iGUIButton caller)
 	{
-        Application.LoadLevel("loginScene");
+        Application.LoadLevel("login");
     }
 
 	public void button5_Click(iGUI.iGUIButton caller)

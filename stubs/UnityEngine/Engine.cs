@@ -58,7 +58,20 @@ namespace UnityEngine
             {
                 Type type = FindScriptType(script);
                 if (type == null) Console.WriteLine("scene " + scene + ": script " + script + " is not in the build");
-                else CreateScript(new GameObject(type.Name), type);
+                else WireClicks(CreateScript(new GameObject(type.Name), type));
+            }
+        }
+
+        /// <summary>iGUI's designer keeps in the scene data each element's click handler, "FIELD_Click" on the scene's script.</summary>
+        static void WireClicks(Component script)
+        {
+            if (script == null) return;
+            foreach (var f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                var handler = script.GetType().GetMethod(f.Name + "_Click", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                var element = f.GetValue(script) as iGUI.iGUIElement;
+                if (handler != null && element != null && handler.GetParameters().Length == 1)
+                    element.clickCallback = caller => handler.Invoke(script, new object[] { caller });
             }
         }
 
