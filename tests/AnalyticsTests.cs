@@ -1,3 +1,4 @@
+using SocialFishing;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -9,10 +10,13 @@ using Xunit;
 /// <summary>Issue 18: game analytics posted to the collector stand-in.</summary>
 public class AnalyticsTests : System.IDisposable
 {
-    /// <summary>The bug report latches scene loading for the process; a new test is a new program.</summary>
+    public AnalyticsTests() { Dispose(); }
+
+    /// <summary>The bug report latches scene loading and game events stay subscribed for the process; a new test is a new program.</summary>
     public void Dispose()
     {
         typeof(SocialFishing.SceneLoader).GetField("m_preventFutureSceneLoading", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        typeof(GameEventsManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 
     static Collector.CollectorServer s_collector;

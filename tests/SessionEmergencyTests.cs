@@ -13,10 +13,13 @@ public class SessionEmergencyTests : System.IDisposable
         void Update() { throw new System.InvalidOperationException("fault in a script"); }
     }
 
-    /// <summary>The bug report latches scene loading for the process; a new test is a new program.</summary>
+    public SessionEmergencyTests() { Dispose(); }
+
+    /// <summary>The bug report latches scene loading and game events stay subscribed for the process; a new test is a new program.</summary>
     public void Dispose()
     {
         typeof(SceneLoader).GetField("m_preventFutureSceneLoading", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        typeof(GameEventsManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         if (m_serverStopped) GameRun.Server.Start(GameRun.Server.Port);
     }
 
@@ -48,6 +51,8 @@ public class SessionEmergencyTests : System.IDisposable
     [Fact]
     public void AFaultInAScriptShowsTheCrashReport_SendsTheLog_AndNothingLoadsAfter()
     {
+        // A new program installs the handler again (an engine reset drops it; the static flag stays).
+        typeof(ExceptionsHandlerInitializer).GetField("m_installed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         GameRun.Start();
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
         int reports = GameRun.Server.LogReports.Count;

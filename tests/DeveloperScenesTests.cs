@@ -1,0 +1,48 @@
+using System.Linq;
+using iGUI;
+using SocialFishing.Catalog;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 20: the developer scenes, opened by name and driven by their buttons.</summary>
+public class DeveloperScenesTests
+{
+    [Fact]
+    public void TheSimulatorLaunchesTheMinigameAtItsLocationWithItsProfile()
+    {
+        GameRun.Start("gameSimulatorScene");
+        Engine.SceneTable["tropico"] = Scenes.Location;
+        GameRun.Frames(2);
+        var simulator = iGUICode_gameSimulatorScene.getInstance();
+        Assert.NotNull(simulator.sfUser.Profile.Field.Buildings.GetObjectByIdentifier(3));
+        GameRun.Click("button1");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "tropico"), "no minigame");
+        Assert.Equal("location.lakeMichigan", SocialFishing.SceneLoader.GameParams.Location.XmlModel.id);
+        Assert.Same(simulator.sfUser, UserProfileManager.GetInstance().GetProfile());
+    }
+
+    [Fact]
+    public void TheSimulatorsSceneButtonsOpenTheLogWindowAndTheLogin()
+    {
+        GameRun.Start("gameSimulatorScene");
+        GameRun.Frames(2);
+        GameRun.Click("button6");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "logWindow"));
+        GameRun.Click("button1");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "gameSimulatorScene"));
+        GameRun.Click("button4");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+    }
+
+    [Fact]
+    public void TheLotteryTestShowsItsPopupWithTheCatalogsSixthDayPrize()
+    {
+        GameRun.Start("LotteryTest");
+        GameRun.Frames(2);
+        Assert.Contains("Popup", Engine.GuiButtons);
+        Engine.PendingGuiClick = "Popup";
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("iGUISmartPrefab_LotteryPopup") != null), "no lottery popup");
+        var prize = CatalogManager.Shared.LotteryPrizesManager.GetLotteryPrizeForDaysInRow(6)[0].Reward;
+        Assert.Equal(prize.XmlModel.Coins > 0 ? prize.XmlModel.Coins.ToString() : prize.XmlModel.Money.ToString(), GameRun.Label("labelName"));
+    }
+}
