@@ -5,8 +5,17 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Issue 20: the developer scenes, opened by name and driven by their buttons.</summary>
-public class DeveloperScenesTests
+public class DeveloperScenesTests : System.IDisposable
 {
+    public DeveloperScenesTests() { Dispose(); }
+
+    /// <summary>The bug report latches scene loading and game events stay subscribed for the process; a new test is a new program.</summary>
+    public void Dispose()
+    {
+        typeof(SocialFishing.SceneLoader).GetField("m_preventFutureSceneLoading", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        typeof(SocialFishing.GameEventsManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+    }
+
     [Fact]
     public void TheSimulatorLaunchesTheMinigameAtItsLocationWithItsProfile()
     {
