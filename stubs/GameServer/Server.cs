@@ -58,6 +58,9 @@ namespace GameServer
             { "gt_get_tournaments", new List<JObject> { Event(8, new JObject { ["code"] = "OK", ["tournaments"] = new JArray() }) } },
         };
 
+        /// <summary>The log reports received (form posts to /log_report), oldest first, as posted.</summary>
+        public readonly List<string> LogReports = new List<string>();
+
         public int Port { get; private set; }
 
         /// <summary>A server that disagrees: this many next profile saves are answered but not kept.</summary>
@@ -142,6 +145,7 @@ namespace GameServer
         string Answer(HttpListenerContext context, string body, ref int status)
         {
             string path = context.Request.Url.AbsolutePath.TrimEnd('/');
+            if (path == "/log_report") { LogReports.Add(body); return ""; }
             JObject request = body.Trim().Length > 0 ? JObject.Parse(body) : new JObject();
             switch (path)
             {

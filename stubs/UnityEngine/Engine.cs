@@ -63,7 +63,20 @@ namespace UnityEngine
                 string script = entry.Substring(colon + 1);
                 Type type = FindScriptType(script) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + script);
                 if (type == null) Console.WriteLine("scene " + scene + ": script " + script + " is not in the build");
-                else CreateScript(new GameObject(colon < 0 ? type.Name : entry.Substring(0, colon)), type);
+                else WireClicks(CreateScript(new GameObject(colon < 0 ? type.Name : entry.Substring(0, colon)), type));
+            }
+        }
+
+        /// <summary>iGUI's designer keeps in the scene data each element's click handler, "FIELD_Click" on the scene's script.</summary>
+        static void WireClicks(Component script)
+        {
+            if (script == null) return;
+            foreach (var f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                var handler = script.GetType().GetMethod(f.Name + "_Click", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                var element = f.GetValue(script) as iGUI.iGUIElement;
+                if (handler != null && element != null && handler.GetParameters().Length == 1)
+                    element.clickCallback = caller => handler.Invoke(script, new object[] { caller });
             }
         }
 

@@ -1,0 +1,57 @@
+using System.Linq;
+using iGUI;
+using SocialFishing.Catalog;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 20: the developer scenes, opened by name and driven by their buttons.</summary>
+public class DeveloperScenesTests : System.IDisposable
+{
+    public DeveloperScenesTests() { Dispose(); }
+
+    /// <summary>The bug report latches scene loading and game events stay subscribed for the process; a new test is a new program.</summary>
+    public void Dispose()
+    {
+        typeof(SocialFishing.SceneLoader).GetField("m_preventFutureSceneLoading", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        typeof(SocialFishing.GameEventsManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+    }
+
+    [Fact]
+    public void TheSimulatorLaunchesTheMinigameAtItsLocationWithItsProfile()
+    {
+        GameRun.Start("gameSimulatorScene");
+        Engine.SceneTable["tropico"] = Scenes.Location;
+        GameRun.Frames(2);
+        var simulator = iGUICode_gameSimulatorScene.getInstance();
+        Assert.NotNull(simulator.sfUser.Profile.Field.Buildings.GetObjectByIdentifier(3));
+        GameRun.Click("button1");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "tropico"), "no minigame");
+        Assert.Equal("location.lakeMichigan", SocialFishing.SceneLoader.GameParams.Location.XmlModel.id);
+        Assert.Same(simulator.sfUser, UserProfileManager.GetInstance().GetProfile());
+    }
+
+    [Fact]
+    public void TheSimulatorsSceneButtonsOpenTheLogWindowAndTheLogin()
+    {
+        GameRun.Start("gameSimulatorScene");
+        GameRun.Frames(2);
+        GameRun.Click("button6");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "logWindow"));
+        GameRun.Click("button1");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "gameSimulatorScene"));
+        GameRun.Click("button4");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+    }
+
+    [Fact]
+    public void TheLotteryTestShowsItsPopupWithTheCatalogsSixthDayPrize()
+    {
+        GameRun.Start("LotteryTest");
+        GameRun.Frames(2);
+        Assert.Contains("Popup", Engine.GuiButtons);
+        Engine.PendingGuiClick = "Popup";
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("iGUISmartPrefab_LotteryPopup") != null), "no lottery popup");
+        var prize = CatalogManager.Shared.LotteryPrizesManager.GetLotteryPrizeForDaysInRow(6)[0].Reward;
+        Assert.Equal(prize.XmlModel.Coins > 0 ? prize.XmlModel.Coins.ToString() : prize.XmlModel.Money.ToString(), GameRun.Label("labelName"));
+    }
+}
