@@ -20,6 +20,7 @@ public class AnalyticsTests : System.IDisposable
     }
 
     static Collector.CollectorServer s_collector;
+    static int s_port;
 
     static Collector.CollectorServer Collector()
     {
@@ -27,12 +28,13 @@ public class AnalyticsTests : System.IDisposable
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            int port = s_port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             s_collector = new Collector.CollectorServer();
             s_collector.Start(port);
-            GoogleAnaliticsConfiguration.GetInstance().ServerUrl = "http://127.0.0.1:" + port + "/collect";
         }
+        // The settings are read anew at each start of the program.
+        GoogleAnaliticsConfiguration.GetInstance().ServerUrl = "http://127.0.0.1:" + s_port + "/collect";
         return s_collector;
     }
 
@@ -44,6 +46,7 @@ public class AnalyticsTests : System.IDisposable
     static void GuestLogin()
     {
         GameRun.Start();
+        Collector();
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUI.iGUIButton>("loginGuestButton") != null), "no login screen");
         GameRun.Click("loginGuestButton");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management"), "no fishery");
