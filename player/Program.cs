@@ -40,13 +40,23 @@ static class Program
     static void Command(string line)
     {
         if (line == "quit") { Engine.QuitRequested = true; return; }
-        if (!line.StartsWith("click ")) { Console.WriteLine("commands: click NAME, quit"); return; }
+        if (!line.StartsWith("click ")) { Console.WriteLine("commands: click NAME, click OUTER/.../NAME, quit"); return; }
         string name = line.Substring(6).Trim();
-        var element = Elements().FirstOrDefault(e => e.name == name && e.isClickable);
+        // Several elements may share a name: OUTER segments name elements around it, or "TEXT" one showing that text.
+        string[] path = name.Split('/');
+        var element = Elements().FirstOrDefault(e => e.name == path[path.Length - 1] && e.isClickable && Within(e, path));
         if (element != null && element.clickCallback == null) Press(element);
         else if (element != null) element.click();
         else if (Engine.GuiButtons.Contains(name)) Engine.PendingGuiClick = name;
         else Console.WriteLine("nothing to click named " + name);
+    }
+
+    static bool Within(iGUIElement element, string[] path)
+    {
+        int i = path.Length - 2;
+        for (var x = element.container; x != null && i >= 0; x = x.container)
+            if (path[i].StartsWith("\"") ? x.GetComponentsInChildren<iGUILabel>().Any(l => Visible(l) && "\"" + l.label.text + "\"" == path[i]) : x.name == path[i]) i--;
+        return i < 0;
     }
 
     static iGUIElement s_pressed;
