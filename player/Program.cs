@@ -55,7 +55,13 @@ static class Program
     {
         int i = path.Length - 2;
         for (var x = element.container; x != null && i >= 0; x = x.container)
-            if (path[i].StartsWith("\"") ? x.GetComponentsInChildren<iGUILabel>().Any(l => Visible(l) && "\"" + l.label.text + "\"" == path[i]) : x.name == path[i]) i--;
+        {
+            if (!path[i].StartsWith("\"")) { if (x.name == path[i]) i--; continue; }
+            // "TEXT": the nearest element around that shows the text, holding no other element of the name.
+            if (!x.GetComponentsInChildren<iGUILabel>().Any(l => Visible(l) && "\"" + l.label.text + "\"" == path[i])) continue;
+            if (x.GetComponentsInChildren<iGUIElement>().Count(e => e.name == element.name && e.isClickable) > 1) return false;
+            i--;
+        }
         return i < 0;
     }
 
