@@ -21,7 +21,7 @@ public class MinigameTests
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
         GameRun.Click("loginGuestButton");
         Assert.True(GameRun.RunUntil(OnFishery), "no fishery");
-        // The test's own tackle: a reel that lands a fish sooner, so the fight depends less on the frames' timing.
+        // The test's own tackle: the sponsor reel, equipped as the inventory does.
         var inventory = UserProfileManager.GetInstance().Inventory;
         inventory.AddItem(SocialFishing.Catalog.CatalogManager.Shared.InventoryManager.GetItem("inv.reel.uLightSponsorStandard"), 1);
         inventory.EquipItem(UserProfileManager.GetInstance().GetProfile().Profile.ReelAndLineItems.First(r => r.BaseItemType.ID == "inv.reel.uLightSponsorStandard"));
