@@ -72,21 +72,32 @@ public class SessionEmergencyTests : System.IDisposable
     }
 
     [Fact]
-    public void TheServerGoingAwayMidSessionOffersToPlayOffline()
+    public void TheServerGoingAwayOffersToPlayOffline_AndAfterTenMinutesLogsOutToTheLoginScene()
     {
         GuestOnFishery();
-        var handler = typeof(ManagementLogicDirector).GetField("m_emergencyHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .GetValue(Object.FindObjectOfType(typeof(ManagementLogicDirector)));
-        // The panic period (120 s) and the repeat time (5 s) shortened, as a long outage.
-        handler.GetType().GetField("m_lostConnectionPanicPeriod", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(handler, 200L);
-        handler.GetType().GetField("m_networkRequestRepeatTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(handler, 100L);
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var handler = typeof(ManagementLogicDirector).GetField("m_emergencyHandler", flags).GetValue(Object.FindObjectOfType(typeof(ManagementLogicDirector)));
+        var failTime = handler.GetType().GetField("m_firstRequestFailTime", flags);
+        handler.GetType().GetField("m_networkRequestRepeatTime", flags).SetValue(handler, 100L);
         GameRun.Server.Stop();
         m_serverStopped = true;
         UserProfileManager.GetInstance().UpdateProfile();
+        Assert.True(GameRun.RunUntil(() => (System.DateTime)failTime.GetValue(handler) != System.DateTime.MaxValue), "no lost connection");
+        // The outage's clock moved on instead of waiting: past the panic period (120 s), then past the logout (600 s).
+        failTime.SetValue(handler, System.DateTime.Now.AddSeconds(-121));
         Assert.True(GameRun.RunUntil(() => Alert() == Localization.Translate("IDS_LOST_CONNECTION_PLAY_OFFLINE")), "no lost-connection screen");
         ClickAlertButton(Localization.Translate("IDS_CONTINUE"));
         GameRun.Frames(5);
         Assert.Equal("management", Application.loadedLevelName);
+        failTime.SetValue(handler, System.DateTime.Now.AddSeconds(-601));
+        Assert.True(GameRun.RunUntil(() => Alert() == Localization.Translate("IDS_EMERGENCY_LOGOUT")), "no emergency logout screen");
+        GameRun.Server.Start(GameRun.Server.Port);
+        m_serverStopped = false;
+        ClickAlertButton(Localization.Translate("IDS_OK"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
+        Assert.Equal("login", Application.loadedLevelName);
+        GameRun.Click("loginGuestButton");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery after logging in again");
         Assert.False(Engine.QuitRequested);
     }
 
