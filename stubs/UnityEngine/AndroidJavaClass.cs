@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.AndroidJavaClass (Unity engine's Java bridge): there is no device, so a call is only written to the console.
+// Stand-in for UnityEngine.AndroidJavaClass (Unity engine's Java bridge): there is no device, so a call is written to the console and kept in Calls.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -8,11 +9,16 @@ namespace UnityEngine
     {
         readonly string m_className;
 
+        /// <summary>Every static call made, in order: "Class.Method(arg, ...)".</summary>
+        public static readonly List<string> Calls = new List<string>();
+
         public AndroidJavaClass(string className) { m_className = className; }
 
         public void CallStatic(string methodName, params object[] args)
         {
-            Debug.Log("[device] " + m_className + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")");
+            string call = m_className + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")";
+            lock (Calls) Calls.Add(call);
+            Debug.Log("[device] " + call);
         }
 
         public void Dispose() { }

@@ -6,7 +6,11 @@ namespace UnityEngine
     public static class Application
     {
         public static string loadedLevelName { get; internal set; }
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+        /// <summary>WindowsPlayer, or the platform the GAME_PLATFORM environment variable names (e.g. Android).</summary>
+        public static RuntimePlatform platform
+        {
+            get { RuntimePlatform p; return System.Enum.TryParse(System.Environment.GetEnvironmentVariable("GAME_PLATFORM"), out p) ? p : RuntimePlatform.WindowsPlayer; }
+        }
 
         /// <summary>Replaces the scene's objects (all but DontDestroyOnLoad ones) at the end of the frame.</summary>
         public static void LoadLevel(string name) { Engine.s_pendingLevel = name; }
