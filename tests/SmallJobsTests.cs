@@ -7,7 +7,7 @@ using SocialFishing;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 14: the daily lottery, sponsors, promotions from the server on the running fishery.</summary>
+/// <summary>Issue 14: the daily lottery and its notification, sponsors, promotions from the server on the running fishery.</summary>
 public class SmallJobsTests
 {
     static UserProfileManager Manager { get { return UserProfileManager.GetInstance(); } }
@@ -104,6 +104,25 @@ public class SmallJobsTests
     }
 
     [Fact]
+    public void OnAndroidTheDaysFirstVisitSchedulesTheDeviceNoticeOfTomorrowsLottery()
+    {
+        Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
+        lock (AndroidJavaClass.Calls) AndroidJavaClass.Calls.Clear();
+        try
+        {
+            ToFishery();
+            string expected = "com.brilarex.fishing.GameActivity.ScheduleNotification("
+                + MainTimer.Now.Date.AddDays(1).ToString("yyyy-MM-dd") + "T00:00:00, Your daily lottery is ready.)";
+            Func<string[]> calls = () => { lock (AndroidJavaClass.Calls) return AndroidJavaClass.Calls.ToArray(); };
+            Assert.True(GameRun.RunUntil(() => calls().Contains(expected), 5), string.Join("\n", calls()));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+        }
+    }
+
+    [Fact]
     public void APromotionFromTheServerIsShownOnce()
     {
         var promo = new JObject { ["type"] = 5, ["params"] = new JObject { ["action_enabled"] = "true", ["action_title"] = "Spring sale", ["action_description"] = "Half price rods" } };
@@ -156,6 +175,7 @@ public class SmallJobsTests
             .First(x => x.labelName.label.text == "Sponsor 1" && GameRun.Visible(x.button));
         Assert.True(entry.button.click());
         Assert.True(GameRun.RunUntil(() => GameRun.Label("labelSponsorName") == "Sponsor 1"), "no sponsor screen from the list");
+        Assert.Equal("Sponsor reel", GameRun.Label("labelItemName")); // what its contract unlocks in the shop
         GameRun.Click("sponsorCrossButton");
         Assert.True(GameRun.RunUntil(() => Shown("sponsorsListPopup") && !Shown("sponsorInfoPopup")), "not back to the list");
         Assert.True(Manager.GetProfile().Profile.Sponsors.IsObjectExists("sponsor.sponsor1"));
