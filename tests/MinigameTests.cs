@@ -1,5 +1,6 @@
 using System.Linq;
 using Minigame;
+using SocialFishing;
 using SocialFishing.Catalog;
 using UnityEngine;
 using iGUI;
@@ -75,5 +76,71 @@ public class MinigameTests
         GameRun.Click("returnButton");
         Assert.True(GameRun.RunUntil(OnFishery), "no way back to the fishery");
         Assert.Contains(caught.Species.XmlModel.id, GameRun.Server.GetProfile(manager.GetUserID()).ToString());
+    }
+
+    static bool CanCast()
+    {
+        var strike = GameRun.Find<iGUIButton>("fisheryStrikeButton");
+        return strike != null && strike.isClickable;
+    }
+
+    static int Baits()
+    {
+        return MiniGameGUIDirector.LogicDirector.BaitsAmount;
+    }
+
+    /// <summary>The bad-result popup once a cast ends; its title names the result.</summary>
+    static string CastUntilBadResult(bool holdTheLine)
+    {
+        GameRun.Click("fisheryStrikeButton");
+        if (holdTheLine)
+        {
+            Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIKnob>("fisheryReelKnob") != null), "no bite");
+            Press("fisheryReelKnob");
+        }
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIPanel>("informationPopup") != null), "no bad-result popup");
+        return GameRun.Find<iGUIPanel>("informationPopup").label.text;
+    }
+
+    [Fact]
+    public void AFishHeavierThanThriceTheLineStrength_IsTooBig_AndTakesTheBait()
+    {
+        GoFishing(1);
+        var reel = MiniGameGUIDirector.LogicDirector.CurrentReel;
+        // The catalog's lines (5, 10) hold all but a rare catfish; this run's line holds nothing hooked
+        // (the lightest, a perch at level 1, weighs 0.05), whatever the unseeded weight draw gives.
+        ((ReelAndLine)reel.BaseItemType).XmlModel.LineStrength = 0.01f;
+        int baits = Baits();
+
+        Assert.Equal(Localization.Translate("IDS_DIALOG_FISHING_RESULT_TOO_BIG_TITLE"), CastUntilBadResult(false));
+        Assert.Equal(baits - 1, Baits());
+        Assert.Empty(UserProfileManager.GetInstance().GetProfile().Profile.Stats.FishSpecies.Objects);
+        GameRun.Click("continueButton");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIPanel>("informationPopup") == null && CanCast()), "no next cast");
+    }
+
+    [Fact]
+    public void HoldingTheLineAgainstAFishStrongerThanIt_BreaksTheLine_AndTakesTheBait()
+    {
+        GoFishing(1);
+        var director = MiniGameGUIDirector.LogicDirector;
+        // The catalog's rods (power 1, 2) give way long before its lines (5, 10). This run's tackle: a rod
+        // that holds, a line that a level-1 perch (0.75 at most; seed 1 hooks one first) is never too big
+        // for, and perch fifty times as strong, so the held line's tension soon passes the line's strength.
+        // An escape is drawn at the same odds as a break (CatchingLogic): cast again until the line breaks.
+        ((Rod)director.CurrentRod.BaseItemType).XmlModel.Power = 1000;
+        ((ReelAndLine)director.CurrentReel.BaseItemType).XmlModel.LineStrength = 0.25f;
+        CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.perch").XmlModel.Strength = 50;
+        string lineBroken = Localization.Translate("IDS_DIALOG_FISHING_RESULT_LINE_BROKEN_TITLE"), title = null;
+        for (int cast = 0; cast < 9 && title != lineBroken; cast++)
+        {
+            if (title != null)
+                GameRun.Click("continueButton");
+            Assert.True(GameRun.RunUntil(CanCast), "no next cast");
+            int baits = Baits();
+            title = CastUntilBadResult(true);
+            Assert.Equal(baits - 1, Baits());
+        }
+        Assert.Equal(lineBroken, title);
     }
 }
