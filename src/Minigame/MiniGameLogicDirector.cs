@@ -21,7 +21,8 @@ namespace Minigame
 		private static ILog LOG = LogManager.GetLogger(typeof(MiniGameLogicDirector));
 
 		/// <summary>
-		/// When set, seeds UnityEngine.Random as the scene starts, so that a session can be replayed.
+		/// When set, seeds UnityEngine.Random as the scene starts, so that a session can be replayed;
+		/// a fish's weight comes from the gamma distribution's own generator and is not replayed.
 		/// </summary>
 		public static int? RandomSeed;
 
