@@ -280,7 +280,7 @@ namespace UnityEngine
         public static void Frame()
         {
             float now = Time.realtimeSinceStartup;
-            Time.deltaTime = now - s_lastFrameStart;
+            Time.deltaTime = System.Math.Min(now - s_lastFrameStart, 1f / 3);  // the engine's maximum frame time, as a slow frame counts
             Time.time = s_lastFrameStart = now;
             Time.frameCount++;
             GuiButtons.Clear();

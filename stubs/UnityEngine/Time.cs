@@ -9,7 +9,7 @@ namespace UnityEngine
 
         /// <summary>Seconds since the start, taken at the start of the frame.</summary>
         public static float time { get; internal set; }
-        /// <summary>Real seconds between the previous frame's start and this one's.</summary>
+        /// <summary>Real seconds between the previous frame's start and this one's, at most a third of a second.</summary>
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
