@@ -116,6 +116,76 @@ public class SiteTests
         Assert.Equal(UPFishPopulation.FP_STATE.Idle, perch.State);
     }
 
+    [Fact]
+    public void WithAnIchthyologistAFishIsRemoved_AndRemovingIsCancelledOrSpedUp()
+    {
+        UPProfile profile = Fishery(level: 3, coins: 1000);
+        profile.Money = 10;
+        Build("Ichthyologist", "slot_field_1");
+        GameRun.Click("lake_lake.smallPond");
+        UPFishPopulation perch = profile.Lakes.GetObjectByIdentifier("lake.smallPond").FishPopulation.GetObjectByIdentifier("fish.perch");
+        ClickInCell("Perch", "Remove");
+        GameRun.Click("actionButton");
+        Assert.Equal(UPFishPopulation.FP_STATE.Removing, perch.State);
+        Assert.Equal(180, profile.Coins);
+
+        ClickInCell("Perch", "Cancel");
+        GameRun.Click("actionButton");
+        Assert.Equal(UPFishPopulation.FP_STATE.Idle, perch.State);
+        Assert.Equal(FishSpeciesAmount.normal, perch.Amount);
+
+        ClickInCell("Perch", "Remove");
+        GameRun.Click("actionButton");
+        Assert.Equal(160, profile.Coins);
+        ClickInCell("Perch", "Finish");
+        Assert.Equal(FishSpeciesAmount.small, perch.Amount);
+        Assert.Equal(UPFishPopulation.FP_STATE.Idle, perch.State);
+        Assert.True(profile.Money < 10);
+        Assert.True(GameRun.RunUntil(() => (string)Saved("lakes[0].fish_population[?(@.species=='fish.perch')].amount") == "small"), "the removing was not saved");
+    }
+
+    [Fact]
+    public void AFishFromTheInventoryIsAddedToTheLake_AndAddingIsCancelled()
+    {
+        UPProfile profile = Fishery(level: 3, coins: 700);
+        profile.Money = 10;
+        Build("Fish farm", "slot_lake.smallPond_2");
+        UserProfileManager.GetInstance().Inventory.AddItem(CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.pike"));
+        GameRun.Click("lake_lake.smallPond");
+        UPLake pond = profile.Lakes.GetObjectByIdentifier("lake.smallPond");
+        ClickInCell("Pike", "Add");
+        UPFishPopulation pike = pond.FishPopulation.GetObjectByIdentifier("fish.pike");
+        Assert.Equal(UPFishPopulation.FP_STATE.Breeding, pike.State);
+        Assert.Empty(profile.Fishes.Objects);
+        Assert.Equal(100, profile.Coins);
+
+        ClickInCell("Pike", "Cancel");
+        GameRun.Click("actionButton");
+        Assert.Null(pond.FishPopulation.GetObjectByIdentifier("fish.pike"));
+
+        // The carp the pond started with is bred at once for money.
+        ClickInCell("Carp", "Finish");
+        Assert.Equal(FishSpeciesAmount.normal, pond.FishPopulation.GetObjectByIdentifier("fish.carp").Amount);
+        Assert.True(profile.Money < 10);
+
+        // Without an ichthyologist removing is refused, with the reason.
+        ClickInCell("Perch", "Remove");
+        Assert.Equal(UPFishPopulation.FP_STATE.Idle, pond.FishPopulation.GetObjectByIdentifier("fish.perch").State);
+        Assert.Contains(Engine.Objects.Where(o => o && o.activeInHierarchy && o.name == "iGUISmartPrefab_ActionSheet")
+            .SelectMany(o => o.GetComponentsInChildren<iGUILabel>()), l => GameRun.Visible(l) && l.label.text.Contains("Ichthyologist"));
+    }
+
+    /// <summary>A typed click on the button showing `text` in the lake window's cell of the fish.</summary>
+    static void ClickInCell(string fish, string text)
+    {
+        var cell = Engine.Objects.First(o => o && o.activeInHierarchy && o.name == "iGUISmartPrefab_ObjLakeCellObject"
+            && o.GetComponentsInChildren<iGUILabel>().Any(l => GameRun.Visible(l) && l.label.text == fish));
+        var button = cell.GetComponentsInChildren<iGUIButton>().FirstOrDefault(b => GameRun.Visible(b)
+            && b.container.gameObject.GetComponentsInChildren<iGUILabel>().Any(l => l.label.text == text));
+        Assert.True(button != null && button.click(), "no " + text + " for " + fish);
+        GameRun.Frames(3);
+    }
+
     /// <summary>The player picks the building in the shop and clicks the slot on the site.</summary>
     static void Build(string building, string slot)
     {
@@ -140,6 +210,44 @@ public class SiteTests
         GameRun.Click("building_field_1");
         Assert.Equal(720, profile.Coins);
         Assert.True(GameRun.RunUntil(() => (int)Saved("coins") == 720), "the coins were not saved");
+    }
+
+    [Fact]
+    public void ABaitShopGivesItsBaitsAfterItsPeriod()
+    {
+        UPProfile profile = Fishery(level: 2, coins: 1000);
+        Build("Bait shop", "slot_field_1");
+        UPBuilding shop = profile.Field.Buildings.Objects.Single(x => x.Type.XmlModel.id == "building.baitShop");
+        Assert.Equal(600, profile.Coins);
+        int worms = Worms(profile);
+        GameRun.Click("building_field_1");
+        Assert.Equal(worms, Worms(profile));
+        shop.BaitGenerationProperty.LastTime = shop.BaitGenerationProperty.LastTime.AddMinutes(-120);
+        GameRun.Click("building_field_1");
+        Assert.Equal(worms + 5, Worms(profile));
+        Assert.True(GameRun.RunUntil(() => Saved("items").ToString().Contains("inv.baits.smallWorms") && Worms(profile) == worms + 5), "the baits were not saved");
+    }
+
+    [Fact]
+    public void ARecordsBuildingPaysThePrizeForItsBestRecordOnceADay()
+    {
+        UPProfile profile = Fishery(level: 3, coins: 600);
+        Build("Single weight competition", "slot_lake.smallPond_2");
+        Assert.Equal(100, profile.Coins);
+        UPRecordsProperty records = profile.Lakes.GetObjectByIdentifier("lake.smallPond").Buildings.Objects
+            .Single(x => x.Type.XmlModel.id == "building.singleWeightCompetition").RecordsProperty;
+        records.Records.AddObject(new UPRecord("fbk:neighbour", "Neighbour", 3f, DateTime.UtcNow));
+        records.LastTime = records.LastTime.AddDays(-1);
+        GameRun.Click("building_lake.smallPond_2");
+        GameRun.Frames(3); // the popup shows its collect button once its timer is seen ready
+        ClickIn("iGUISmartPrefab_ButtonSmallGreenObject", "Collect", "button");
+        Assert.Equal(150, profile.Coins);
+        Assert.True(GameRun.RunUntil(() => (int)Saved("coins") == 150), "the prize was not saved");
+    }
+
+    static int Worms(UPProfile profile)
+    {
+        return profile.Items.Objects.Where(x => x.BaseItemType.ID == "inv.baits.smallWorms").Sum(x => ((IUPCountableItem)x).Amount);
     }
 
 
