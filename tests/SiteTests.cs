@@ -64,7 +64,7 @@ public class SiteTests
         ClickIn("iGUISmartPrefab_ButtonBigGreenVeryLongCurrencyObject", "2000", "Button");
         Assert.True(profile.Lakes.IsObjectExists("lake.bigLake"));
         Assert.Equal(500, profile.Coins);
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("iGUISmartPrefab_NewLakeBoughtPopup") != null), "no new-lake popup");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("newLakeBoughtPopup") != null), "no new-lake popup");
         Assert.True(GameRun.RunUntil(() => Saved("lakes") != null && Saved("lakes").ToString().Contains("lake.bigLake")), "the lake was not saved");
     }
 
@@ -94,7 +94,7 @@ public class SiteTests
         // Pike and carp grow to normal after the breeding time: the pond fish collection is complete.
         foreach (UPFishPopulation population in profile.Lakes.GetObjectByIdentifier("lake.smallPond").FishPopulation.Objects)
             population.GrowthTime = population.GrowthTime.AddHours(-8);
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("iGUISmartPrefab_FishCollectionCompletePopup") != null), "no collection popup");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("fishCollectionPopup") != null), "no collection popup");
         Assert.Equal(FishSpeciesAmount.normal, pike.Amount);
     }
 
