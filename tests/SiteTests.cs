@@ -229,13 +229,14 @@ public class SiteTests : IDisposable
         Build("Bait shop", "slot_field_1");
         UPBuilding shop = profile.Field.Buildings.Objects.Single(x => x.Type.XmlModel.id == "building.baitShop");
         Assert.Equal(600, profile.Coins);
-        int worms = Worms(profile);
+        Func<int> worms = () => profile.Items.Objects.Where(x => x.BaseItemType.ID == "inv.baits.smallWorms").Sum(x => ((IUPCountableItem)x).Amount);
+        int before = worms();
         GameRun.Click("building_field_1");
-        Assert.Equal(worms, Worms(profile));
+        Assert.Equal(before, worms());
         shop.BaitGenerationProperty.LastTime = shop.BaitGenerationProperty.LastTime.AddMinutes(-120);
         GameRun.Click("building_field_1");
-        Assert.Equal(worms + 5, Worms(profile));
-        Assert.True(GameRun.RunUntil(() => Saved("items").ToString().Contains("inv.baits.smallWorms") && Worms(profile) == worms + 5), "the baits were not saved");
+        Assert.Equal(before + 5, worms());
+        Assert.True(GameRun.RunUntil(() => Saved("items").Where(i => (string)i["id"] == "inv.baits.smallWorms").Sum(i => (int?)i["amount"] ?? 0) == before + 5), "the baits were not saved");
     }
 
     [Fact]
@@ -254,12 +255,6 @@ public class SiteTests : IDisposable
         Assert.Equal(150, profile.Coins);
         Assert.True(GameRun.RunUntil(() => (int)Saved("coins") == 150), "the prize was not saved");
     }
-
-    static int Worms(UPProfile profile)
-    {
-        return profile.Items.Objects.Where(x => x.BaseItemType.ID == "inv.baits.smallWorms").Sum(x => ((IUPCountableItem)x).Amount);
-    }
-
 
     [Fact]
     public void AClientArrivesAfterItsPeriodAndServingItGivesItsReward()
