@@ -9,8 +9,18 @@ using Xunit;
 using FishSpeciesAmount = SocialFishing.Catalog.XMLModel.FishSpeciesAmount;
 
 /// <summary>Issue 11: lakes, buildings and clients of the player's fishery, clicked on the site.</summary>
-public class SiteTests
+public class SiteTests : IDisposable
 {
+    // The social identity of the settings file, back for the tests that come after.
+    readonly string m_id = FBCommonBinding.TestUserId, m_name = FBCommonBinding.TestUserFirstName, m_friends = FBCommonBinding.TestUserFriends;
+
+    public void Dispose()
+    {
+        FBCommonBinding.TestUserId = m_id;
+        FBCommonBinding.TestUserFirstName = m_name;
+        FBCommonBinding.TestUserFriends = m_friends;
+    }
+
     /// <summary>A new guest on the fishery with the popups closed; the level and coins are the test's own.</summary>
     static UPProfile Fishery(int level = 1, int coins = 10)
     {
@@ -64,7 +74,7 @@ public class SiteTests
         ClickIn("iGUISmartPrefab_ButtonBigGreenVeryLongCurrencyObject", "2000", "Button");
         Assert.True(profile.Lakes.IsObjectExists("lake.bigLake"));
         Assert.Equal(500, profile.Coins);
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("iGUISmartPrefab_NewLakeBoughtPopup") != null), "no new-lake popup");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("newLakeBoughtPopup") != null), "no new-lake popup");
         Assert.True(GameRun.RunUntil(() => Saved("lakes") != null && Saved("lakes").ToString().Contains("lake.bigLake")), "the lake was not saved");
     }
 
@@ -94,7 +104,7 @@ public class SiteTests
         // Pike and carp grow to normal after the breeding time: the pond fish collection is complete.
         foreach (UPFishPopulation population in profile.Lakes.GetObjectByIdentifier("lake.smallPond").FishPopulation.Objects)
             population.GrowthTime = population.GrowthTime.AddHours(-8);
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("iGUISmartPrefab_FishCollectionCompletePopup") != null), "no collection popup");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("fishCollectionPopup") != null), "no collection popup");
         Assert.Equal(FishSpeciesAmount.normal, pike.Amount);
     }
 
@@ -114,6 +124,76 @@ public class SiteTests
         GameRun.Frames(5);
         Assert.Equal(FishSpeciesAmount.abundant, perch.Amount);
         Assert.Equal(UPFishPopulation.FP_STATE.Idle, perch.State);
+    }
+
+    [Fact]
+    public void WithAnIchthyologistAFishIsRemoved_AndRemovingIsCancelledOrSpedUp()
+    {
+        UPProfile profile = Fishery(level: 3, coins: 1000);
+        profile.Money = 10;
+        Build("Ichthyologist", "slot_field_1");
+        GameRun.Click("lake_lake.smallPond");
+        UPFishPopulation perch = profile.Lakes.GetObjectByIdentifier("lake.smallPond").FishPopulation.GetObjectByIdentifier("fish.perch");
+        ClickInCell("Perch", "Remove");
+        GameRun.Click("actionButton");
+        Assert.Equal(UPFishPopulation.FP_STATE.Removing, perch.State);
+        Assert.Equal(180, profile.Coins);
+
+        ClickInCell("Perch", "Cancel");
+        GameRun.Click("actionButton");
+        Assert.Equal(UPFishPopulation.FP_STATE.Idle, perch.State);
+        Assert.Equal(FishSpeciesAmount.normal, perch.Amount);
+
+        ClickInCell("Perch", "Remove");
+        GameRun.Click("actionButton");
+        Assert.Equal(160, profile.Coins);
+        ClickInCell("Perch", "Finish");
+        Assert.Equal(FishSpeciesAmount.small, perch.Amount);
+        Assert.Equal(UPFishPopulation.FP_STATE.Idle, perch.State);
+        Assert.True(profile.Money < 10);
+        Assert.True(GameRun.RunUntil(() => (string)Saved("lakes[0].fish_population[?(@.species=='fish.perch')].amount") == "small"), "the removing was not saved");
+    }
+
+    [Fact]
+    public void AFishFromTheInventoryIsAddedToTheLake_AndAddingIsCancelled()
+    {
+        UPProfile profile = Fishery(level: 3, coins: 700);
+        profile.Money = 10;
+        Build("Fish farm", "slot_lake.smallPond_2");
+        UserProfileManager.GetInstance().Inventory.AddItem(CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.pike"));
+        GameRun.Click("lake_lake.smallPond");
+        UPLake pond = profile.Lakes.GetObjectByIdentifier("lake.smallPond");
+        ClickInCell("Pike", "Add");
+        UPFishPopulation pike = pond.FishPopulation.GetObjectByIdentifier("fish.pike");
+        Assert.Equal(UPFishPopulation.FP_STATE.Breeding, pike.State);
+        Assert.Empty(profile.Fishes.Objects);
+        Assert.Equal(100, profile.Coins);
+
+        ClickInCell("Pike", "Cancel");
+        GameRun.Click("actionButton");
+        Assert.Null(pond.FishPopulation.GetObjectByIdentifier("fish.pike"));
+
+        // The carp the pond started with is bred at once for money.
+        ClickInCell("Carp", "Finish");
+        Assert.Equal(FishSpeciesAmount.normal, pond.FishPopulation.GetObjectByIdentifier("fish.carp").Amount);
+        Assert.True(profile.Money < 10);
+
+        // Without an ichthyologist removing is refused, with the reason.
+        ClickInCell("Perch", "Remove");
+        Assert.Equal(UPFishPopulation.FP_STATE.Idle, pond.FishPopulation.GetObjectByIdentifier("fish.perch").State);
+        Assert.Contains(Engine.Objects.Where(o => o && o.activeInHierarchy && o.name == "iGUISmartPrefab_ActionSheet")
+            .SelectMany(o => o.GetComponentsInChildren<iGUILabel>()), l => GameRun.Visible(l) && l.label.text.Contains("Ichthyologist"));
+    }
+
+    /// <summary>A typed click on the button showing `text` in the lake window's cell of the fish.</summary>
+    static void ClickInCell(string fish, string text)
+    {
+        var cell = Engine.Objects.First(o => o && o.activeInHierarchy && o.name == "iGUISmartPrefab_ObjLakeCellObject"
+            && o.GetComponentsInChildren<iGUILabel>().Any(l => GameRun.Visible(l) && l.label.text == fish));
+        var button = cell.GetComponentsInChildren<iGUIButton>().FirstOrDefault(b => GameRun.Visible(b)
+            && b.container.gameObject.GetComponentsInChildren<iGUILabel>().Any(l => l.label.text == text));
+        Assert.True(button != null && button.click(), "no " + text + " for " + fish);
+        GameRun.Frames(3);
     }
 
     /// <summary>The player picks the building in the shop and clicks the slot on the site.</summary>
@@ -142,6 +222,39 @@ public class SiteTests
         Assert.True(GameRun.RunUntil(() => (int)Saved("coins") == 720), "the coins were not saved");
     }
 
+    [Fact]
+    public void ABaitShopGivesItsBaitsAfterItsPeriod()
+    {
+        UPProfile profile = Fishery(level: 2, coins: 1000);
+        Build("Bait shop", "slot_field_1");
+        UPBuilding shop = profile.Field.Buildings.Objects.Single(x => x.Type.XmlModel.id == "building.baitShop");
+        Assert.Equal(600, profile.Coins);
+        Func<int> worms = () => profile.Items.Objects.Where(x => x.BaseItemType.ID == "inv.baits.smallWorms").Sum(x => ((IUPCountableItem)x).Amount);
+        int before = worms();
+        GameRun.Click("building_field_1");
+        Assert.Equal(before, worms());
+        shop.BaitGenerationProperty.LastTime = shop.BaitGenerationProperty.LastTime.AddMinutes(-120);
+        GameRun.Click("building_field_1");
+        Assert.Equal(before + 5, worms());
+        Assert.True(GameRun.RunUntil(() => Saved("items").Where(i => (string)i["id"] == "inv.baits.smallWorms").Sum(i => (int?)i["amount"] ?? 0) == before + 5), "the baits were not saved");
+    }
+
+    [Fact]
+    public void ARecordsBuildingPaysThePrizeForItsBestRecordOnceADay()
+    {
+        UPProfile profile = Fishery(level: 3, coins: 600);
+        Build("Single weight competition", "slot_lake.smallPond_2");
+        Assert.Equal(100, profile.Coins);
+        UPRecordsProperty records = profile.Lakes.GetObjectByIdentifier("lake.smallPond").Buildings.Objects
+            .Single(x => x.Type.XmlModel.id == "building.singleWeightCompetition").RecordsProperty;
+        records.Records.AddObject(new UPRecord("fbk:neighbour", "Neighbour", 3f, DateTime.UtcNow));
+        records.LastTime = records.LastTime.AddDays(-1);
+        GameRun.Click("building_lake.smallPond_2");
+        GameRun.Frames(3); // the popup shows its collect button once its timer is seen ready
+        ClickIn("iGUISmartPrefab_ButtonSmallGreenObject", "Collect", "button");
+        Assert.Equal(150, profile.Coins);
+        Assert.True(GameRun.RunUntil(() => (int)Saved("coins") == 150), "the prize was not saved");
+    }
 
     [Fact]
     public void AClientArrivesAfterItsPeriodAndServingItGivesItsReward()
@@ -162,5 +275,48 @@ public class SiteTests
         Assert.Equal(waiting, clients.GetClientsCount());
         Assert.Contains(profile.Coins, new[] { 15, 20 });
         Assert.Equal(energy - 1, profile.Energy.Current, 2);
+    }
+
+    /// <summary>A new device signs in through the social sign-in stand-in as that identity.</summary>
+    static UPUser SocialLogin(string id, string friends)
+    {
+        FBCommonBinding.TestUserId = id;
+        FBCommonBinding.TestUserFirstName = "Player" + id;
+        FBCommonBinding.TestUserFriends = friends;
+        GameRun.Start();
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginFacebookButton") != null), "no login screen");
+        GameRun.Click("loginFacebookButton");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUIButton>("lake_lake.smallPond") != null), "no site");
+        CloseShown(2);
+        return UserProfileManager.GetInstance().GetProfile();
+    }
+
+    [Fact]
+    public void AVisitorGoesFishingInTheFriendsLakeWhoseCollectionIsComplete()
+    {
+        string a = "5" + DateTime.UtcNow.Ticks % 1000000, b = "6" + DateTime.UtcNow.Ticks % 1000000;
+        UPUser owner = SocialLogin(b, a);
+        UPLake pond = owner.Profile.Lakes.GetObjectByIdentifier("lake.smallPond");
+        foreach (UPFishPopulation population in pond.FishPopulation.Objects)
+            population.GrowthTime = population.GrowthTime.AddHours(-8);
+        pond.FishPopulation.AddObject(new UPFishPopulation(CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.pike"), DateTime.UtcNow, FishSpeciesAmount.normal));
+        UserProfileManager.GetInstance().UpdateProfile();
+        Assert.True(GameRun.RunUntil(() => Saved("lakes").ToString().Contains("fish.pike") && !Saved("lakes").ToString().Contains("Breeding")), "the lake was not saved");
+
+        // The neighbours' friendship (issue 13's job) is set up in the visitor's profile.
+        SocialLogin(a, b).Profile.Friends.AddObject(new UPFriend(owner, false));
+        UserProfileManager.GetInstance().UpdateProfile();
+        Assert.True(GameRun.RunUntil(() => Saved("friends").ToString().Contains("fbk:" + b)), "the friend was not saved");
+        SocialLogin(a, b);
+        var slot = Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<iGUISmartPrefab_FriendObject>())
+            .First(f => f.FriendId == "fbk:" + b && GameRun.Visible(f.friendButton));
+        Assert.True(slot.friendButton.click());
+        GameRun.Frames(2);
+        ClickIn("iGUISmartPrefab_ButtonSmallGreenObject", "Visit", "button");
+        Assert.True(GameRun.RunUntil(() => ManagementLogicDirector.GetInstance() != null && ManagementLogicDirector.GetInstance().IsVisitorMode
+            && GameRun.Find<iGUIButton>("lake_lake.smallPond") != null), "no visit");
+        GameRun.Click("lake_lake.smallPond");
+        ClickIn("iGUISmartPrefab_ButtonBigGreenVeryLongObject", "Go fishing", "Button");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "lakeMichigan"), "no fishing in the friend's lake");
     }
 }
