@@ -71,8 +71,7 @@ public class MinigameTests
 
         PopupButton("FishingResultFishPopup", "Sell").click();
         Assert.True(profile.Coins > coins, "the fish was not sold");
-        GameRun.Frames(3);
-        Assert.NotNull(GameRun.Find<iGUIButton>("fisheryStrikeButton"));
+        Assert.True(GameRun.RunUntil(() => CanCast() && GameRun.Find<iGUIButton>("returnButton").isClickable), "no next cast");
         GameRun.Click("returnButton");
         Assert.True(GameRun.RunUntil(OnFishery), "no way back to the fishery");
         Assert.Contains(caught.Species.XmlModel.id, GameRun.Server.GetProfile(manager.GetUserID()).ToString());
