@@ -57,8 +57,10 @@ namespace SocialFishing
 				return;
 
 			m_shown = false;
-			m_dialogDisplay.HideDialog(Dialog);
+			// Disabled before the display hides it: hiding may show the next dialog, and with it
+			// this one again (a quest given when the window under it opens).
 			m_prefab.GuiElement.setEnabled(false);
+			m_dialogDisplay.HideDialog(Dialog);
 		}
 
 		private void HandleDialogDismissed(IDismissableDialog dialog)
