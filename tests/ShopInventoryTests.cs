@@ -204,4 +204,24 @@ public class ShopInventoryTests
             perch.XmlModel.IsUnique = perch.XmlModel.IsUniqueSpecified = false;
         }
     }
+
+    [Fact]
+    public void ServingAClientWithoutEnergyIsRefused_AndYesOpensTheConsumables()
+    {
+        OnFishery();
+        int waiting = Manager.Clients.GetClientsCount();
+        Profile.LastClient = Profile.LastClient.AddMinutes(-6);
+        Assert.True(GameRun.RunUntil(() => Manager.Clients.GetClientsCount() == waiting + 1), "no client came");
+        GameRun.Frames(3);
+        Manager.Resource.ChangeEnergy(-Manager.Resource.GetMaxEnergy());
+        ClickElement(Engine.Objects.Where(o => o && o.name == "iGUISmartPrefab_ClientObject")
+            .Select(o => o.GetComponentsInChildren<iGUIButton>().FirstOrDefault(b => b.name == "Button" && b.isClickable && GameRun.Visible(b)))
+            .First(b => b != null));
+
+        Assert.Equal(waiting + 1, Manager.Clients.GetClientsCount());
+        Assert.Equal(0, (int)Profile.Energy.Current);
+        Assert.Equal("You do not have enough energy.", GameRun.Label("labelInfoText"));
+        ClickLabelled("Yes");
+        Assert.NotNull(Cell("Sandwich"));
+    }
 }
