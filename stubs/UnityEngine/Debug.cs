@@ -5,7 +5,8 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
+        /// <summary>A release player: the development-only extras (free shop packs) stay out.</summary>
+        public static bool isDebugBuild { get { return false; } }
 
         public static void Log(object message) { Console.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
