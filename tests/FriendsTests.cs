@@ -2,8 +2,10 @@ using System;
 using System.Linq;
 using UnityEngine;
 using iGUI;
+using SocialFishing.Catalog;
 using SocialFishing.UserProfile;
 using Xunit;
+using FishSpeciesAmount = SocialFishing.Catalog.XMLModel.FishSpeciesAmount;
 
 /// <summary>Issue 13: friends, visits, gifts, help and messages between two accounts on the server stand-in.</summary>
 public class FriendsTests : IDisposable
@@ -132,6 +134,24 @@ public class FriendsTests : IDisposable
         var go = Visible<iGUISmartPrefab_ButtonBigRedVeryLongObject>(b => b.Button);
         Assert.True(go != null && go.click(), "no locked fishing button");
         Assert.True(GameRun.RunUntil(() => Shows("This lake's fish collection is not complete yet.")));
+
+        // Once the friend's collection is complete (grown, and a pike added), the visitor fishes there.
+        SocialLogin(s_b, s_a);
+        UPLake pond = Profile.Lakes.GetObjectByIdentifier("lake.smallPond");
+        foreach (UPFishPopulation population in pond.FishPopulation.Objects)
+            population.GrowthTime = population.GrowthTime.AddHours(-8);
+        pond.FishPopulation.AddObject(new UPFishPopulation(CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.pike"), DateTime.UtcNow, FishSpeciesAmount.normal));
+        UserProfileManager.GetInstance().UpdateProfile();
+        Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile("fbk:" + s_b)["lakes"].ToString().Contains("fish.pike")
+            && !GameRun.Server.GetProfile("fbk:" + s_b)["lakes"].ToString().Contains("Breeding")), "the lake was not saved");
+        SocialLogin(s_a, s_b);
+        ClickFriend(s_b);
+        ClickLabelled("Visit");
+        Assert.True(GameRun.RunUntil(() => OnFishery() && ManagementLogicDirector.GetInstance().IsVisitorMode), "no second visit");
+        GameRun.Click("lake_lake.smallPond");
+        go = Visible<iGUISmartPrefab_ButtonBigGreenVeryLongObject>(b => b.Button);
+        Assert.True(go != null && go.click(), "no fishing button");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "lakeMichigan"), "no fishing in the friend's lake");
     }
 
     [Fact]

@@ -9,18 +9,8 @@ using Xunit;
 using FishSpeciesAmount = SocialFishing.Catalog.XMLModel.FishSpeciesAmount;
 
 /// <summary>Issue 11: lakes, buildings and clients of the player's fishery, clicked on the site.</summary>
-public class SiteTests : IDisposable
+public class SiteTests
 {
-    // The social identity of the settings file, back for the tests that come after.
-    readonly string m_id = FBCommonBinding.TestUserId, m_name = FBCommonBinding.TestUserFirstName, m_friends = FBCommonBinding.TestUserFriends;
-
-    public void Dispose()
-    {
-        FBCommonBinding.TestUserId = m_id;
-        FBCommonBinding.TestUserFirstName = m_name;
-        FBCommonBinding.TestUserFriends = m_friends;
-    }
-
     /// <summary>A new guest on the fishery with the popups closed; the level and coins are the test's own.</summary>
     static UPProfile Fishery(int level = 1, int coins = 10)
     {
@@ -275,48 +265,5 @@ public class SiteTests : IDisposable
         Assert.Equal(waiting, clients.GetClientsCount());
         Assert.Contains(profile.Coins, new[] { 15, 20 });
         Assert.Equal(energy - 1, profile.Energy.Current, 2);
-    }
-
-    /// <summary>A new device signs in through the social sign-in stand-in as that identity.</summary>
-    static UPUser SocialLogin(string id, string friends)
-    {
-        FBCommonBinding.TestUserId = id;
-        FBCommonBinding.TestUserFirstName = "Player" + id;
-        FBCommonBinding.TestUserFriends = friends;
-        GameRun.Start();
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginFacebookButton") != null), "no login screen");
-        GameRun.Click("loginFacebookButton");
-        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUIButton>("lake_lake.smallPond") != null), "no site");
-        CloseShown(2);
-        return UserProfileManager.GetInstance().GetProfile();
-    }
-
-    [Fact]
-    public void AVisitorGoesFishingInTheFriendsLakeWhoseCollectionIsComplete()
-    {
-        string a = "5" + DateTime.UtcNow.Ticks % 1000000, b = "6" + DateTime.UtcNow.Ticks % 1000000;
-        UPUser owner = SocialLogin(b, a);
-        UPLake pond = owner.Profile.Lakes.GetObjectByIdentifier("lake.smallPond");
-        foreach (UPFishPopulation population in pond.FishPopulation.Objects)
-            population.GrowthTime = population.GrowthTime.AddHours(-8);
-        pond.FishPopulation.AddObject(new UPFishPopulation(CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.pike"), DateTime.UtcNow, FishSpeciesAmount.normal));
-        UserProfileManager.GetInstance().UpdateProfile();
-        Assert.True(GameRun.RunUntil(() => Saved("lakes").ToString().Contains("fish.pike") && !Saved("lakes").ToString().Contains("Breeding")), "the lake was not saved");
-
-        // The neighbours' friendship (issue 13's job) is set up in the visitor's profile.
-        SocialLogin(a, b).Profile.Friends.AddObject(new UPFriend(owner, false));
-        UserProfileManager.GetInstance().UpdateProfile();
-        Assert.True(GameRun.RunUntil(() => Saved("friends").ToString().Contains("fbk:" + b)), "the friend was not saved");
-        SocialLogin(a, b);
-        var slot = Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<iGUISmartPrefab_FriendObject>())
-            .First(f => f.FriendId == "fbk:" + b && GameRun.Visible(f.friendButton));
-        Assert.True(slot.friendButton.click());
-        GameRun.Frames(2);
-        ClickIn("iGUISmartPrefab_ButtonSmallGreenObject", "Visit", "button");
-        Assert.True(GameRun.RunUntil(() => ManagementLogicDirector.GetInstance() != null && ManagementLogicDirector.GetInstance().IsVisitorMode
-            && GameRun.Find<iGUIButton>("lake_lake.smallPond") != null), "no visit");
-        GameRun.Click("lake_lake.smallPond");
-        ClickIn("iGUISmartPrefab_ButtonBigGreenVeryLongObject", "Go fishing", "Button");
-        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "lakeMichigan"), "no fishing in the friend's lake");
     }
 }
