@@ -69,6 +69,26 @@ public class SiteTests
     }
 
     [Fact]
+    public void OnASmallScreenTheLakeIsBoughtThroughTheSmallLakePopup()
+    {
+        Environment.SetEnvironmentVariable("GAME_SCREEN", "640x480");
+        try
+        {
+            UPProfile profile = Fishery(level: 5, coins: 2500);
+            GameRun.Click("lake_lake.bigLake");
+            Assert.NotNull(GameRun.Find<iGUIElement>("iGUISmartPrefab_LakePopupSmallScreen"));
+            ClickIn("iGUISmartPrefab_ButtonBigGreenVeryLongCurrencyObject", "2000", "Button");
+            Assert.True(profile.Lakes.IsObjectExists("lake.bigLake"));
+            Assert.Equal(500, profile.Coins);
+            Assert.StartsWith("Cap: ", GameRun.Label("labelCapacity"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SCREEN", null);
+        }
+    }
+
+    [Fact]
     public void ALakeThePlayerCannotAffordIsRefused()
     {
         UPProfile profile = Fishery(level: 5, coins: 1999);
