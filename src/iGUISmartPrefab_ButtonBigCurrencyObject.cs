@@ -2,7 +2,8 @@ using UnityEngine;
 using iGUI;
 
 /// <summary>
-/// Big button with a caption and an amount with its currency icon (sell and release on the fishing result).
+/// Big button with a caption and an amount with its currency icon (sell and release on the fishing result;
+/// the very long green and red buttons have the same parts).
 /// </summary>
 public class iGUISmartPrefab_ButtonBigCurrencyObject : CurrencyTextSmartButtonBase
 {

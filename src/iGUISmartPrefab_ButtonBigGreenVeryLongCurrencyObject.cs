@@ -1,33 +1,6 @@
-using UnityEngine;
-using iGUI;
-
 /// <summary>
 /// Very long green button with a caption and a price (buy a lake that can be bought).
 /// </summary>
-public class iGUISmartPrefab_ButtonBigGreenVeryLongCurrencyObject : CurrencyTextSmartButtonBase
+public class iGUISmartPrefab_ButtonBigGreenVeryLongCurrencyObject : iGUISmartPrefab_ButtonBigCurrencyObject
 {
-    [HideInInspector]
-    public iGUIButton Button;
-    [HideInInspector]
-    public iGUILabel ButtonLabel;
-    [HideInInspector]
-    public iGUIContainer moneyLayout;
-    [HideInInspector]
-    public iGUILabel ButtonMoneyLabel;
-    [HideInInspector]
-    public iGUIImage CurrencyIcon;
-
-    /// <summary>
-    /// Big buttons use the medium currency icon; moneyLayout is the container the base class lays
-    /// out.
-    /// </summary>
-    protected override void BindComponents(out iGUIButton button, out iGUILabel textLabel, out iGUILabel amountLabel, out iGUIImage currencyImage, out CurrencyResourceSize imageSize, out iGUIContainer layoutContainer)
-    {
-        button = Button;
-        textLabel = ButtonLabel;
-        amountLabel = ButtonMoneyLabel;
-        currencyImage = CurrencyIcon;
-        imageSize = CurrencyResourceSize.Medium;
-        layoutContainer = moneyLayout;
-    }
 }

@@ -1,33 +1,6 @@
-using UnityEngine;
-using iGUI;
-
 /// <summary>
 /// Very long red button with a caption and a price, for a purchase that is still locked.
 /// </summary>
-public class iGUISmartPrefab_ButtonBigRedVeryLongCurrencyObject : CurrencyTextSmartButtonBase
+public class iGUISmartPrefab_ButtonBigRedVeryLongCurrencyObject : iGUISmartPrefab_ButtonBigCurrencyObject
 {
-    [HideInInspector]
-    public iGUIButton Button;
-    [HideInInspector]
-    public iGUILabel ButtonLabel;
-    [HideInInspector]
-    public iGUIContainer moneyLayout;
-    [HideInInspector]
-    public iGUILabel ButtonMoneyLabel;
-    [HideInInspector]
-    public iGUIImage CurrencyIcon;
-
-    /// <summary>
-    /// Big buttons use the medium currency icon; moneyLayout is the container the base class lays
-    /// out.
-    /// </summary>
-    protected override void BindComponents(out iGUIButton button, out iGUILabel textLabel, out iGUILabel amountLabel, out iGUIImage currencyImage, out CurrencyResourceSize imageSize, out iGUIContainer layoutContainer)
-    {
-        button = Button;
-        textLabel = ButtonLabel;
-        amountLabel = ButtonMoneyLabel;
-        currencyImage = CurrencyIcon;
-        imageSize = CurrencyResourceSize.Medium;
-        layoutContainer = moneyLayout;
-    }
 }
