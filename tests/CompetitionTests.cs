@@ -9,7 +9,7 @@ using Xunit;
 public class CompetitionTests
 {
     /// <summary>Guest login; the fishery's own dialogs closed.</summary>
-    static void Fishery()
+    internal static void Fishery()
     {
         GameRun.Start();
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");

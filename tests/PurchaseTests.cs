@@ -14,20 +14,7 @@ public class PurchaseTests
     /// <summary>Guest login, the fishery's dialogs closed, the "+" of shiners clicked: the popup lists the store's products.</summary>
     static void OpenBuyMoneyPopup()
     {
-        GameRun.Start();
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
-        GameRun.Click("loginGuestButton");
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery");
-        int quiet = 0;
-        Assert.True(GameRun.RunUntil(() =>
-        {
-            foreach (string cross in new[] { "crossButton", "lotteryCrossButton" })
-            {
-                var button = GameRun.Find<iGUIButton>(cross);
-                if (button != null && button.isClickable) button.click();
-            }
-            return (ManagementLogicDirector.GetInstance().GUIDirector.GetActiveDialog() == null ? ++quiet : quiet = 0) > 30;
-        }), "the fishery's dialogs never ended");
+        CompetitionTests.Fishery();
         GameRun.Click("moreCashButton");
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUILabel>("labelCount") != null), "no products in the buy-money popup");
         Assert.Equal("Shiners", GameRun.Label("buyMoneyPopup"));
