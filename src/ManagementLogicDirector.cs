@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using iGUI;
 using log4net;
@@ -14,7 +15,8 @@ using SocialFishing.Quests;
 /// (visitor mode, SceneLoader.ManagementParams names the friend). When the management screen has
 /// built its panels it makes the scene's GUI directors and logic helpers and joins them to the
 /// panels; in owner mode it then shows, one at a time while no dialog is open, what waits for the
-/// player: what's new, the daily lottery prize, a promotion, a new sponsor, the gifts received.
+/// player: what's new, the daily lottery prize, a promotion, a new sponsor, the gifts received, the
+/// cross-promotion rewards (paid as they arrive).
 /// </summary>
 public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicDirector>
 {
@@ -29,6 +31,8 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
     private TutorialLogicHelper m_tutorial;
     private RecordsLogicHelper m_records;
     private LotteryGUIDirector m_lottery;
+    private CrossPromotionGUIDirector m_crossPromotion;
+    private readonly Queue<UPCrossPromotionRewardGivenEvent> m_crossPromotionRewards = new Queue<UPCrossPromotionRewardGivenEvent>();
     private int m_level;
     private bool m_newMessages;
 
@@ -82,6 +86,7 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
     private void OnDestroy()
     {
         GameEventsManager.SharedInstance.UserProfileWasUpdated -= OnUserProfileWasUpdated;
+        UserSessionManager.GetInstance().CrossPromotionRewardEventsHandler -= OnCrossPromotionRewards;
         if (m_emergencyHandler != null)
         {
             m_emergencyHandler.Die();
@@ -159,6 +164,8 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         m_records = new RecordsLogicHelper(HELPERS_ID);
         m_records.SetGUIDirector(new RecordsGUIDirector(GUIDirector, messages));
         m_lottery = new LotteryGUIDirector(GUIDirector, messages);
+        m_crossPromotion = new CrossPromotionGUIDirector(GUIDirector, messages);
+        UserSessionManager.GetInstance().CrossPromotionRewardEventsHandler += OnCrossPromotionRewards;
         ClientsLogicHelper.Create(ClientsGUIDirector);
         FriendsManager.GetInstance().MessagesChanged += OnMessagesChanged;
         OnMessagesChanged();
@@ -192,6 +199,27 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         {
             ShowMessages();
         }
+        else if (m_crossPromotionRewards.Count > 0)
+        {
+            UPCrossPromotionRewardGivenEvent reward = m_crossPromotionRewards.Dequeue();
+            m_crossPromotion.ShowCrossPromotionReward(reward.AppName, reward.AppIconUrl, reward.ShinersReward, () => { });
+        }
+    }
+
+    /// <summary>
+    /// Shiners for a cross-promoted app, paid and closed in one save; the popup comes in turn.
+    /// </summary>
+    private void OnCrossPromotionRewards(UPCrossPromotionRewardGivenEvent[] rewards)
+    {
+        UserProfileManager manager = UserProfileManager.GetInstance();
+        manager.BeginUpdate();
+        foreach (UPCrossPromotionRewardGivenEvent reward in rewards)
+        {
+            manager.Inventory.ReceiveShinersReward(reward.ShinersReward);
+            manager.UpdateProfile(reward.ID);
+            m_crossPromotionRewards.Enqueue(reward);
+        }
+        manager.EndUpdate();
     }
 
     /// <summary>

@@ -22,6 +22,7 @@ public class UserSessionManager : GameObjectGameSingleton<UserSessionManager>
     public event Action LostConnectionEvent;
     public event Action LogoutEvent;
     public event Action<UPRecordSetEvent[]> RecordSetEventsHandler;
+    public event Action<UPCrossPromotionRewardGivenEvent[]> CrossPromotionRewardEventsHandler;
 
     private bool m_isAuthorized;
     private USBaseLoginResult.LoginType m_loginType;
@@ -172,10 +173,15 @@ public class UserSessionManager : GameObjectGameSingleton<UserSessionManager>
 
     /// <summary>
     /// Record tables sent by friends go to RecordSetEventsHandler; when someone handled them they
-    /// are closed with the next profile save. Other events stay open on the server.
+    /// are closed with the next profile save. Cross-promotion rewards go to
+    /// CrossPromotionRewardEventsHandler, which closes them as it pays them. Other events stay
+    /// open on the server.
     /// </summary>
     private void DispatchEvents(UPEvent[] events)
     {
+        UPCrossPromotionRewardGivenEvent[] rewardEvents = events.OfType<UPCrossPromotionRewardGivenEvent>().ToArray();
+        if (rewardEvents.Length > 0 && CrossPromotionRewardEventsHandler != null)
+            CrossPromotionRewardEventsHandler(rewardEvents);
         UPRecordSetEvent[] recordSetEvents = events.OfType<UPRecordSetEvent>().ToArray();
         if (recordSetEvents.Length > 0 && RecordSetEventsHandler != null)
         {

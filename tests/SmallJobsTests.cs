@@ -7,7 +7,7 @@ using SocialFishing;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 14: the daily lottery and its notification, sponsors, promotions from the server on the running fishery.</summary>
+/// <summary>Issue 14: the daily lottery and its notification, sponsors, promotions and cross-promotion rewards from the server on the running fishery.</summary>
 public class SmallJobsTests
 {
     static UserProfileManager Manager { get { return UserProfileManager.GetInstance(); } }
@@ -204,5 +204,28 @@ public class SmallJobsTests
         {
             GameRun.Server.ActionAnswers["get_whats_new"] = old;
         }
+    }
+
+    [Fact]
+    public void ACrossPromotionRewardWaitingOnTheServerIsPaidAndShownOnce()
+    {
+        ToFishery();
+        Assert.True(GameRun.CloseDialogsUntil(() => !AppVersion.SharedInstance.IsNewAppVersion()));
+        string id = Manager.GetUserID();
+        GameRun.Server.SendEvent(id, new JObject { ["type"] = 12, ["params"] = new JObject { ["shinersReward"] = "25", ["appName"] = "Reef Racer",
+            ["appIconUrl"] = "http://127.0.0.1:" + GameRun.Server.Port + "/icon.png" } });
+        Assert.True(GameRun.RunUntil(() => (int?)GameRun.Server.GetProfile(id)["money"] == Manager.GetProfile().Profile.Money), "not saved");
+        int money = Manager.GetProfile().Profile.Money;
+
+        StartAgain();
+        Assert.True(CloseUntil(() => Shown("informationPopup") && GameRun.Label("labelInfoText").Contains("Reef Racer"), 8, "lotteryCrossButton"), "no cross-promotion reward");
+        Assert.Equal("Thanks for playing Reef Racer! You get 25 shiners.", GameRun.Label("labelInfoText"));
+        Assert.Equal(money + 25, Manager.GetProfile().Profile.Money);
+        GameRun.Click("continueButton");
+        Assert.True(GameRun.RunUntil(() => (int?)GameRun.Server.GetProfile(id)["money"] == money + 25 && GameRun.Server.PendingEvents(id).Length == 0), "not saved and closed");
+
+        StartAgain();
+        Assert.False(CloseUntil(() => Shown("informationPopup") && GameRun.Label("labelInfoText").Contains("Reef Racer"), 4, "lotteryCrossButton"), "paid again");
+        Assert.Equal(money + 25, Manager.GetProfile().Profile.Money);
     }
 }

@@ -101,6 +101,12 @@ namespace GameServer
             lock (m_lock) return m_accounts.TryGetValue(userId, out var a) ? a.Events.Select(e => (JObject)e.DeepClone()).ToArray() : new JObject[0];
         }
 
+        /// <summary>Sends an event to a user, as another user would: it waits among the user's pending events.</summary>
+        public void SendEvent(string userId, JObject evnt)
+        {
+            lock (m_lock) GetOrCreate(userId).Events.Add(Numbered((JObject)evnt.DeepClone()));
+        }
+
         static JObject Event(int type, JObject parameters)
         {
             return new JObject { ["type"] = type, ["params"] = parameters };
