@@ -87,4 +87,33 @@ public class NetworkTests
         Session.RepeatNetworkRequest();
         Assert.True(GameRun.RunUntil(() => events != null), "the repeated request got no answer");
     }
+
+    [Fact]
+    public void AGuestProfileSavedInANewerFormatAsksForAnUpdate_AndAnUpgradedGuestIsStoredUnderTheSocialName()
+    {
+        // The next start of a guest whose stored profile is of a newer format stops at the update alert.
+        LoginFromTheStart("loginGuestButton");
+        string userId = UserProfileManager.GetInstance().GetUserID();
+        UserProfileManager.GetInstance().GetProfile().Profile.ProfileRaw.format_version = "99.0";
+        UserProfileManager.GetInstance().Resource.ChangeMoney(1);
+        Assert.True(GameRun.RunUntil(() => (string)GameRun.Server.GetProfile(userId)["format_version"] == "99.0"), "not saved");
+        Assert.True(GameRun.CloseDialogsUntil(() => !AppVersion.SharedInstance.IsNewAppVersion()));
+        GameRun.Start(newDevice: false);
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUILabel>("warningTextLabel")?.label.text == Localization.Translate("IDS_UPDATE_REQUIRED")), "no update alert");
+
+        // A guest signing in with a new social identity: the profile stored under it has the social name at once.
+        LoginFromTheStart("loginGuestButton");
+        string id = FBCommonBinding.TestUserId, name = FBCommonBinding.TestUserFirstName;
+        string stored = null;
+        try
+        {
+            FBCommonBinding.TestUserId = "100000000000777";
+            FBCommonBinding.TestUserFirstName = "Upgraded";
+            var result = Wait<USLoginFBWithGuestUpgradeResult>(done => Session.LoginFBWithGuestUpgrade(
+                r => { stored = (string)GameRun.Server.GetProfile(r.UserId)["name"]; done(r); }, e => Assert.Fail("error " + e.Code)));
+            Assert.True(result.IsGuestUpgraded);
+        }
+        finally { FBCommonBinding.TestUserId = id; FBCommonBinding.TestUserFirstName = name; }
+        Assert.Equal("Upgraded", stored);
+    }
 }

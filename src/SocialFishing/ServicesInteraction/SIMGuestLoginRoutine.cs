@@ -199,8 +199,7 @@ namespace SocialFishing.ServicesInteraction
         private void OnParseEventsFailed()
         {
             LOG.Warn("Events obtained at authorization parsing failed.");
-            // Failures in events, profile version and profile parsing all share
-            // ProfilePreparationError, so callers cannot tell them apart.
+            // Failures in events and profile parsing share ProfilePreparationError.
             Error = new USGuestLoginError(USGuestLoginError.ErrorCode.ProfilePreparationError);
             m_answerReceived = true;
         }
@@ -211,7 +210,7 @@ namespace SocialFishing.ServicesInteraction
         private void OnProfileVersionUnsupported()
         {
             LOG.Warn("Profile version is unsupported.");
-			Error = new USGuestLoginError(USGuestLoginError.ErrorCode.ProfilePreparationError);
+			Error = new USGuestLoginError(USGuestLoginError.ErrorCode.UnsupportedProfileVersion);
             m_answerReceived = true;
         }
 

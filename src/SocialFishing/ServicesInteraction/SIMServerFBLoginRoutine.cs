@@ -155,8 +155,7 @@ namespace SocialFishing.ServicesInteraction
         private void OnParseEventsFailed()
         {
             LOG.Warn("Events obtained at authorization parsing failed.");
-            // All three parsing failures share ProfilePreparationError, so callers cannot tell
-            // which of them happened from the code alone.
+            // Events and profile parsing failures share ProfilePreparationError.
             Error = new USFBLoginError(USFBLoginError.ErrorCode.ProfilePreparationError);
             m_answerReceived = true;
         }
@@ -164,7 +163,7 @@ namespace SocialFishing.ServicesInteraction
         private void OnProfileVersionUnsupported()
         {
             LOG.Warn("Profile version is unsupported.");
-            Error = new USFBLoginError(USFBLoginError.ErrorCode.ProfilePreparationError);
+            Error = new USFBLoginError(USFBLoginError.ErrorCode.UnsupportedProfileVersion);
             m_answerReceived = true;
         }
 
