@@ -153,9 +153,7 @@ namespace SocialFishing.ServicesInteraction {
             LOG.Info("UpdateProfile");
             Hashtable updateProfileArguments = new Hashtable();
             updateProfileArguments.Add(SIMUpdateProfileRoutine.UserIdArgName, serverFBLoginRoutine.Result.UserId);
-            // The body sent is the serialized guest profile m_profile, not serverNewProfile, while
-            // the user id is the new one from the social login.
-            updateProfileArguments.Add(SIMUpdateProfileRoutine.ProfileArgName, ProfileDeserializer.GetInstance().SerializeProfile2JSON(m_profile));
+            updateProfileArguments.Add(SIMUpdateProfileRoutine.ProfileArgName, ProfileDeserializer.GetInstance().SerializeProfile2JSON(serverNewProfile));
             SIMUpdateProfileRoutine updateProfileRoutine = new SIMUpdateProfileRoutine(
                 updateProfileArguments);
             yield return m_surrogateMonobehaviour.StartCoroutine(updateProfileRoutine.Run());
