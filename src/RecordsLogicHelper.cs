@@ -219,9 +219,9 @@ public class RecordsLogicHelper {
 							// Places are zero-based and a larger number is worse. Only a drop
 							// notifies the player; a rise just stores the new place.
 							if( mergeResult.myNewPlace > mergeResult.myOldPlace ) {
+								OnGotDownInTable( owner, myRecord, mergeResult.myNewPlace );
 								myRecord.Place = mergeResult.myNewPlace;
 								hasChanges = true;
-								OnGotDownInTable( owner, myRecord, mergeResult.myNewPlace );
 							}
 							else if( mergeResult.myNewPlace < mergeResult.myOldPlace ) {
 								myRecord.Place = mergeResult.myNewPlace;
