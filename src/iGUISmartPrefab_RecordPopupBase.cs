@@ -375,13 +375,13 @@ public abstract class iGUISmartPrefab_RecordPopupBase : SmartObjectBase, iGUI.ID
         int additionalPlacesCount = AdditionalPlacesCount();
 
         // Centres the extra rows on myPlace, then clamps them. For example, with 10 rankers, 1
-        // extra row and myPlace 7, the start index is 7. It is capped at 10-1-1=8 and never goes
+        // extra row and myPlace 7, the start index is 7. It is capped at 10-1=9 and never goes
         // below 3.
         int startIndex = myPlace - additionalPlacesCount / 2;
 
-        if (startIndex > allRankers.Length - 1 - additionalPlacesCount)
+        if (startIndex > allRankers.Length - additionalPlacesCount)
         {
-            startIndex = allRankers.Length - 1 - additionalPlacesCount;
+            startIndex = allRankers.Length - additionalPlacesCount;
         }
 
         // This lower clamp runs last, so with a short table it wins over the upper clamp. Rows
