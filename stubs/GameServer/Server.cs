@@ -232,9 +232,13 @@ namespace GameServer
             string type = (string)action["type"];
             if (type == "start_tournament")
             {
+                // Players of the level range whose profiles are of the asker's format, which the asker's game reads.
                 int max = int.Parse((string)action["params"]?["maxPlayers"] ?? "0");
+                int from = int.Parse((string)action["params"]?["fromLevel"] ?? "0"), to = int.Parse((string)action["params"]?["toLevel"] ?? int.MaxValue.ToString());
+                string format = (string)m_accounts[userId].Profile["format_version"];
                 var players = new JObject();
-                foreach (string id in m_accounts.Keys.Where(id => id != userId && m_accounts[id].Profile.HasValues).Take(max))
+                foreach (string id in m_accounts.Keys.Where(id => id != userId && m_accounts[id].Profile.HasValues && (string)m_accounts[id].Profile["format_version"] == format
+                    && (int?)m_accounts[id].Profile["level"] >= from && (int?)m_accounts[id].Profile["level"] <= to).Take(max))
                     players[id] = id;
                 return new JArray(Numbered(Event(4, players)));
             }
