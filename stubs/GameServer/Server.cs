@@ -141,11 +141,15 @@ namespace GameServer
                 answer = e.Message;
             }
             byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "application/json";
-            context.Response.ContentLength64 = bytes.Length;
-            try { context.Response.OutputStream.Write(bytes, 0, bytes.Length); context.Response.Close(); }
-            catch (Exception) { }
+            try
+            {
+                context.Response.StatusCode = status;
+                context.Response.ContentType = "application/json";
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+            catch (Exception) { } // the server was stopped meanwhile
         }
 
         string Answer(HttpListenerContext context, string body, ref int status)
