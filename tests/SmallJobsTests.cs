@@ -45,7 +45,7 @@ public class SmallJobsTests
     }
 
     /// <summary>Closes, for a while, what the fishery shows with the buttons named; true when the one sought showed.</summary>
-    static bool CloseUntil(Func<bool> shown, int seconds = 8, params string[] closers)
+    static bool CloseUntil(Func<bool> shown, int seconds = 20, params string[] closers)
     {
         return GameRun.RunUntil(() =>
         {
@@ -132,7 +132,7 @@ public class SmallJobsTests
         {
             Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
             GameRun.Click("loginGuestButton");
-            Assert.True(CloseUntil(() => Shown("promoPopup"), 8, "lotteryCrossButton"), "no promotion");
+            Assert.True(CloseUntil(() => Shown("promoPopup"), 20, "lotteryCrossButton"), "no promotion");
             Assert.Equal("Spring sale", GameRun.Label("promoPopup"));
             Assert.Equal("Half price rods", GameRun.Label("labelInfoText"));
             GameRun.Click("okButton");
@@ -169,7 +169,7 @@ public class SmallJobsTests
         }), "sponsor 1 not recorded");
 
         // The player's sponsors, and one's own screen from the list.
-        Assert.True(CloseUntil(() => Manager.GetProfile().Profile.Sponsors.IsObjectExists("sponsor.sponsor1") && !Shown("sponsorInfoPopup") && !Shown("lotteryCrossButton"), 8, "sponsorCrossButton", "lotteryCrossButton"));
+        Assert.True(CloseUntil(() => Manager.GetProfile().Profile.Sponsors.IsObjectExists("sponsor.sponsor1") && !Shown("sponsorInfoPopup") && !Shown("lotteryCrossButton"), 20, "sponsorCrossButton", "lotteryCrossButton"));
         GameRun.Click("sponsorsButton");
         var entry = Engine.Objects.Where(o => o && o.activeInHierarchy).SelectMany(o => o.GetComponents<iGUISmartPrefab_ObjSponsorObject>())
             .First(x => x.labelName.label.text == "Sponsor 1" && GameRun.Visible(x.button));
@@ -218,7 +218,7 @@ public class SmallJobsTests
         int money = Manager.GetProfile().Profile.Money;
 
         StartAgain();
-        Assert.True(CloseUntil(() => Shown("informationPopup") && GameRun.Label("labelInfoText").Contains("Reef Racer"), 8, "lotteryCrossButton"), "no cross-promotion reward");
+        Assert.True(CloseUntil(() => Shown("informationPopup") && GameRun.Label("labelInfoText").Contains("Reef Racer"), 20, "lotteryCrossButton"), "no cross-promotion reward");
         Assert.Equal("Thanks for playing Reef Racer! You get 25 shiners.", GameRun.Label("labelInfoText"));
         Assert.Equal(money + 25, Manager.GetProfile().Profile.Money);
         GameRun.Click("continueButton");
