@@ -82,7 +82,12 @@ public class SessionEmergencyTests : System.IDisposable
         GameRun.Server.Stop();
         m_serverStopped = true;
         UserProfileManager.GetInstance().UpdateProfile();
-        Assert.True(GameRun.RunUntil(() => (System.DateTime)failTime.GetValue(handler) != System.DateTime.MaxValue), "no lost connection");
+        // The player goes on playing, and each change is saved, until a save finds the server gone.
+        Assert.True(GameRun.RunUntil(() =>
+        {
+            if (Time.frameCount % 500 == 0) UserProfileManager.GetInstance().UpdateProfile();
+            return (System.DateTime)failTime.GetValue(handler) != System.DateTime.MaxValue;
+        }), "no lost connection");
         // The outage's clock moved on instead of waiting: past the panic period (120 s), then past the logout (600 s).
         failTime.SetValue(handler, System.DateTime.Now.AddSeconds(-121));
         Assert.True(GameRun.RunUntil(() => Alert() == Localization.Translate("IDS_LOST_CONNECTION_PLAY_OFFLINE")), "no lost-connection screen");
