@@ -192,7 +192,7 @@ public class SmallJobsTests
         {
             Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
             GameRun.Click("loginGuestButton");
-            Assert.True(CloseUntil(() => Shown("whatsNewPopup")), "no what's new");
+            Assert.True(CloseUntil(() => Shown("whatsNewPopup"), 20, "lotteryCrossButton"), "no what's new");
             Assert.Equal("Faster boats", GameRun.Label("labelInfoText"));
             GameRun.Click("okButton");
             GameRun.Frames(3);
