@@ -104,6 +104,17 @@ public class SmallJobsTests
     }
 
     [Fact]
+    public void AGuestsLotteryShareIsAnsweredWithASentence_NotTheKeyOfAMissingText()
+    {
+        ToFishery();
+        Assert.True(CloseUntil(() => Shown("lotteryShareButton")), "no lottery prize");
+        GameRun.Click("lotteryShareButton");
+        Assert.True(GameRun.RunUntil(() => Shown("warningTextLabel")), "no alert");
+        Assert.Equal(Localization.Translate("IDS_FACEBOOK_REQUIRED"), GameRun.Label("warningTextLabel"));
+        Assert.DoesNotContain("IDS_", GameRun.Label("warningTextLabel"));
+    }
+
+    [Fact]
     public void OnAndroidTheDaysFirstVisitSchedulesTheDeviceNoticeOfTomorrowsLottery()
     {
         Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
