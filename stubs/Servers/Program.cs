@@ -1,10 +1,12 @@
 // Stand-in host for the servers the game talks to (not part of the game): starts the game server stand-in and
 // the analytics collector stand-in on 127.0.0.1 at the ports that src/Resources/_Configs/server and google_stats
-// name, then runs the command it is given (the player) and stops them when that ends.
+// name, with the action answers of stubs/GameServer/ActionAnswers.json, then runs the command it is given (the
+// player) and stops them when that ends.
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 
 static class Program
 {
@@ -17,6 +19,8 @@ static class Program
     static int Main(string[] args)
     {
         var server = new GameServer.Server();
+        foreach (JProperty answer in JObject.Parse(File.ReadAllText("stubs/GameServer/ActionAnswers.json")).Properties())
+            server.ActionAnswers[answer.Name] = answer.Value.Select(e => (JObject)e).ToList();
         server.Start(Port("server", "play_server_pool"));
         var collector = new Collector.CollectorServer();
         collector.Start(Port("google_stats", "server_url"));
