@@ -23,6 +23,7 @@ static class Program
         string shown = null;
         while (!Engine.QuitRequested)
         {
+            Mouse.Drag();
             Engine.Frame();
             if (Time.frameCount % 10 == 0)
             {
@@ -45,7 +46,8 @@ static class Program
         // Several elements may share a name: OUTER segments name elements around it, or "TEXT" one showing that text.
         string[] path = name.Split('/');
         var element = Elements().FirstOrDefault(e => e.name == path[path.Length - 1] && e.isClickable && Within(e, path));
-        if (element != null && element.clickCallback == null) Press(element);
+        if (element != null && element.clickCallback == null)
+            Console.WriteLine(Mouse.Press(element) ? "holding " + element.name + " (it turns while held; click it again to let go)" : "let go of " + element.name);
         else if (element != null) element.click();
         else if (Engine.GuiButtons.Contains(name)) Engine.PendingGuiClick = name;
         else Console.WriteLine("nothing to click named " + name);
@@ -63,17 +65,6 @@ static class Program
             i--;
         }
         return i < 0;
-    }
-
-    static iGUIElement s_pressed;
-
-    /// <summary>An element that reads the mouse itself (a knob): a click presses it and holds it down, the next click on it lets go.</summary>
-    static void Press(iGUIElement element)
-    {
-        bool down = s_pressed != element;
-        Engine.PendingMouseEvent = new Event { type = down ? EventType.MouseDown : EventType.MouseUp, mousePosition = new Vector2(element.rect.x, element.rect.y) };
-        s_pressed = down ? element : null;
-        Console.WriteLine(down ? "holding " + element.name + " (click it again to let go)" : "let go of " + element.name);
     }
 
     static System.Collections.Generic.IEnumerable<iGUIElement> Elements()

@@ -58,6 +58,7 @@ public static class GameRun
         var end = DateTime.UtcNow.AddSeconds(seconds);
         while (DateTime.UtcNow < end)
         {
+            Mouse.Drag();
             Engine.Frame();
             if (condition()) return true;
             Thread.Sleep(2);
@@ -67,7 +68,7 @@ public static class GameRun
 
     public static void Frames(int count)
     {
-        for (int i = 0; i < count; i++) { Engine.Frame(); Thread.Sleep(2); }
+        for (int i = 0; i < count; i++) { Mouse.Drag(); Engine.Frame(); Thread.Sleep(2); }
     }
 
     /// <summary>The visible element of that name, as the player's text view shows it; null when none.</summary>
@@ -83,11 +84,12 @@ public static class GameRun
         return true;
     }
 
-    /// <summary>A typed `click NAME`: the element must be there and take the click.</summary>
+    /// <summary>A typed `click NAME`: the element must be there and take the click (one that reads the mouse is pressed or let go).</summary>
     public static void Click(string name)
     {
         var element = Find<iGUIElement>(name);
-        Assert.True(element != null && element.click(), "nothing to click named " + name);
+        if (element != null && element.clickCallback == null && element.isClickable) Mouse.Press(element);
+        else Assert.True(element != null && element.click(), "nothing to click named " + name);
     }
 
     /// <summary>Runs frames, closing each popup that shows (its cross button), until the condition holds.</summary>

@@ -35,14 +35,6 @@ public class MinigameTests
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "lakeMichigan" && GameRun.Find<iGUIButton>("fisheryStrikeButton") != null), "no fishing screen");
     }
 
-    /// <summary>Presses the reel knob as the player's typed click does (the knob reads the mouse itself).</summary>
-    static void Press(string name)
-    {
-        var e = GameRun.Find<iGUIElement>(name);
-        Assert.True(e != null && e.isClickable, "nothing to press named " + name);
-        Engine.PendingMouseEvent = new Event { type = EventType.MouseDown, mousePosition = new Vector2(e.rect.x, e.rect.y) };
-    }
-
     static iGUIButton PopupButton(string popup, string label)
     {
         return GameRun.Find<iGUIPanel>(popup).GetComponentsInChildren<iGUIButton>()
@@ -56,11 +48,10 @@ public class MinigameTests
         var manager = UserProfileManager.GetInstance();
         var profile = manager.GetProfile().Profile;
         int experience = profile.Experience, coins = profile.Coins;
-        PlayerPrefs.SetInt("AutoReel", 1);
 
         GameRun.Click("fisheryStrikeButton");
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIKnob>("fisheryReelKnob") != null), "no bite");
-        Press("fisheryReelKnob");
+        GameRun.Click("fisheryReelKnob");
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIPanel>("FishingResultFishPopup") != null, 90), "no fish landed");
 
         var lake = CatalogManager.Shared.FishingLocationsManager.GetAllFishingLocations().First(l => l.XmlModel.Scene == "lakeMichigan");
@@ -71,6 +62,16 @@ public class MinigameTests
 
         PopupButton("FishingResultFishPopup", "Sell").click();
         Assert.True(profile.Coins > coins, "the fish was not sold");
+        Assert.True(GameRun.RunUntil(CanCast), "no next cast");
+        // The knob hid with the result, which let it go: the next cast's click holds it again and reels in.
+        GameRun.Click("fisheryStrikeButton");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIKnob>("fisheryReelKnob") != null), "no second bite");
+        float line = MiniGameGUIDirector.LogicDirector.LineLength;
+        GameRun.Click("fisheryReelKnob");
+        Assert.True(GameRun.RunUntil(() => MiniGameGUIDirector.LogicDirector.LineLength < line - 2), "the second cast does not reel in");
+        GameRun.Click("fisheryStrikeButton");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("continueButton") != null), "the fish was not released");
+        GameRun.Click("continueButton");
         Assert.True(GameRun.RunUntil(() => CanCast() && GameRun.Find<iGUIButton>("returnButton").isClickable), "no next cast");
         GameRun.Click("returnButton");
         Assert.True(GameRun.RunUntil(OnFishery), "no way back to the fishery");
@@ -95,7 +96,7 @@ public class MinigameTests
         if (holdTheLine)
         {
             Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIKnob>("fisheryReelKnob") != null), "no bite");
-            Press("fisheryReelKnob");
+            GameRun.Click("fisheryReelKnob");
         }
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIPanel>("informationPopup") != null), "no bad-result popup");
         return GameRun.Find<iGUIPanel>("informationPopup").label.text;
