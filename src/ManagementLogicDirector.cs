@@ -334,13 +334,24 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
     {
         string friendId = sender.FriendId;
         bool canVisit = !IsVisitorMode || friendId != VisitedFriend.UserId;
-        // The standard friend has no account to send a gift to.
+        // The standard friend has no account to send a gift to or to tell of a removal; the
+        // visited friend is not removed while its fishery is shown.
         UPFriend friend = UserProfileManager.GetInstance().Friends.GetFriendById(friendId);
-        FriendsGUIDirector.ShowFriendPopup(sender, canVisit, false, popup =>
+        bool isRealFriend = friend != null && !friend.IsDefaultFriend();
+        FriendsGUIDirector.ShowFriendPopup(sender, canVisit, canVisit && isRealFriend, popup =>
         {
             FriendsGUIDirector.HideFriendPopup(popup);
             VisitFriend(friendId);
-        }, popup => FriendsGUIDirector.HideFriendPopup(popup), friend == null || friend.IsDefaultFriend() ? null : (System.Action<PopupBase>)(popup =>
+        }, popup =>
+        {
+            FriendsGUIDirector.HideFriendPopup(popup);
+            FriendsGUIDirector.AskToRemoveFriend(friend.Name, null, dialog =>
+            {
+                FriendsGUIDirector.HideRemoveFriendDialog(dialog);
+                FriendsManager.GetInstance().RemoveFriend(friendId);
+                FriendsGUIDirector.RemoveFriendObject(friendId);
+            }, dialog => FriendsGUIDirector.HideRemoveFriendDialog(dialog));
+        }, !isRealFriend ? null : (System.Action<PopupBase>)(popup =>
         {
             FriendsGUIDirector.HideFriendPopup(popup);
             ShowSendGift(friend);

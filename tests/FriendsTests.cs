@@ -205,4 +205,48 @@ public class FriendsTests : IDisposable
         Assert.Equal(2, quests);
         Assert.True(GameRun.RunUntil(() => Shows("You have already helped this friend enough today.")), "a third help was not refused");
     }
+
+    /// <summary>The Remove of the open action sheet.</summary>
+    static iGUIButton Remove()
+    {
+        return Visible<iGUISmartPrefab_ButtonSmallRedObject>(r => r.button);
+    }
+
+    [Fact]
+    public void RemovingAFriendEndsTheFriendshipOnBothSides_AndTheOtherSeesItAtTheNextLogin()
+    {
+        s_a = null;
+        MakeFriends();
+        string a = s_a, b = s_b;
+        s_a = null; // the tests after this one make friends anew
+        SocialLogin(a, b);
+
+        // No keeps the friend.
+        ClickFriend(b);
+        Assert.True(Remove().click(), "Remove is not enabled");
+        GameRun.Frames(2);
+        GameRun.Click("cancelButton");
+        GameRun.Frames(2);
+        Assert.True(Profile.Friends.IsObjectExists("fbk:" + b) && FriendSlot(f => f.FriendId == "fbk:" + b) != null, "No removed the friend");
+
+        ClickFriend(b);
+        Assert.True(Remove().click(), "Remove is not enabled");
+        GameRun.Frames(2);
+        GameRun.Click("actionButton");
+        GameRun.Frames(2);
+        Assert.False(Profile.Friends.IsObjectExists("fbk:" + b));
+        Assert.Null(FriendSlot(f => f.FriendId == "fbk:" + b));
+        Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile("fbk:" + a)["friends"].All(f => (string)f["userId"] != "fbk:" + b)), "the removal was not saved");
+
+        // The standard friend stays.
+        var standard = FriendSlot(f => f.FriendId == "standard_friend");
+        Assert.True(standard != null && standard.friendButton.click(), "no standard friend");
+        GameRun.Frames(2);
+        Assert.False(Remove().isClickable, "the standard friend can be removed");
+
+        SocialLogin(b, a);
+        Assert.True(CloseOtherPopupsUntil(() => !Profile.Friends.IsObjectExists("fbk:" + a) && FriendSlot(f => f.FriendId == "fbk:" + a) == null), "B still has friend A");
+        Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile("fbk:" + b)["friends"].All(f => (string)f["userId"] != "fbk:" + a)
+            && GameRun.Server.PendingEvents("fbk:" + b).Length == 0), "the removal was not saved for B");
+    }
 }
