@@ -89,6 +89,10 @@ public class iGUISmartPrefab_FriendObject : SmartObjectBase
         addFriendPanel.enabled = empty;
         pendingPanel.enabled = pending;
         neighbourPanel.enabled = neighbour;
+        // A view takes another slot as the strip scrolls or a friend goes: a slot that is no
+        // neighbour keeps no name, level or attraction of the one it showed before.
+        if (!neighbour)
+            nameLabel.label.text = levelLabel.label.text = attractionLabel.label.text = string.Empty;
     }
 
     private void SetAvatar(string avatarUrl)

@@ -236,6 +236,7 @@ public class FriendsTests : IDisposable
         GameRun.Frames(2);
         Assert.False(Profile.Friends.IsObjectExists("fbk:" + b));
         Assert.Null(FriendSlot(f => f.FriendId == "fbk:" + b));
+        Assert.False(Shows("Player" + b), "the panel still shows the friend's name");
         Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile("fbk:" + a)["friends"].All(f => (string)f["userId"] != "fbk:" + b)), "the removal was not saved");
 
         // The standard friend stays.
@@ -245,7 +246,7 @@ public class FriendsTests : IDisposable
         Assert.False(Remove().isClickable, "the standard friend can be removed");
 
         SocialLogin(b, a);
-        Assert.True(CloseOtherPopupsUntil(() => !Profile.Friends.IsObjectExists("fbk:" + a) && FriendSlot(f => f.FriendId == "fbk:" + a) == null), "B still has friend A");
+        Assert.True(CloseOtherPopupsUntil(() => !Profile.Friends.IsObjectExists("fbk:" + a) && FriendSlot(f => f.FriendId == "fbk:" + a) == null && !Shows("Player" + a)), "B still has friend A");
         Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile("fbk:" + b)["friends"].All(f => (string)f["userId"] != "fbk:" + a)
             && GameRun.Server.PendingEvents("fbk:" + b).Length == 0), "the removal was not saved for B");
     }
