@@ -31,10 +31,10 @@ namespace GameServer
         Thread m_thread;
         int m_nextId;
 
-        /// <summary>A global tournament session: its casts left, the fish it may draw, the drawn fish not reported yet, its points.</summary>
+        /// <summary>A global tournament session: its player, start, casts left (active while some are), the fish it may draw, the drawn fish not reported yet, its points.</summary>
         class GlobalTournamentSession
         {
-            public string UserId, TournamentId;
+            public string UserId, UserName, TournamentId, StartTime;
             public int CastsLeft;
             public string[] Fishes;
             public readonly Dictionary<string, float> Drawn = new Dictionary<string, float>();
@@ -253,7 +253,25 @@ namespace GameServer
                 status = 400;
                 return new JArray();
             }
-            return new JArray(answers.Select(e => Numbered((JObject)e.DeepClone())));
+            return new JArray(answers.Select(e => Numbered(WithSessions((JObject)e.DeepClone(), userId))));
+        }
+
+        /// <summary>The tournaments of a list with their sessions: all of them among the top ones, the asker's active ones.</summary>
+        JObject WithSessions(JObject answer, string userId)
+        {
+            foreach (JObject t in answer["params"]?["tournaments"] ?? new JArray())
+            {
+                var sessions = m_gtSessions.Where(x => x.Value.TournamentId == (string)t["tournamentId"]).ToArray();
+                t["topSessions"] = new JArray(((JArray)t["topSessions"] ?? new JArray()).Concat(sessions.Select(Session)).ToArray());
+                t["activeSessions"] = new JArray(sessions.Where(x => x.Value.UserId == userId && x.Value.CastsLeft > 0).Select(Session).ToArray());
+            }
+            return answer;
+        }
+
+        static JObject Session(KeyValuePair<string, GlobalTournamentSession> x)
+        {
+            return new JObject { ["id"] = x.Key, ["userName"] = x.Value.UserName, ["userId"] = x.Value.UserId, ["startTime"] = x.Value.StartTime,
+                ["points"] = x.Value.Points, ["castsLeft"] = x.Value.CastsLeft };
         }
 
         JObject GlobalTournament(string userId, string type, JObject p)
@@ -264,11 +282,17 @@ namespace GameServer
                     .FirstOrDefault(t => (string)t["tournamentId"] == (string)p["tournament_id"]);
                 if (tournament == null)
                     return Event(7, new JObject { ["code"] = "TOURNAMENT_NOT_FOUND" });
-                var session = new GlobalTournamentSession { UserId = userId, TournamentId = (string)tournament["tournamentId"], CastsLeft = (int?)tournament["castsCount"] ?? 0,
-                    Fishes = (tournament["fishes"] ?? new JArray()).Select(f => (string)f).ToArray() };
+                // The player's active session is told of, unless a new one is to end it.
+                var active = m_gtSessions.FirstOrDefault(x => x.Value.UserId == userId && x.Value.CastsLeft > 0);
+                if (active.Value != null && !((bool?)p["override_existing"] ?? false))
+                    return Event(7, Started("ACTIVE_SESSION_FOUND", active));
+                if (active.Value != null)
+                    active.Value.CastsLeft = 0;
+                var session = new GlobalTournamentSession { UserId = userId, UserName = (string)p["player_name"], TournamentId = (string)tournament["tournamentId"], StartTime = Now(),
+                    CastsLeft = (int?)tournament["castsCount"] ?? 0, Fishes = (tournament["fishes"] ?? new JArray()).Select(f => (string)f).ToArray() };
                 string sessionId = NewId();
                 m_gtSessions[sessionId] = session;
-                return Event(7, new JObject { ["code"] = "OK", ["tournamentId"] = session.TournamentId, ["sessionId"] = sessionId, ["startTime"] = Now(), ["castsLeft"] = session.CastsLeft });
+                return Event(7, Started("OK", new KeyValuePair<string, GlobalTournamentSession>(sessionId, session)));
             }
             if (!m_gtSessions.TryGetValue((string)p["session_id"] ?? "", out var s) || s.UserId != userId)
                 return Event(type == "gt_generate_fish" ? 9 : 10, new JObject { ["code"] = "SESSION_IS_OVER" });
@@ -289,6 +313,11 @@ namespace GameServer
             s.Drawn[unique] = drawn;
             return Event(9, new JObject { ["code"] = "OK", ["fishId"] = s.Fishes[m_random.Next(s.Fishes.Length)], ["weight"] = drawn,
                 ["strength"] = drawn, ["castsLeft"] = s.CastsLeft, ["uniqueFishNumber"] = unique });
+        }
+
+        static JObject Started(string code, KeyValuePair<string, GlobalTournamentSession> x)
+        {
+            return new JObject { ["code"] = code, ["tournamentId"] = x.Value.TournamentId, ["sessionId"] = x.Key, ["startTime"] = x.Value.StartTime, ["castsLeft"] = x.Value.CastsLeft };
         }
 
         /// <summary>The points a global tournament session has from the catches it reported.</summary>
