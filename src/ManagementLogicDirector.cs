@@ -16,7 +16,7 @@ using SocialFishing.Quests;
 /// built its panels it makes the scene's GUI directors and logic helpers and joins them to the
 /// panels; in owner mode it then shows, one at a time while no dialog is open, what waits for the
 /// player: what's new, the daily lottery prize, a promotion, a new sponsor, the gifts received, the
-/// cross-promotion rewards (paid as they arrive).
+/// cross-promotion rewards (paid as they arrive), the final results of global tournaments.
 /// </summary>
 public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicDirector>
 {
@@ -123,6 +123,8 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         tools.MainMenuClicked += ShowMainMenu;
         tools.WorldMapClicked += GUIDirector.ShowWorldMap;
         tools.ReturnClicked += SceneLoader.LoadManagementSceneOwnerMode;
+        GlobalTournamentsManager.GetInstance().SetGUIDirector(new GlobalTournamentsGUIDirector(GUIDirector, messages));
+        tools.GlobalTournamentsClicked += GlobalTournamentsManager.GetInstance().ShowTournaments;
 
         iGUISmartPrefab_ResourcesPanel resources = screen.ResourcesPanel.Script;
         resources.MoreCashButtonClicked += () => ResourceSpendController.GetInstance().HandleNotEnoughMoney(true);
@@ -203,6 +205,10 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         {
             UPCrossPromotionRewardGivenEvent reward = m_crossPromotionRewards.Dequeue();
             m_crossPromotion.ShowCrossPromotionReward(reward.AppName, reward.AppIconUrl, reward.ShinersReward, () => { });
+        }
+        else
+        {
+            GlobalTournamentsManager.GetInstance().ShowResults();
         }
     }
 

@@ -23,6 +23,7 @@ public class UserSessionManager : GameObjectGameSingleton<UserSessionManager>
     public event Action LogoutEvent;
     public event Action<UPRecordSetEvent[]> RecordSetEventsHandler;
     public event Action<UPCrossPromotionRewardGivenEvent[]> CrossPromotionRewardEventsHandler;
+    public event Action<UPGlobalTournamentResultEvent[]> GlobalTournamentResultEventsHandler;
 
     private bool m_isAuthorized;
     private USBaseLoginResult.LoginType m_loginType;
@@ -174,14 +175,18 @@ public class UserSessionManager : GameObjectGameSingleton<UserSessionManager>
     /// <summary>
     /// Record tables sent by friends go to RecordSetEventsHandler; when someone handled them they
     /// are closed with the next profile save. Cross-promotion rewards go to
-    /// CrossPromotionRewardEventsHandler, which closes them as it pays them. Other events stay
-    /// open on the server.
+    /// CrossPromotionRewardEventsHandler, which closes them as it pays them, and the results of
+    /// global tournaments to GlobalTournamentResultEventsHandler, which closes them as it keeps
+    /// them. Other events stay open on the server.
     /// </summary>
     private void DispatchEvents(UPEvent[] events)
     {
         UPCrossPromotionRewardGivenEvent[] rewardEvents = events.OfType<UPCrossPromotionRewardGivenEvent>().ToArray();
         if (rewardEvents.Length > 0 && CrossPromotionRewardEventsHandler != null)
             CrossPromotionRewardEventsHandler(rewardEvents);
+        UPGlobalTournamentResultEvent[] resultEvents = events.OfType<UPGlobalTournamentResultEvent>().ToArray();
+        if (resultEvents.Length > 0 && GlobalTournamentResultEventsHandler != null)
+            GlobalTournamentResultEventsHandler(resultEvents);
         UPRecordSetEvent[] recordSetEvents = events.OfType<UPRecordSetEvent>().ToArray();
         if (recordSetEvents.Length > 0 && RecordSetEventsHandler != null)
         {

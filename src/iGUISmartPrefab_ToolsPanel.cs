@@ -24,6 +24,8 @@ public class iGUISmartPrefab_ToolsPanel : SmartObjectBase
     [HideInInspector]
     public iGUIButton worldMapButton;
     [HideInInspector]
+    public iGUIButton globalTournamentsButton;
+    [HideInInspector]
     public iGUIImage manipulateModeImage;
     [HideInInspector]
     public iGUIContainer fishFinderPanel;
@@ -39,6 +41,7 @@ public class iGUISmartPrefab_ToolsPanel : SmartObjectBase
     public event Action ShopClicked;
     public event Action MainMenuClicked;
     public event Action WorldMapClicked;
+    public event Action GlobalTournamentsClicked;
 
     private bool m_fishingMode;
 
@@ -49,6 +52,7 @@ public class iGUISmartPrefab_ToolsPanel : SmartObjectBase
         iGUIButtonActionWrapper.WrapButtonClickCallback(shopButton, (caller) => Raise(ShopClicked));
         iGUIButtonActionWrapper.WrapButtonClickCallback(mainMenuButton, (caller) => Raise(MainMenuClicked));
         iGUIButtonActionWrapper.WrapButtonClickCallback(worldMapButton, (caller) => Raise(WorldMapClicked));
+        iGUIButtonActionWrapper.WrapButtonClickCallback(globalTournamentsButton, (caller) => Raise(GlobalTournamentsClicked));
 
         SetManipulateModeEnabled(false);
         SetFishFinderVisibleNone();
@@ -74,6 +78,7 @@ public class iGUISmartPrefab_ToolsPanel : SmartObjectBase
         m_fishingMode = true;
         returnButton.enabled = true;
         worldMapButton.enabled = false;
+        globalTournamentsButton.enabled = false;
         fishFinderPanel.enabled = false;
     }
 

@@ -56,6 +56,88 @@ public class TournamentFlowTests
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "not back at the fishery");
         Assert.Contains("\"best_place\": " + (place + 1), GameRun.Server.GetProfile(manager.GetUserID()).ToString());
     }
+
+    static string GlobalTournament(string id, string name) =>
+        "{tournamentId: '" + id + "', tourName: '" + name + "', tourDescription: 'Heaviest fish wins', minLevel: 1, maxLevel: 0, sexes: [], ageGroups: [], countries: [], fishes: ['fish.perch'], "
+        + "castsCount: 1, winConditionFish: 'fish.any', winConditionFishesAmount: 1, coinsEntryFee: 10, shinersEntryFee: 0, tourPrize: [{coinsPrize: 100, shinerPrize: 0, description: 'First'}], "
+        + "locationId: 'location.lakeMichigan', startDate: '2020-01-01T00:00:00', endDate: '2099-01-01T00:00:00', finished: false}";
+
+    /// <summary>The visible button beside a label of that text (the list's, the details' and alerts' labelled buttons).</summary>
+    static void ClickLabelled(string text)
+    {
+        System.Func<iGUIButton> button = () => Object.FindObjectsOfType(typeof(iGUIButton)).Cast<iGUIButton>()
+            .FirstOrDefault(b => GameRun.Visible(b) && b.isClickable && b.transform.parent.GetComponentsInChildren<iGUILabel>().Any(l => l.label.text == text && l.transform.parent == b.transform.parent));
+        Assert.True(GameRun.RunUntil(() => button() != null), "no button " + text);
+        Assert.True(button().click());
+    }
+
+    static void OpenDetails(string name)
+    {
+        GameRun.Click("globalTournamentsButton");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIPanel>("globalTournamentsPopup") != null), "no tournaments list");
+        Assert.Equal(2, GameRun.Find<iGUIPanel>("globalTournamentsPopup").GetComponentsInChildren<iGUISmartPrefab_ButtonBigBlueInsideObject>().Count(b => GameRun.Visible(b.Button)));
+        ClickLabelled(name);
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("globalTournamentDetailsPopup") == name), "no details");
+    }
+
+    [Fact]
+    public void AGlobalTournamentIsJoinedFromTheToolsPanelsList_ContinuedAfterLeaving_AndEndsWithTheStandings_ItsFinalResultsShownLater()
+    {
+        CompetitionTests.Fishery();
+        GameRun.Server.ActionAnswers["gt_get_tournaments"] = new System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject> { Newtonsoft.Json.Linq.JObject.Parse(
+            "{type: 8, params: {code: 'OK', tournaments: [" + GlobalTournament("gt.perch", "Perch cup") + "," + GlobalTournament("gt.spring", "Spring cup") + "]}}") };
+        var profile = UserProfileManager.GetInstance().GetProfile().Profile;
+        int coins = profile.Coins;
+        OpenDetails("Perch cup");
+        Assert.Equal("Heaviest fish wins", GameRun.Label("labelDescription"));
+        ClickLabelled("Join");
+        System.Func<bool> fishing = () => Application.loadedLevelName == "lakeMichigan" && MiniGameGUIDirector.LogicDirector != null
+            && MiniGameGUIDirector.LogicDirector.CurrentGlobalTournament != null && GameRun.Find<iGUIButton>("fisheryStrikeButton") != null;
+        Assert.True(GameRun.RunUntil(fishing), "not fishing the tournament");
+        Assert.Equal(coins - 10, profile.Coins);
+        Assert.Equal(1, MiniGameGUIDirector.LogicDirector.CurrentGlobalTournament.CastsLeft);
+
+        // Left before its cast, the session is the player's active one: continued, not paid again.
+        GameRun.Click("returnButton");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "not back at the fishery");
+        Assert.True(GameRun.RunUntil(() => ManagementLogicDirector.GetInstance().GUIDirector.GetActiveDialog() == null));
+        OpenDetails("Perch cup");
+        ClickLabelled("Continue");
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("warningTextLabel") == string.Format(SocialFishing.Localization.Translate("IDS_GLOBAL_TOURNAMENTS_STARTING_TOURNAMENT_ACTIVE_FOUND"), "Perch cup")), "no active session prompt");
+        ClickLabelled("Continue");
+        Assert.True(GameRun.RunUntil(fishing), "the session was not continued");
+        Assert.Equal(coins - 10, profile.Coins);
+
+        // Its one cast: the server's fish, fought as the player reels (landed or not), then the standings.
+        PlayerPrefs.SetInt("AutoReel", 1);
+        var tournament = MiniGameGUIDirector.LogicDirector.CurrentGlobalTournament;
+        GameRun.Click("fisheryStrikeButton");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIKnob>("fisheryReelKnob") != null), "no bite");
+        var knob = GameRun.Find<iGUIKnob>("fisheryReelKnob");
+        Engine.PendingMouseEvent = new Event { type = EventType.MouseDown, mousePosition = new Vector2(knob.rect.x, knob.rect.y) };
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIPanel>("FishingResultFishPopup") != null || GameRun.Find<iGUIPanel>("informationPopup") != null, 90), "the cast did not end");
+        if (GameRun.Find<iGUIPanel>("FishingResultFishPopup") != null)
+            ClickLabelled("Release");
+        else
+            GameRun.Click("continueButton");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("tournamentEndPopup") != null), "no end popup");
+        Assert.Equal(0, tournament.CastsLeft);
+        Assert.Equal("Perch cup", GameRun.Label("tournamentNameLabel"));
+        Assert.Equal(string.Format("{0:F1} lbs", tournament.Standings.Single().Points), GameRun.Find<iGUIElement>("tournamentEndPopup").GetComponentsInChildren<iGUISmartPrefab_ObjPlacePanelRedObject>().Single().labelScore.label.text);
+        GameRun.Click("tournamentEndCrossButton");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "not back at the fishery");
+
+        // The tournament's end: its final results, sent by the server, shown on the fishery once.
+        string userId = UserProfileManager.GetInstance().GetUserID();
+        string final = GlobalTournament("gt.perch", "Perch cup").Replace("finished: false}", "finished: true, topSessions: [{id: 's1', userName: 'Rival', userId: 'u2', startTime: '2020-01-02T00:00:00', points: 2.5, castsLeft: 0}, "
+            + "{id: 's2', userName: 'Incognito', userId: '" + userId + "', startTime: '2020-01-02T00:00:00', points: 1.5, castsLeft: 0}]}");
+        GameRun.Server.SendEvent(userId, new Newtonsoft.Json.Linq.JObject { ["type"] = 11, ["params"] = new Newtonsoft.Json.Linq.JObject { ["tournament"] = final } });
+        MainTimer.InitTimer(MainTimer.Now.AddMinutes(1));
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("globalTournamentResults") == "Perch cup"), "no final results");
+        Assert.Equal(new[] { "Rival", "Incognito" }, GameRun.Find<iGUIPanel>("globalTournamentResults").GetComponentsInChildren<iGUISmartPrefab_ObjPlacePanelRedObject>().Select(r => r.labelName.label.text));
+        Assert.True(GameRun.RunUntil(() => GameRun.Server.PendingEvents(userId).Length == 0), "the results were not closed");
+        GameRun.Click("crossButton");
+    }
 }
 
 /// <summary>Issue 16 (with issue 15's fishing): a record competition from a friend's records building.</summary>
