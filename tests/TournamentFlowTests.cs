@@ -80,6 +80,7 @@ public class TournamentFlowTests
         Assert.True(GameRun.RunUntil(() => GameRun.Label("globalTournamentDetailsPopup") == name), "no details");
     }
 
+    /// <summary>Issue 29: a global tournament from the tools panel's list to its end popup and back; its final results later.</summary>
     [Fact]
     public void AGlobalTournamentIsJoinedFromTheToolsPanelsList_ContinuedAfterLeaving_AndEndsWithTheStandings_ItsFinalResultsShownLater()
     {
