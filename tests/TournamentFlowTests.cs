@@ -110,12 +110,10 @@ public class TournamentFlowTests
         Assert.Equal(coins - 10, profile.Coins);
 
         // Its one cast: the server's fish, fought as the player reels (landed or not), then the standings.
-        PlayerPrefs.SetInt("AutoReel", 1);
         var tournament = MiniGameGUIDirector.LogicDirector.CurrentGlobalTournament;
         GameRun.Click("fisheryStrikeButton");
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIKnob>("fisheryReelKnob") != null), "no bite");
-        var knob = GameRun.Find<iGUIKnob>("fisheryReelKnob");
-        Engine.PendingMouseEvent = new Event { type = EventType.MouseDown, mousePosition = new Vector2(knob.rect.x, knob.rect.y) };
+        GameRun.Click("fisheryReelKnob");
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIPanel>("FishingResultFishPopup") != null || GameRun.Find<iGUIPanel>("informationPopup") != null, 90), "the cast did not end");
         if (GameRun.Find<iGUIPanel>("FishingResultFishPopup") != null)
             ClickLabelled("Release");

@@ -48,7 +48,7 @@ namespace GameServer
         /// The events each action type answers with (ids are given when sent); "start_tournament" is
         /// answered from the accounts instead, and "gt_start_session", "gt_generate_fish", "gt_catch_fish"
         /// from the sessions started in the tournaments "gt_get_tournaments" lists (each session draws
-        /// its fish among the tournament's "fishes", weight 0.5..5, and takes each drawn fish's catch once).
+        /// its fish among the tournament's "fishes", weight 0.1..1.5 as the starting tackle lands, and takes each drawn fish's catch once).
         /// Replace an entry to change an answer.
         /// </summary>
         public readonly Dictionary<string, List<JObject>> ActionAnswers = new Dictionary<string, List<JObject>>
@@ -308,7 +308,7 @@ namespace GameServer
             if (s.CastsLeft <= 0 || s.Fishes.Length == 0)
                 return Event(9, new JObject { ["code"] = "SESSION_IS_OVER" });
             s.CastsLeft--;
-            float drawn = (float)Math.Round(0.5 + m_random.NextDouble() * 4.5, 2);
+            float drawn = (float)Math.Round(0.1 + m_random.NextDouble() * 1.4, 2);
             string unique = NewId();
             s.Drawn[unique] = drawn;
             return Event(9, new JObject { ["code"] = "OK", ["fishId"] = s.Fishes[m_random.Next(s.Fishes.Length)], ["weight"] = drawn,
