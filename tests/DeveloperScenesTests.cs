@@ -50,8 +50,39 @@ public class DeveloperScenesTests : System.IDisposable
         GameRun.Frames(2);
         Assert.Contains("Popup", Engine.GuiButtons);
         Engine.PendingGuiClick = "Popup";
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("iGUISmartPrefab_LotteryPopup") != null), "no lottery popup");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("lotteryPopup") != null), "no lottery popup");
         var prize = CatalogManager.Shared.LotteryPrizesManager.GetLotteryPrizeForDaysInRow(6)[0].Reward;
         Assert.Equal(prize.XmlModel.Coins > 0 ? prize.XmlModel.Coins.ToString() : prize.XmlModel.Money.ToString(), GameRun.Label("labelName"));
+    }
+
+    static int Prefabs() { return Engine.Objects.Count(o => o && o.GetComponent<SmartObjectBase>()); }
+
+    /// <summary>Issue 25: each popup goes, with its script's element, by each of its buttons, so the next one is alone; a sponsor's popup opened from the list goes and leaves the list.</summary>
+    [Fact]
+    public void EachPopupOfTheDeveloperScenesClosesByEachOfItsButtons()
+    {
+        string scene = null;
+        foreach (var c in new[] { "LotteryTest Popup lotteryPopup lotteryCrossButton", "LotteryTest Popup lotteryPopup lotteryShareButton",
+            "SponsorTests SponsorInfoPopup sponsorInfoPopup sponsorCrossButton", "SponsorTests SponsorInfoPopup sponsorInfoPopup sponsorContinueButton",
+            "SponsorTests SponsorSharePopup sponsorInfoPopup sponsorCrossButton", "SponsorTests SponsorSharePopup sponsorInfoPopup sponsorContinueButton",
+            "SponsorTests Sponsors_Panel sponsorsListPopup button sponsorInfoPopup sponsorCrossButton crossButton",
+            "levelupTest LevelupPopup levelupPopup levelupCrossButton", "levelupTest LevelupPopup levelupPopup levelupShareButton" })
+        {
+            var w = c.Split(' ');
+            if (scene != w[0]) { GameRun.Start(scene = w[0]); GameRun.Frames(2); }
+            int prefabs = Prefabs();
+            Engine.PendingGuiClick = w[1].Replace('_', ' ');
+            Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>(w[2]) != null), "no " + w[2]);
+            if (w.Length > 4)
+            {
+                GameRun.Click(w[3]);
+                Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>(w[4]) != null), "no " + w[4]);
+                GameRun.Click(w[5]);
+                Assert.True(GameRun.RunUntil(() => !Engine.Objects.Any(o => o && o.name == w[4])), w[5] + " left " + w[4]);
+                Assert.NotNull(GameRun.Find<iGUIElement>(w[2]));
+            }
+            GameRun.Click(w[w.Length - 1]);
+            Assert.True(GameRun.RunUntil(() => Prefabs() == prefabs && !Engine.Objects.Any(o => o && o.name == w[2])), w[w.Length - 1] + " left " + w[2]);
+        }
     }
 }

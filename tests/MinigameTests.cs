@@ -72,9 +72,24 @@ public class MinigameTests
         PopupButton("FishingResultFishPopup", "Sell").click();
         Assert.True(profile.Coins > coins, "the fish was not sold");
         Assert.True(GameRun.RunUntil(() => CanCast() && GameRun.Find<iGUIButton>("returnButton").isClickable), "no next cast");
+
+        // A second chum thrown in: the chum row is replaced by two, not stacked under them.
+        int rows = Rows();
+        foreach (var chum in new[] { "inv.fishfood.breadChum", "inv.fishfood.wormChum" })
+        {
+            manager.Inventory.AddItem(CatalogManager.Shared.InventoryManager.GetItem(chum), 1);
+            manager.UseChumInCurrentLocation(profile.FishFoodItems.First(f => f.BaseItemType.ID == chum));
+            GameRun.Frames(3);
+        }
+        Assert.Equal(rows + 2, Rows());
         GameRun.Click("returnButton");
         Assert.True(GameRun.RunUntil(OnFishery), "no way back to the fishery");
         Assert.Contains(caught.Species.XmlModel.id, GameRun.Server.GetProfile(manager.GetUserID()).ToString());
+    }
+
+    static int Rows()
+    {
+        return Engine.Objects.Count(o => o && o.name == "locationFeature");
     }
 
     static bool CanCast()

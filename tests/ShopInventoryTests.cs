@@ -214,7 +214,7 @@ public class ShopInventoryTests
         Assert.True(GameRun.RunUntil(() => Manager.Clients.GetClientsCount() == waiting + 1), "no client came");
         GameRun.Frames(3);
         Manager.Resource.ChangeEnergy(-Manager.Resource.GetMaxEnergy());
-        ClickElement(Engine.Objects.Where(o => o && o.name == "iGUISmartPrefab_ClientObject")
+        ClickElement(Engine.Objects.Where(o => o && o.name == "clientContainer")
             .Select(o => o.GetComponentsInChildren<iGUIButton>().FirstOrDefault(b => b.name == "Button" && b.isClickable && GameRun.Visible(b)))
             .First(b => b != null));
 

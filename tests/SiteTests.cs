@@ -76,7 +76,7 @@ public class SiteTests
         {
             UPProfile profile = Fishery(level: 5, coins: 2500);
             GameRun.Click("lake_lake.bigLake");
-            Assert.NotNull(GameRun.Find<iGUIElement>("iGUISmartPrefab_LakePopupSmallScreen"));
+            Assert.NotNull(GameRun.Find<iGUIElement>("lakePopup").GetComponent<iGUISmartPrefab_LakePopupSmallScreen>());
             ClickIn("iGUISmartPrefab_ButtonBigGreenVeryLongCurrencyObject", "2000", "Button");
             Assert.True(profile.Lakes.IsObjectExists("lake.bigLake"));
             Assert.Equal(500, profile.Coins);
@@ -210,7 +210,7 @@ public class SiteTests
     static void Build(string building, string slot)
     {
         GameRun.Click("shopButton");
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("iGUISmartPrefab_ShopPopup") != null), "no shop");
+        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("shopPopup") != null), "no shop");
         ClickIn("iGUISmartPrefab_ShopItemObject", building, "button");
         GameRun.Click(slot);
         GameRun.CloseDialogsUntil(() => false, 1);
@@ -276,7 +276,7 @@ public class SiteTests
         profile.LastClient = profile.LastClient.AddMinutes(-5);
         Assert.True(GameRun.RunUntil(() => clients.GetClientsCount() == waiting + 1), "no client came");
         GameRun.Frames(3);
-        var client = Engine.Objects.Where(o => o && o.name == "iGUISmartPrefab_ClientObject")
+        var client = Engine.Objects.Where(o => o && o.name == "clientContainer")
             .Select(o => o.GetComponentsInChildren<iGUIButton>().FirstOrDefault(b => b.name == "Button" && b.isClickable && GameRun.Visible(b)))
             .First(b => b != null);
         float energy = profile.Energy.Current;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using log4net;
 
@@ -10,6 +12,7 @@ namespace iGUI
 	public class SmartPrefab<T> : SmartPrefab where T : SmartObjectBase
 	{
 		private static ILog LOG = LogManager.GetLogger(typeof(SmartPrefab<T>));
+		private static readonly Dictionary<Type, FieldInfo> s_rootFields = new Dictionary<Type, FieldInfo>();
 
 		private SmartPrefab(iGUIElement guiElement, T script) : base(guiElement)
 		{
@@ -38,9 +41,18 @@ namespace iGUI
 			if (scriptType.IsAbstract)
 				throw new ArgumentException("Prefab " + prefabName + " names no script of type " + typeof(T).Name);
 
-			iGUIContainer element = parent.addElement<iGUIContainer>(prefabName);
-			T script = (T)Engine.CreateScript(element.gameObject, scriptType);
-			NestUnderRootElement(element, script);
+			// The script sits on the prefab's top element: the element its script names its root
+			// (GetRootElement), which holds all the others, or else a container named after the prefab.
+			FieldInfo rootField = GetRootField(scriptType);
+			MethodInfo addElement = typeof(iGUIContainer).GetMethod("addElement", new[] { typeof(string) })
+				.MakeGenericMethod(rootField != null ? rootField.FieldType : typeof(iGUIContainer));
+			iGUIElement element = (iGUIElement)addElement.Invoke(parent, new object[] { rootField != null ? rootField.Name : prefabName });
+			element.gameObject.SetActive(false);
+			T script = (T)element.gameObject.AddComponent(scriptType);
+			if (rootField != null)
+				rootField.SetValue(script, element);
+			Engine.FillReferences(script);
+			element.gameObject.SetActive(true);
 			LOG.Debug("Created prefab " + prefabName);
 
 			script.InitSmartObject();
@@ -63,21 +75,29 @@ namespace iGUI
 		}
 
 		/// <summary>
-		/// In a dialog prefab every element lies inside the dialog's root element, so that
-		/// disabling or removing the root takes the whole dialog with it.
+		/// The element field of the script that its GetRootElement returns, when that is a container;
+		/// read once per script type from a copy that is never woken.
 		/// </summary>
-		private static void NestUnderRootElement(iGUIContainer element, T script)
+		private static FieldInfo GetRootField(Type scriptType)
 		{
-			IDialog dialog = script as IDialog;
-			iGUIContainer root = dialog != null ? dialog.GetRootElement() as iGUIContainer : null;
-			if (root == null || root.container != element)
-				return;
+			FieldInfo rootField;
+			if (s_rootFields.TryGetValue(scriptType, out rootField))
+				return rootField;
 
-			foreach (Transform child in element.transform)
+			MethodInfo getRootElement = scriptType.GetMethod("GetRootElement", Type.EmptyTypes);
+			if (getRootElement != null)
 			{
-				if (child != root.transform)
-					child.SetParent(root.transform, false);
+				GameObject probe = new GameObject(scriptType.Name);
+				probe.SetActive(false);
+				MonoBehaviour script = (MonoBehaviour)probe.AddComponent(scriptType);
+				Engine.FillReferences(script);
+				object root = getRootElement.Invoke(script, null);
+				if (root is iGUIContainer)
+					rootField = Array.Find(scriptType.GetFields(BindingFlags.Instance | BindingFlags.Public), field => field.GetValue(script) == root);
+				UnityEngine.Object.DestroyImmediate(probe);
 			}
+			s_rootFields[scriptType] = rootField;
+			return rootField;
 		}
 
 		#endregion
