@@ -125,7 +125,7 @@ namespace SocialFishing
         {
             Debug.Assert(sponsorScreen != null);
 			m_dialogDisplay.HideDialog (sponsorScreen);
-			sponsorScreen.GetRootElement().RemoveFromParent();
+			m_dialogDisplay.GetContainerToDisplay().removeElement(sponsorScreen.GetRootElement());
 		}
 
 		/// <summary>
