@@ -143,8 +143,13 @@ public static class ScreenProperties
 		multDpi = Mathf.Floor( multDpi * 2f ) / 2f;
 		
 		// Tries the largest scale first, stepping down by 0.5; e.g. 1280x720 at scale 2 gives
-		// 640x360, which fits. Scales of 1 or below are never tried, so screenScale keeps its last
-		// value when none fits.
+		// 640x360, which fits. Scales of 1 or below are never tried, so screenScale stays 1 when
+		// none fits.
+		if( screenScale != 1f )
+		{
+			screenScale = 1f;
+			iGUI.iGUIRoot.setAllRootDpiScale( screenScale );
+		}
 		for( float dpiScale = multDpi; dpiScale > 1f; dpiScale -= 0.5f )
 		{
 			float virtWindth = Screen.width / dpiScale;
