@@ -20,6 +20,8 @@ namespace SocialFishing
         private CachedWindowController<iGUISmartPrefab_GlobalTournamentsPopup> m_globalTournamentsListScreen;
         private CachedWindowController<iGUISmartPrefab_GlobalTournamentDetailsPopup> m_globalTournamentDetailsScreen;
         private CachedWindowController<iGUISmartPrefab_GlobalTournamentResults> m_globalTournamentResultsScreen;
+        private Action<iGUI.IDismissableDialog> m_detailsDismissed;
+        private Action<iGUI.IDismissableDialog> m_resultsDismissed;
 
         public GlobalTournamentsGUIDirector(IDialogDisplay dialogDisplay, MessagesGUIContainer messagesGUI)
         {
@@ -75,7 +77,9 @@ namespace SocialFishing
                     m_globalTournamentDetailsScreen = new CachedWindowController<iGUISmartPrefab_GlobalTournamentDetailsPopup>(m_dialogDisplay, "iGUISmartPrefab_GlobalTournamentDetailsPopup");
             }
 
-            // The handler is added to the cached dialog on every call and is never removed here.
+            // The previous call's handler is removed before this call's handler is added to the cached dialog.
+            m_globalTournamentDetailsScreen.Dialog.Dismissed -= m_detailsDismissed;
+            m_detailsDismissed = dismissed;
             m_globalTournamentDetailsScreen.Dialog.Dismissed += dismissed;
 
             m_globalTournamentDetailsScreen.Show();
@@ -105,7 +109,9 @@ namespace SocialFishing
                     m_globalTournamentResultsScreen = new CachedWindowController<iGUISmartPrefab_GlobalTournamentResults>(m_dialogDisplay, "iGUISmartPrefab_GlobalTournamentResults");
             }
 
-            // The handler is added to the cached dialog on every call and is never removed here.
+            // The previous call's handler is removed before this call's handler is added to the cached dialog.
+            m_globalTournamentResultsScreen.Dialog.Dismissed -= m_resultsDismissed;
+            m_resultsDismissed = dismissed;
             m_globalTournamentResultsScreen.Dialog.Dismissed += dismissed;
 
             m_globalTournamentResultsScreen.Show();
