@@ -237,6 +237,10 @@ namespace SocialFishing
             // means the position in this array.
             foreach (var condition in conditions)
                 questStateScreen.Dialog.AddQuestCondition(condition.isCompleted, condition.description, condition.count, condition.state, condition.completeForMoney, condition.completeForMoneyClicked);
+
+            Action<IDismissableDialog> dismissed = null;
+            dismissed = (obj) => { questStateScreen.Dialog.Dismissed -= dismissed; stateAccepted(); };
+            questStateScreen.Dialog.Dismissed += dismissed;
         }
 
         /// <summary>
