@@ -44,11 +44,12 @@ namespace SocialFishing.Quests
                 return;
 
             // With unique friends on, each friend's UserId counts once and is stored in the
-            // persisted state. When uniqueness is off, the id is still stored, so friend must not
-            // be null.
+            // persisted state. When uniqueness is off, the id is still stored when a friend is
+            // given.
             if (!QuestConditionDescription.IsUniqueFriends || (friend != null && !m_state.IsCustomValuePresent(friend.UserId)))
             {
-                m_state.AddCustomValue(friend.UserId);
+                if (friend != null)
+                    m_state.AddCustomValue(friend.UserId);
                 StateNumber++;
             }
             
