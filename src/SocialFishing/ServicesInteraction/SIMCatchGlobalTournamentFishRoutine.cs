@@ -54,11 +54,15 @@ namespace SocialFishing.ServicesInteraction {
                                 LOG.Error("CatchGlobalTournamentFish unexpectedly returned not a single event: " + events.Length);
                                 m_error = new USCatchGlobalTournamentFishError(USCatchGlobalTournamentFishError.ErrorCode.ParsingError);
                                 answerReceived = true;
+                            } else if(events[0] == null || events[0].Type != UPEvent.EventType.GlobalTournamentCatchedFishResult) {
+                                LOG.Error("CatchGlobalTournamentFish unexpectedly returned an event of another type");
+                                m_error = new USCatchGlobalTournamentFishError(USCatchGlobalTournamentFishError.ErrorCode.ParsingError);
+                                answerReceived = true;
                             } else {
                                 LOG.InfoFormat("SIMCatchGlobalTournamentFishRoutine CatchSucceded, parsed {0} events", events.Length);
                                 // Only events of type GlobalTournamentCatchedFishResult are kept
-                                // before taking the first one. With a single event of another type
-                                // the filtered array is empty and indexing it with [0] throws.
+                                // before taking the first one. A single event of another type is
+                                // rejected above, so the filtered array is not empty here.
                                 m_result = new USCatchGlobalTournamentFishResult(
                                     Array.ConvertAll<UPEvent, UPGlobalTournamentCatchedFishEvent>(
                                         Array.FindAll<UPEvent>(events,
