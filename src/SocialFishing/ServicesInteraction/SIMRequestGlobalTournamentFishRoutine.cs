@@ -82,12 +82,15 @@ namespace SocialFishing.ServicesInteraction {
                                 LOG.Error("RequestGlobalTournamentFish unexpectedly returned not a single event: " + events.Length);  
                                 m_error = new USRequestGlobalTournamentFishError( USRequestGlobalTournamentFishError.ErrorCode.ParsingError );
                                 answerReceived = true;
+                            } else if ( events[ 0 ].Type != UPEvent.EventType.GlobalTournamentRequestedFish ) {
+                                LOG.Error( "RequestGlobalTournamentFish returned an event of unexpected type: " + events[ 0 ].Type );
+                                m_error = new USRequestGlobalTournamentFishError( USRequestGlobalTournamentFishError.ErrorCode.ParsingError );
+                                answerReceived = true;
                             } else {
                                 LOG.InfoFormat( "SIMRequestGlobalTournamentFishRoutine RequestSucceded, parsed {0} events", events.Length );
-                                // The one event is filtered by type before index 0 is taken; if
-                                // its type is not GlobalTournamentRequestedFish, the filtered
-                                // array is empty and indexing it throws inside the callback, so
-                                // answerReceived is never set.
+                                // The one event is filtered by type before index 0 is taken; an
+                                // event of any other type is rejected above, so the filtered
+                                // array is not empty here.
                                 m_result = new USRequestGlobalTournamentFishResult( Array.ConvertAll( Array.FindAll( events, x => x.Type == UPEvent.EventType.GlobalTournamentRequestedFish ), x => (UPGlobalTournamentRequestedFishEvent)x )[ 0 ] );
                                 answerReceived = true;
                             }
