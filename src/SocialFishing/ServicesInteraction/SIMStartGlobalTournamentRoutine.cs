@@ -70,12 +70,15 @@ namespace SocialFishing.ServicesInteraction {
                                                                 LOG.Error("StartGlobalTournament unexpectedly returned not a single event: " + events.Length);  
                                                                 m_error = new USStartGlobalTournamentError( USBaseSessionalRequestError.ErrorCode.ParsingError );
                                                                 answerReceived = true;
+                                                            } else if ( events[ 0 ].Type != UPEvent.EventType.StartedGlobalTournamentSession ) {
+                                                                LOG.Error( "StartGlobalTournament unexpectedly returned event of type: " + events[ 0 ].Type );
+                                                                m_error = new USStartGlobalTournamentError( USBaseSessionalRequestError.ErrorCode.ParsingError );
+                                                                answerReceived = true;
                                                             } else {
                                                                 LOG.InfoFormat( "SIMStartGlobalTournamentRoutine RequestSucceded, parsed {0} events", events.Length );
-                                                                // If the single event is not a
-                                                                // StartedGlobalTournamentSession, FindAll returns an
-                                                                // empty array and [0] throws inside the callback,
-                                                                // leaving the coroutine waiting.
+                                                                // The single event has been checked to be a
+                                                                // StartedGlobalTournamentSession, so FindAll
+                                                                // returns exactly that event.
                                                                 m_result = new USStartGlobalTournamentResult( Array.ConvertAll( Array.FindAll( events, x => x.Type == UPEvent.EventType.StartedGlobalTournamentSession ), x => (UPStartedGlobalTournamentSessionEvent)x )[ 0 ] );
                                                                 answerReceived = true;
                                                             }
