@@ -47,6 +47,8 @@ public partial class TextSmartButtonBase : SmartButtonBase, IDisplaysLabel
             }                
             else
             {
+                if (testString.Length < 4)
+                    break;
                 testString = testString.Remove(testString.Length - 4, 1);
             }
         }
