@@ -318,8 +318,8 @@ public class iGUIImageProxy : iGUICustomContainer
                 }
                 else if (m_anchor == AnchorPosition.CenterRight)
                 {
-                    // Uses the image's previous width, since its rect is only updated below.
-                    imagePosition = new Vector2(rect.width - m_image.rect.width, 0.5f);
+                    // Relative position: 1 aligns the image to the right edge, 0.5 centres it vertically.
+                    imagePosition = new Vector2(1f, 0.5f);
                 }
                 else if (m_anchor == AnchorPosition.TopLeft)
                 {
