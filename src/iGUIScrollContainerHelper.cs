@@ -127,11 +127,10 @@ public class iGUIScrollContainerHelper<TObjectModel, TObjectGuiView>
 
     public void ScrollDown()
     {
-        // Clamps to the last full page. If every model fits, this gives a negative value that
-        // fails the assert in SetScrollPositionAndUpdateViews.
+        // Clamps to the last full page. If every model fits, the position stays at 0.
         if (m_scrollPosition >= m_objects.Count - m_objectViews.Length)
         {
-            SetScrollPositionAndUpdateViews(m_objects.Count - m_objectViews.Length);
+            SetScrollPositionAndUpdateViews(System.Math.Max(0, m_objects.Count - m_objectViews.Length));
         }
         else
         {
@@ -145,7 +144,7 @@ public class iGUIScrollContainerHelper<TObjectModel, TObjectGuiView>
         // past the maximum of 6, so it stops at 6.
         if (m_scrollPosition + m_objectViews.Length > m_objects.Count - m_objectViews.Length)
         {
-            SetScrollPositionAndUpdateViews(m_objects.Count - m_objectViews.Length);
+            SetScrollPositionAndUpdateViews(System.Math.Max(0, m_objects.Count - m_objectViews.Length));
         }
         else
         {
@@ -159,10 +158,10 @@ public class iGUIScrollContainerHelper<TObjectModel, TObjectGuiView>
         Debug.Assert(objectIndex != -1, "object is not found to scroll");
 
         // A model on the last page would leave empty slots, so the view scrolls only to the last
-        // full page. The Count check keeps the target from going negative.
-        if (m_objects.Count >= m_objectViews.Length && objectIndex > m_objects.Count - m_objectViews.Length)
+        // full page. When every model fits, the target is 0.
+        if (objectIndex > m_objects.Count - m_objectViews.Length)
         {
-            SetScrollPositionAndUpdateViews(m_objects.Count - m_objectViews.Length);
+            SetScrollPositionAndUpdateViews(System.Math.Max(0, m_objects.Count - m_objectViews.Length));
         }
         else
         {
