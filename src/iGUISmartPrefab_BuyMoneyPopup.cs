@@ -114,13 +114,13 @@ public class iGUISmartPrefab_BuyMoneyPopup : SmartObjectBase, IDialog
         // 7 products the top index stops at 4 and the last three rows stay visible.
         if (m_scrollPosition < m_productObjects.Count - 3)
         {
-            // Inside the outer check the index is always below Count - 3, so this branch and the
-            // next never run and each step adds three.
-            if(m_scrollPosition == m_productObjects.Count - 3)
+            // One or two rows short of the last page the step is only that far, so the top index
+            // never passes Count - 3; otherwise each step adds three.
+            if(m_scrollPosition == m_productObjects.Count - 4)
             {
                 m_scrollPosition++;
             }
-            else if(m_scrollPosition == m_productObjects.Count - 2)
+            else if(m_scrollPosition == m_productObjects.Count - 5)
             {
                 m_scrollPosition += 2;
             }
