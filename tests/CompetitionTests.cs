@@ -67,7 +67,8 @@ public class CompetitionTests
         Assert.True(GameRun.RunUntil(() => sessionId != null), "no session");
         Assert.Equal(1, casts);
 
-        var rival = new GlobalTournamentCompetitor("u2", "Rival", 0.4f, false);
+        // Below the lightest fish the server draws (0.1 lb), so the player leads whatever is drawn.
+        var rival = new GlobalTournamentCompetitor("u2", "Rival", 0.05f, false);
         var gt = new GlobalTornamentInstance("Perch week", sessionId, casts, 0, null, new[] { rival }, new Reward[0], true);
         Catchable caught = null;
         bool reported = false, over = false;
