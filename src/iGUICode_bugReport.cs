@@ -30,9 +30,9 @@ public class iGUICode_bugReport : MonoBehaviour
 	{
         // A placeholder container hosts the dialog display so alerts have a parent to draw into.
         var screen = ((iGUI.iGUIContainer) root1).addElement<iGUI.iGUIContainer>("DummyMainScreen");
-        var createActiveOnlyDialogDisplay = new ActiveOnlyDialogDisplayImpl(screen);
+        var dialogDisplay = new ActiveOnlyDialogDisplayImpl(screen);
 
-        m_messages = new MessagesGUIContainer(createActiveOnlyDialogDisplay);
+        m_messages = new MessagesGUIContainer(dialogDisplay);
         m_messages.ShowThrobber();
 
         var hideThrobber = new Action(() => m_messages.HideThrobber());

@@ -24,8 +24,8 @@ public class iGUICode_login : MonoBehaviour
         // Screen scale is adjusted before any container is built.
         ScreenProperties.AdjustScreenScale();
 
-        var createActiveOnlyDialogDisplay = new ActiveOnlyDialogDisplayImpl(authScreen);
-        var msgCont = new MessagesGUIContainer(createActiveOnlyDialogDisplay);
+        var dialogDisplay = new ActiveOnlyDialogDisplayImpl(authScreen);
+        var msgCont = new MessagesGUIContainer(dialogDisplay);
         // One message container serves both, so the throbber has one state.
         AuthorizationGUIDirector.GUIContainer = new AuthorizationGUIContainer(root1, authScreen, msgCont);
         AuthorizationGUIDirector.MessagesContainer = msgCont;

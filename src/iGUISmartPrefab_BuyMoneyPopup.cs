@@ -221,12 +221,12 @@ public class iGUISmartPrefab_BuyMoneyPopup : SmartObjectBase, IDialog
     {
         LOG.Debug("AddProduct: " + count + "/" + price);
 
-        SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject> production = 
+        SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject> productButton = 
             SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject>.Create(productsSV);
 
-        m_productObjects.Add(production);
+        m_productObjects.Add(productButton);
 
-        production.Script.SetData(count
+        productButton.Script.SetData(count
                                   , price
                                   , () =>
         {
@@ -240,14 +240,14 @@ public class iGUISmartPrefab_BuyMoneyPopup : SmartObjectBase, IDialog
     {
         LOG.Debug("AddFreeProduct: " + message);
 
-        SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject> production =
+        SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject> productButton =
             SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject>.Create(productsSV);
 
-        m_productObjects.Add(production);
+        m_productObjects.Add(productButton);
 
-        production.Script.SetGetForFreeStyle();
+        productButton.Script.SetGetForFreeStyle();
 
-        production.Script.SetFreeProductData(message
+        productButton.Script.SetFreeProductData(message
                                   , () =>
         {
             clickCallback();
@@ -263,14 +263,14 @@ public class iGUISmartPrefab_BuyMoneyPopup : SmartObjectBase, IDialog
     {
         LOG.Debug("AddFreeProduct: " + message);
 
-        SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject> production =
+        SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject> productButton =
             SmartPrefab<iGUISmartPrefab_ButtonBuyForRealObject>.Create(productsSV);
 
-        m_productObjects.Add(production);
+        m_productObjects.Add(productButton);
 
-        production.Script.SetGetForFreeStyle();
+        productButton.Script.SetGetForFreeStyle();
 
-        production.Script.SetFreeProductData(message, bonusCound
+        productButton.Script.SetFreeProductData(message, bonusCound
                                   , () =>
                                   {
                                       clickCallback();

@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public class iGUISmartPrefab_ClientsPanel : SmartObjectBase
 {
-    const int _distanceBetweenQuests = 10;
+    const int _distanceBetweenClients = 10;
 
     public event Action VisibilityButtonClicked;
 
@@ -233,12 +233,12 @@ public class iGUISmartPrefab_ClientsPanel : SmartObjectBase
         var results = new List<SmartPrefab<iGUISmartPrefab_ClientObject>>();
         for (int i = 0; i < count; i++)
         {
-            var fishView = SmartPrefab<iGUISmartPrefab_ClientObject>.Create(questsSW);
-            results.Add(fishView);
+            var clientView = SmartPrefab<iGUISmartPrefab_ClientObject>.Create(questsSW);
+            results.Add(clientView);
 
-            var pos = GUIHelper.GetPositionFromGizmo(questsSW, fishView.GuiElement, count, _distanceBetweenQuests)[i];
+            var pos = GUIHelper.GetPositionFromGizmo(questsSW, clientView.GuiElement, count, _distanceBetweenClients)[i];
             pos.x = 0;
-            fishView.GuiElement.setPositionAndSize(pos);
+            clientView.GuiElement.setPositionAndSize(pos);
         }
 
         return results.ToArray();

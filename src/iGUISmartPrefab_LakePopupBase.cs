@@ -221,8 +221,8 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
 
         // Get buy price.
         int price;
-        Currency c;
-        UserProfileManager.GetInstance().Lakes.GetLakeBuyPrice(m_lakeInfo, out price, out c);
+        Currency priceCurrency;
+        UserProfileManager.GetInstance().Lakes.GetLakeBuyPrice(m_lakeInfo, out price, out priceCurrency);
 
         bool needCheckConditions = false;
         string lockTitle = null;
@@ -242,7 +242,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
 
         if (!needCheckConditions)
         {
-            bool canBuy = UserProfileManager.GetInstance().Resource.HaveEnoughMoneyOrCoins(price, c);
+            bool canBuy = UserProfileManager.GetInstance().Resource.HaveEnoughMoneyOrCoins(price, priceCurrency);
             if (!canBuy)
             {
                 needCheckConditions = true;
@@ -256,7 +256,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
             {
                 var button = SmartPrefab<iGUISmartPrefab_ButtonBigRedVeryLongCurrencyObject>.Create(buyButtonGizmo);
                 string buyButtonText = Localization.Translate("IDS_DIALOG_LAKE_BUTTON_BUY");
-                button.Script.SetLabel(buyButtonText, price.ToString(), c);
+                button.Script.SetLabel(buyButtonText, price.ToString(), priceCurrency);
                 button.Script.SetClickAction(OnLocked);
                 m_buyButton = button;
             }
@@ -272,7 +272,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
         {
             var button = SmartPrefab<iGUISmartPrefab_ButtonBigGreenVeryLongCurrencyObject>.Create(buyButtonGizmo);
             string buyButtonText = Localization.Translate("IDS_DIALOG_LAKE_BUTTON_BUY");
-            button.Script.SetLabel(buyButtonText, price.ToString(), c);
+            button.Script.SetLabel(buyButtonText, price.ToString(), priceCurrency);
             button.Script.SetClickAction(OnBuy);
             m_buyButton = button;
         }
@@ -459,8 +459,8 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
         {
             timerLabel = Localization.Translate("IDS_DIALOG_LAKE_LABEL_BREEDING");
 
-            TimeSpan? t = m_profileManager.Lakes.GetTimeToBreed(population);
-            totalTime = t.Value;
+            TimeSpan? timeToBreed = m_profileManager.Lakes.GetTimeToBreed(population);
+            totalTime = timeToBreed.Value;
         }
         else if (population.State == UPFishPopulation.FP_STATE.Removing)
         {

@@ -119,14 +119,14 @@ public class iGUISmartPrefab_LevelupPopup : SmartObjectBase, IDismissableDialog
         {
             var item = unlockedItems[i];
 
-            var container = SmartPrefab<iGUISmartPrefab_ItemObject>.Create( levelupRewardGizmo );
-            container.Script.SetBackColor( iGUISmartPrefab_ItemObject.BackColor.Yellow );
-            container.Script.SetItemImage( item.Image );
-            container.Script.SetItemName( item.Title );
+            var itemObject = SmartPrefab<iGUISmartPrefab_ItemObject>.Create( levelupRewardGizmo );
+            itemObject.Script.SetBackColor( iGUISmartPrefab_ItemObject.BackColor.Yellow );
+            itemObject.Script.SetItemImage( item.Image );
+            itemObject.Script.SetItemName( item.Title );
 
             // Every item gets the same position, so placement relies on the gizmo's own layout.
             UnityEngine.Vector2 rewardItemPos = new UnityEngine.Vector2( 0.5f, 0 );
-            container.GuiElement.setPosition( rewardItemPos );
+            itemObject.GuiElement.setPosition( rewardItemPos );
         }
 
         // The reward image is only ever hidden here, never re-enabled, so a later call with items

@@ -74,10 +74,10 @@ public class iGUISmartPrefab_ManagementScreen : SmartObjectBase
         // Hack for Amazon DevicesTM
         if (( (AndroidNativeApp)(AndroidNativeApp.Shared()) ).IsAmazonDevice())
         {
-            RectOffset Rm = new RectOffset();
+            RectOffset clientsPanelMargin = new RectOffset();
             // The margin grows with screen scale; at scale 2 it is 100.
-            Rm.top = (int)(50f * ScreenProperties.Scale());
-            clientsPanelHolder.GetInstance().setMargin(Rm);
+            clientsPanelMargin.top = (int)(50f * ScreenProperties.Scale());
+            clientsPanelHolder.GetInstance().setMargin(clientsPanelMargin);
         }
 
         ClientsPanel = SmartPrefab<iGUISmartPrefab_ClientsPanel>.CreateReferenceFromElement(clientsPanelHolder.GetInstance());
@@ -185,12 +185,12 @@ public class iGUISmartPrefab_ManagementScreen : SmartObjectBase
         SpecResourcesPanel.Script.SetAttraction(profile.Attraction);
         // The level's minimum value is read once and used both as the lower bound and to pick the
         // level picture.
-        int oldAttractionLevelMinValue = GameObjectGameSingleton<UserProfileManager>.GetInstance().Clients.GetAttractionLevelMinValue();
+        int attractionLevelMinValue = GameObjectGameSingleton<UserProfileManager>.GetInstance().Clients.GetAttractionLevelMinValue();
         SpecResourcesPanel.Script.SetAttractionLevel(
             GameObjectGameSingleton<UserProfileManager>.GetInstance().Clients.GetAttractionLevel(),
-            oldAttractionLevelMinValue,
+            attractionLevelMinValue,
             GameObjectGameSingleton<UserProfileManager>.GetInstance().Clients.GetAttractionLevelMaxValue(),
-            GameObjectGameSingleton<UserProfileManager>.GetInstance().Clients.GetAttractionLevelPicture(oldAttractionLevelMinValue));
+            GameObjectGameSingleton<UserProfileManager>.GetInstance().Clients.GetAttractionLevelPicture(attractionLevelMinValue));
     }
 
     public void SetBuildingMode()

@@ -172,9 +172,9 @@ public class iGUISmartPrefab_QuestsPanel : SmartObjectBase
             list.Add(item);
             // The gizmo layout gives one rect per slot, and x is forced to 0 to keep rows
             // left-aligned.
-            var r = questsSW.GetPositionFromGizmo(item.GuiElement, questsCount, _distanceBetweenQuests)[i];
-            r.x = 0;
-            item.GuiElement.setPositionAndSize(r);
+            var itemPosition = questsSW.GetPositionFromGizmo(item.GuiElement, questsCount, _distanceBetweenQuests)[i];
+            itemPosition.x = 0;
+            item.GuiElement.setPositionAndSize(itemPosition);
         }
 
         return list.ToArray();

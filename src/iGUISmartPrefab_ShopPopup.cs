@@ -333,7 +333,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		var allBuildings = CatalogManager.Shared.BuildingManager.GetAllBuildings();
 		// Buildings are shown only when the profile meets one of the unlock variants. Buildings
 		// have no AvailableInShop check, unlike the other categories.
-		var items = allBuildings.Where((building) => HasSponsorsForSmth(building.UnlockConditionVariants)).Select((building) => CreateCellController(building)).ToArray();
+		var items = allBuildings.Where((building) => ProfileHasSponsorsFor(building.UnlockConditionVariants)).Select((building) => CreateCellController(building)).ToArray();
 
 		ShowItems(items);
 	}
@@ -343,7 +343,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		SetSelectedCategory(m_fishCategory);
 
 		var allItems = CatalogManager.Shared.FishSpeciesManager.GetAllFishSpecies();
-		var items = allItems.Where((specie) => specie.XmlModel.AvailableInShop && HasSponsorsForSmth(specie.UnlockConditionVariants)).Select((specie) => CreateCellController(specie)).ToArray();
+		var items = allItems.Where((specie) => specie.XmlModel.AvailableInShop && ProfileHasSponsorsFor(specie.UnlockConditionVariants)).Select((specie) => CreateCellController(specie)).ToArray();
 
 		ShowItems(items);
 	}
@@ -354,8 +354,8 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 
 		var rods = CatalogManager.Shared.InventoryManager.GetAllRods();
 		var reelsAnLines = CatalogManager.Shared.InventoryManager.GetAllReelsAndLines();
-		var itemsForRods = rods.Where((rod) => rod.AvailableInShop && HasSponsorsForSmth(rod.UnlockConditionVariants)).Select((rod) => CreateCellController(rod)).ToArray(); 
-		var itemsForReelsAndLines = reelsAnLines.Where((reel) => reel.AvailableInShop && HasSponsorsForSmth(reel.UnlockConditionVariants)).Select((reel) => CreateCellController(reel)).ToArray();
+		var itemsForRods = rods.Where((rod) => rod.AvailableInShop && ProfileHasSponsorsFor(rod.UnlockConditionVariants)).Select((rod) => CreateCellController(rod)).ToArray(); 
+		var itemsForReelsAndLines = reelsAnLines.Where((reel) => reel.AvailableInShop && ProfileHasSponsorsFor(reel.UnlockConditionVariants)).Select((reel) => CreateCellController(reel)).ToArray();
 		var items = itemsForRods.Concat(itemsForReelsAndLines).OrderBy((itemCC) => GetOrderNumberForTackle(itemCC)).ToArray();
 			
 		ShowItems(items);
@@ -367,8 +367,8 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 
 		var baits = CatalogManager.Shared.InventoryManager.GetAllBaits();
 		var lures = CatalogManager.Shared.InventoryManager.GetAllLures();
-		var itemsForBaits = baits.Where((bait) => bait.AvailableInShop && HasSponsorsForSmth(bait.UnlockConditionVariants)).Select((bait) => CreateCellController(bait)).ToArray(); 
-		var itemsForLures = lures.Where((lure) => lure.AvailableInShop && HasSponsorsForSmth(lure.UnlockConditionVariants)).Select((lure) => CreateCellController(lure)).ToArray();
+		var itemsForBaits = baits.Where((bait) => bait.AvailableInShop && ProfileHasSponsorsFor(bait.UnlockConditionVariants)).Select((bait) => CreateCellController(bait)).ToArray(); 
+		var itemsForLures = lures.Where((lure) => lure.AvailableInShop && ProfileHasSponsorsFor(lure.UnlockConditionVariants)).Select((lure) => CreateCellController(lure)).ToArray();
 		var items = itemsForBaits.Concat(itemsForLures).OrderBy((itemCC) => GetOrderNumberForBaitsAndLures(itemCC)).ToArray();
 				
 		ShowItems(items);
@@ -382,10 +382,10 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		var fishFoods = CatalogManager.Shared.InventoryManager.GetAllFishFoods();
 		var drinks = CatalogManager.Shared.InventoryManager.GetAllDrinks();
 		var foods = CatalogManager.Shared.InventoryManager.GetAllFoods();
-		var itemsForFishFinders = fishFinders.Where((fishFinder) => fishFinder.AvailableInShop && HasSponsorsForSmth(fishFinder.UnlockConditionVariants)).Select((fishFinder) => CreateCellController(fishFinder)).ToArray(); 
-		var itemsForFishFoods = fishFoods.Where((fishFood) => fishFood.AvailableInShop && HasSponsorsForSmth(fishFood.UnlockConditionVariants)).Select((fishFood) => CreateCellController(fishFood)).ToArray();
-		var itemsForDrinks = drinks.Where((drink) => drink.AvailableInShop && HasSponsorsForSmth(drink.UnlockConditionVariants)).Select((drink) => CreateCellController(drink)).ToArray();
-		var itemsForFoods = foods.Where((food) => food.AvailableInShop && HasSponsorsForSmth(food.UnlockConditionVariants)).Select((food) => CreateCellController(food)).ToArray();
+		var itemsForFishFinders = fishFinders.Where((fishFinder) => fishFinder.AvailableInShop && ProfileHasSponsorsFor(fishFinder.UnlockConditionVariants)).Select((fishFinder) => CreateCellController(fishFinder)).ToArray(); 
+		var itemsForFishFoods = fishFoods.Where((fishFood) => fishFood.AvailableInShop && ProfileHasSponsorsFor(fishFood.UnlockConditionVariants)).Select((fishFood) => CreateCellController(fishFood)).ToArray();
+		var itemsForDrinks = drinks.Where((drink) => drink.AvailableInShop && ProfileHasSponsorsFor(drink.UnlockConditionVariants)).Select((drink) => CreateCellController(drink)).ToArray();
+		var itemsForFoods = foods.Where((food) => food.AvailableInShop && ProfileHasSponsorsFor(food.UnlockConditionVariants)).Select((food) => CreateCellController(food)).ToArray();
 		// The display order is foods, then drinks, fish foods and fish finders. This order is
 		// fixed by the concatenation, not by sorting.
 		var items = itemsForFoods.Concat(itemsForDrinks).Concat(itemsForFishFoods).Concat(itemsForFishFinders).ToArray();
@@ -400,9 +400,9 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		var allClothes = CatalogManager.Shared.InventoryManager.GetAllClothes();
 		var supports = CatalogManager.Shared.InventoryManager.GetAllSupports();
 
-		var itemsForTransport = transports.Where((transport) => transport.AvailableInShop && HasSponsorsForSmth(transport.UnlockConditionVariants)).Select((transport) => CreateCellController(transport)).ToArray(); 
-		var itemsForSupports = supports.Where((support) => support.AvailableInShop && HasSponsorsForSmth(support.UnlockConditionVariants)).Select((support) => CreateCellController(support)).ToArray();
-		var itemsForClothes = allClothes.Where((clothes) => clothes.AvailableInShop && HasSponsorsForSmth(clothes.UnlockConditionVariants)).Select((clothes) => CreateCellController(clothes)).ToArray();
+		var itemsForTransport = transports.Where((transport) => transport.AvailableInShop && ProfileHasSponsorsFor(transport.UnlockConditionVariants)).Select((transport) => CreateCellController(transport)).ToArray(); 
+		var itemsForSupports = supports.Where((support) => support.AvailableInShop && ProfileHasSponsorsFor(support.UnlockConditionVariants)).Select((support) => CreateCellController(support)).ToArray();
+		var itemsForClothes = allClothes.Where((clothes) => clothes.AvailableInShop && ProfileHasSponsorsFor(clothes.UnlockConditionVariants)).Select((clothes) => CreateCellController(clothes)).ToArray();
 		// The display order is clothes, then supports, then transport.
 		var items = itemsForClothes.Concat(itemsForSupports).Concat(itemsForTransport).ToArray();
 		ShowItems(items);
@@ -492,7 +492,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		return order;
 	}
 
-	private static bool HasSponsorsForSmth(UnlockConditionVariants unlockConditionVariants)
+	private static bool ProfileHasSponsorsFor(UnlockConditionVariants unlockConditionVariants)
 	{
 		return UnlockedItemsSearcher.IsProfileHasSponsorsForUnlockConditionVariants(
 			GameObjectGameSingleton<UserProfileManager>.GetInstance().GetProfile().Profile,

@@ -26,7 +26,7 @@ public class iGUISmartPrefab_SpecialOfferPopup : MonoBehaviour {
 		
 		// Create items
 		iGUI.SmartPrefab<iGUISmartPrefab_ItemObject> fishbucks 	= iGUI.SmartPrefab<iGUISmartPrefab_ItemObject>.Create(specialOfferPopup);
-		iGUI.SmartPrefab<iGUISmartPrefab_ItemObject> test 		= iGUI.SmartPrefab<iGUISmartPrefab_ItemObject>.Create(specialOfferPopup);
+		iGUI.SmartPrefab<iGUISmartPrefab_ItemObject> secondItem 		= iGUI.SmartPrefab<iGUISmartPrefab_ItemObject>.Create(specialOfferPopup);
 		
 		// Divide objects
 		UnityEngine.Rect [] positions = GUIHelper.GetPositionFromGizmo(specialOfferGizmo, 
@@ -35,7 +35,7 @@ public class iGUISmartPrefab_SpecialOfferPopup : MonoBehaviour {
 	                                                         		   20,
 	                                                         		   true);
 		fishbucks.GuiElement.setPositionAndSize(positions[0]);
-		test.GuiElement.setPositionAndSize(positions[1]);
+		secondItem.GuiElement.setPositionAndSize(positions[1]);
 	}
 	
 	public void OnCrossButtonClick(iGUI.iGUIElement caller)

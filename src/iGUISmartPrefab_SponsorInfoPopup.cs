@@ -164,7 +164,7 @@ public class iGUISmartPrefab_SponsorInfoPopup : SmartObjectBase, IDialog {
 	/// <summary>
 	/// The argument is not read; state comes only from m_scrollPosition and the item count.
 	/// </summary>
-	void UpdateScrollButtonsVisibility(float y)
+	void UpdateScrollButtonsVisibility(float scrollX)
 	{
 		// Three or fewer items fit without paging, so both arrows are hidden.
 		if (m_itemObjects.Count < 4)
@@ -267,11 +267,11 @@ public class iGUISmartPrefab_SponsorInfoPopup : SmartObjectBase, IDialog {
 			// set share position
 			UnityEngine.Rect buttonPosition = buttonBigBlueContainer.getAbsoluteRect();
 			
-			var p = new UnityEngine.Vector2(buttonPosition.x, buttonBigBlueContainer.getAbsoluteRect().y - gizmoUnlockedItems.getAbsoluteRect().height);
+			var buttonAbsolutePosition = new UnityEngine.Vector2(buttonPosition.x, buttonBigBlueContainer.getAbsoluteRect().y - gizmoUnlockedItems.getAbsoluteRect().height);
 			
 			// Turns the absolute point back into coordinates relative to the popup before placing
 			// the button.
-			buttonBigBlueContainer.setPosition(sponsorInfoPopup.PointToClient(p));
+			buttonBigBlueContainer.setPosition(sponsorInfoPopup.PointToClient(buttonAbsolutePosition));
 			prevButton.enabled = false;
 			nextButton.enabled = false;
 		}
@@ -286,9 +286,9 @@ public class iGUISmartPrefab_SponsorInfoPopup : SmartObjectBase, IDialog {
 		labelContinueButton.label.text = _shareLabel;
 		sponsorInfoPopup.label.text = _screenShareTitle;
 
-		UnityEngine.Texture2D fbLogoTexture = Resources.Load("label_unlocked", 
+		UnityEngine.Texture2D unlockedLabelTexture = Resources.Load("label_unlocked", 
 		                      typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D;
 		
-		ImageUnlocked.image = fbLogoTexture;
+		ImageUnlocked.image = unlockedLabelTexture;
 	}
 }

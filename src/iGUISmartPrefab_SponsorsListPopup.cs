@@ -142,7 +142,7 @@ public class iGUISmartPrefab_SponsorsListPopup : SmartObjectBase, IDialog {
 	{
 		UpdateScrollButtonsVisibility(sponsorsSV.scrollPosition.x);
 	}
-	void UpdateScrollButtonsVisibility(float y)
+	void UpdateScrollButtonsVisibility(float scrollX)
 	{
 		// The arrows only appear when there are more than three cards.
 		if (m_sponsorObjects.Count < 4)
@@ -210,23 +210,23 @@ public class iGUISmartPrefab_SponsorsListPopup : SmartObjectBase, IDialog {
 	                float reputation, 
 	                iGUISmartPrefab_ObjSponsorObject.Hint hint)
 	{
-		iGUI.SmartPrefab<iGUISmartPrefab_ObjSponsorObject> itemObject =
+		iGUI.SmartPrefab<iGUISmartPrefab_ObjSponsorObject> sponsorObject =
 				iGUI.SmartPrefab<iGUISmartPrefab_ObjSponsorObject>.Create(sponsorsSV);
 		
-		itemObject.Script.SetInfo(name, picture, sponsorID, reputation);
-		itemObject.Script.SetHint(hint);
+		sponsorObject.Script.SetInfo(name, picture, sponsorID, reputation);
+		sponsorObject.Script.SetHint(hint);
 		// Clicking clears the card's "new" hint, but only when someone listens to SponsorClicked.
-		itemObject.Script.Clicked += (SmartObjectBase sender) => {
+		sponsorObject.Script.Clicked += (SmartObjectBase sender) => {
 			if (SponsorClicked != null)
 			{
-				itemObject.Script.SetHint(iGUISmartPrefab_ObjSponsorObject.Hint.None);
+				sponsorObject.Script.SetHint(iGUISmartPrefab_ObjSponsorObject.Hint.None);
 					
 				SponsorClicked(this, 
 				               (sender as iGUISmartPrefab_ObjSponsorObject).SponsorID);
 			}
 		};
 		
-		m_sponsorObjects.Add(itemObject);
+		m_sponsorObjects.Add(sponsorObject);
 		
 		// Check & fix the sorting
 		m_sponsorObjects.Sort((SmartPrefab<iGUISmartPrefab_ObjSponsorObject> x, 

@@ -46,10 +46,10 @@ public class iGUISmartPrefab_TutorialPopup : SmartObjectBase, IDialog, IDismissa
         int buttonsCount = SocialFishing.Catalog.CatalogManager.Shared.TutorialManager.GetAllTutorialSections().Length;
         // The return button is created first so its height can size the panel before the section
         // buttons exist.
-        SmartPrefab<iGUISmartPrefab_ButtonBigBlueInsideObject> anicha = SmartPrefab<iGUISmartPrefab_ButtonBigBlueInsideObject>.Create(buttonsGizmo);
+        SmartPrefab<iGUISmartPrefab_ButtonBigBlueInsideObject> returnButton = SmartPrefab<iGUISmartPrefab_ButtonBigBlueInsideObject>.Create(buttonsGizmo);
         // One slot per section plus the return button; e.g. 4 sections at height 40 gives
         // (6+40)*5+33 = 263.
-        TutorialPopup.setHeight(((_distanceBetweenObjects + anicha.GuiElement.rect.height) * (buttonsCount + 1)) + _contentPadding);
+        TutorialPopup.setHeight(((_distanceBetweenObjects + returnButton.GuiElement.rect.height) * (buttonsCount + 1)) + _contentPadding);
 
         int counter = 0;
         SocialFishing.Catalog.TutorialSection[] sections = (SocialFishing.Catalog.TutorialSection[])SocialFishing.Catalog.CatalogManager.Shared.TutorialManager.GetAllTutorialSections().Clone();
@@ -80,12 +80,12 @@ public class iGUISmartPrefab_TutorialPopup : SmartObjectBase, IDialog, IDismissa
             sectionButton.GuiElement.setPositionAndSize(rect);
         }
 
-        anicha.Script.ButtonLabel.label.text = SocialFishing.Localization.Translate("IDS_RETURN");
-        iGUIButtonActionWrapper.WrapButtonClickCallback(anicha.Script.Button, returnButton_Click);
-        var anichaPos = GUIHelper.GetPositionFromGizmo(buttonsGizmo, anicha.GuiElement, buttonsCount + 1, _distanceBetweenObjects)[counter++];
-        anichaPos.x = 0.5f;
-        anichaPos.width = _buttonsWidth;
-        anicha.GuiElement.setPositionAndSize(anichaPos);
+        returnButton.Script.ButtonLabel.label.text = SocialFishing.Localization.Translate("IDS_RETURN");
+        iGUIButtonActionWrapper.WrapButtonClickCallback(returnButton.Script.Button, returnButton_Click);
+        var returnButtonPosition = GUIHelper.GetPositionFromGizmo(buttonsGizmo, returnButton.GuiElement, buttonsCount + 1, _distanceBetweenObjects)[counter++];
+        returnButtonPosition.x = 0.5f;
+        returnButtonPosition.width = _buttonsWidth;
+        returnButton.GuiElement.setPositionAndSize(returnButtonPosition);
     }
 
     void returnButton_Click(iGUIElement caller)
