@@ -508,7 +508,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
 
     void OnAddFishLocked(SmartPrefab<iGUISmartPrefab_ObjLakeCellObject> fishCell, FishSpeciesEntry entry)
     {
-        var popup = (SmartPrefab<iGUISmartPrefab_ActionSheet>)PopupBase.Create<iGUISmartPrefab_ActionSheet>();
+        var popup = PopupBase.Create<iGUISmartPrefab_ActionSheet>();
         if (!m_isFishAddingUnlocked)
         {
             ShopAndInventoryHelper.FillActionSheetWithAdditionalLocks(popup.Script, m_profileManager.Lakes.GetLockReasonsForAdding());
@@ -566,7 +566,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
 
     void OnBuyFishLocked(SmartPrefab<iGUISmartPrefab_ObjLakeCellObject> fishCell, FishSpeciesEntry entry)
     {
-        var popup = (SmartPrefab<iGUISmartPrefab_ActionSheet>)PopupBase.Create<iGUISmartPrefab_ActionSheet>();
+        var popup = PopupBase.Create<iGUISmartPrefab_ActionSheet>();
 
         if (!m_isFishAddingUnlocked)
         {
@@ -621,7 +621,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
 
     void OnBreedFishLocked(SmartPrefab<iGUISmartPrefab_ObjLakeCellObject> fishCell, FishSpeciesEntry entry, UPFishPopulation population)
     {
-        var popup = (SmartPrefab<iGUISmartPrefab_ActionSheet>)PopupBase.Create<iGUISmartPrefab_ActionSheet>();
+        var popup = PopupBase.Create<iGUISmartPrefab_ActionSheet>();
 
         if (!m_isFishBreedingUnlocked)
         {
@@ -682,7 +682,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
 
     void OnRemoveFishLocked(SmartPrefab<iGUISmartPrefab_ObjLakeCellObject> fishCell, FishSpeciesEntry entry, UPFishPopulation population)
     {
-        var popup = (SmartPrefab<iGUISmartPrefab_ActionSheet>)PopupBase.Create<iGUISmartPrefab_ActionSheet>();
+        var popup = PopupBase.Create<iGUISmartPrefab_ActionSheet>();
 
         if (!m_isFishRemovingUnlocked)
         {
@@ -739,7 +739,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
 
     void OnFinishBreedLocked(SmartPrefab<iGUISmartPrefab_ObjLakeCellObject> fishCell, FishSpeciesEntry entry, UPFishPopulation population)
     {
-        var popup = (SmartPrefab<iGUISmartPrefab_ActionSheet>)PopupBase.Create<iGUISmartPrefab_ActionSheet>();
+        var popup = PopupBase.Create<iGUISmartPrefab_ActionSheet>();
 
         int cost;
         Currency currency;
@@ -892,7 +892,7 @@ public abstract class iGUISmartPrefab_LakePopupBase : SmartObjectBase, IDismissa
 
     void OnLocked()
     {
-        var popup = (SmartPrefab<iGUISmartPrefab_ActionSheet>)PopupBase.Create<iGUISmartPrefab_ActionSheet>();
+        var popup = PopupBase.Create<iGUISmartPrefab_ActionSheet>();
 
         ShopAndInventoryHelper.FillActionSheetForBuyableEntity(popup.Script,
                                                                null,

@@ -72,7 +72,7 @@ public class iGUISmartPrefab_ManagementScreen : SmartObjectBase
         QuestsPanel.Script.InitSmartObject();
 
         // Hack for Amazon DevicesTM
-        if (( (AndroidNativeApp)(AndroidNativeApp.Shared()) ).IsAmazonDevice())
+        if (AndroidNativeApp.Shared().IsAmazonDevice())
         {
             RectOffset clientsPanelMargin = new RectOffset();
             // The margin grows with screen scale; at scale 2 it is 100.

@@ -78,7 +78,7 @@ public class iGUISmartPrefab_QuestObject : SmartObjectBase, IDialog
     {
         // Integer division picks the step, e.g. 3 of 4 resolved gives 300/4/25 = 3 (75%). A zero
         // count shows full progress. Resolved above total or negative gives an index outside 0..4.
-        int status = m_qcCount != 0 ? (int)(100 * resolvedQCCount / m_qcCount / 25) : (int)QuestProgressValues.PR_100;
+        int status = m_qcCount != 0 ? 100 * resolvedQCCount / m_qcCount / 25 : (int)QuestProgressValues.PR_100;
         imagePorogress.image = Resources.Load(_progressIcons[status], typeof(Texture2D)) as Texture2D;
     }
 

@@ -332,7 +332,7 @@ public abstract class iGUISmartPrefab_RecordPopupBase : SmartObjectBase, iGUI.ID
 
     private void SetCollectButton(bool enabled)
     {
-        (m_collectButton.GuiElement as iGUI.iGUIElement).enabled = enabled;
+        m_collectButton.GuiElement.enabled = enabled;
     }
 
     protected abstract string CupIconSizeString();
