@@ -48,8 +48,7 @@ public class iGUIImageProxy : iGUICustomContainer
     public static iGUIImageProxy CreateImageProxy(iGUIContainer container)
     {
         // Starts at 1x1; the image child is placed relative to this rect once a texture arrives.
-        iGUIImageProxy imageProxy = container.addElement<iGUIImageProxy>(new Rect(0, 0, 1, 1));
-        return imageProxy;
+        return container.addElement<iGUIImageProxy>(new Rect(0, 0, 1, 1));
     }
 
     public static iGUIImageProxy CreateImageProxyFromAsset(Asset asset, iGUIContainer container)
@@ -237,8 +236,7 @@ public class iGUIImageProxy : iGUICustomContainer
             // Resources.Load is synchronous, so the token is used directly; a missing path yields
             // null and clears the image.
             m_loaderToken++;
-            Texture2D texture = Resources.Load(path, typeof(Texture2D)) as Texture2D;
-            HandleTextureLoadedEvent(m_loaderToken, texture);
+            HandleTextureLoadedEvent(m_loaderToken, Resources.Load(path, typeof(Texture2D)) as Texture2D);
         }
         else
         {

@@ -117,9 +117,7 @@ public class iGUISmartPrefab_ConfirmationPopup : SmartObjectBase, IDialog
 
         // Grows the popup by the text height, capped at the dialog maximum: a 200 base and 150 of
         // text give 350 unless the cap is lower.
-        float newHeight = Math.Min(GUIConstants.MaxDialogHeight(), m_defaultPopupHeight + labelInfoText.rect.height);
-
-        confirmationPopup.setHeight(newHeight);
+        confirmationPopup.setHeight(Math.Min(GUIConstants.MaxDialogHeight(), m_defaultPopupHeight + labelInfoText.rect.height));
     }
 
     public void SetIcon(Texture2D avatarTexture)

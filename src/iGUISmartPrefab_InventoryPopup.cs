@@ -189,8 +189,7 @@ public class iGUISmartPrefab_InventoryPopup : SmartObjectBase, iGUI.IDialog, iGU
 		var reelsAndLinesCCs = playerProfile.ReelAndLineItems.Select(reel => CreateCellController(reel)).ToArray();
 
 		// Rods come first, then reels and lines. Paging indexes this combined array.
-		IItemCellController[] tackleCCs = rodsCCs.Concat(reelsAndLinesCCs).ToArray();
-		ShowItems(tackleCCs);
+		ShowItems(rodsCCs.Concat(reelsAndLinesCCs).ToArray());
 	}
 
 	public void ShowBaitsAndLures() {
@@ -202,8 +201,7 @@ public class iGUISmartPrefab_InventoryPopup : SmartObjectBase, iGUI.IDialog, iGU
 		var baitsCCs = playerProfile.BaitsItems.Select(bait => CreateCellController(bait)).ToArray();
 		var luresCCs = playerProfile.LureItems.Select(lure => CreateCellController(lure)).ToArray();
 
-		var allCCs = baitsCCs.Concat(luresCCs).ToArray();
-		ShowItems(allCCs);
+		ShowItems(baitsCCs.Concat(luresCCs).ToArray());
 	}
 
 	public void ShowProperty() {
@@ -216,8 +214,7 @@ public class iGUISmartPrefab_InventoryPopup : SmartObjectBase, iGUI.IDialog, iGU
 		var supportCCs = playerProfile.SupportItems.Select(support => CreateCellController(support)).ToArray();
 		var clothCCs = playerProfile.ClothItems.Select(clothesItem => CreateCellController(clothesItem)).ToArray();
 
-		var allCCs = transportCCs.Concat(supportCCs).Concat(clothCCs).ToArray();
-		ShowItems(allCCs);
+		ShowItems(transportCCs.Concat(supportCCs).Concat(clothCCs).ToArray());
 	}
 
 	public void ShowConsumables() {
@@ -234,14 +231,12 @@ public class iGUISmartPrefab_InventoryPopup : SmartObjectBase, iGUI.IDialog, iGU
 
 		// Food is listed before drinks, which is a different order from how the lists are built
 		// above.
-		var allCCs = fishFinderCCs
+		ShowItems(fishFinderCCs
 			.Concat(fishFoodCCs)
 			.Concat(foodCCs)
 			.Concat(drinkCCs)
 			.Concat(invitationCCs)
-			.ToArray();
-
-		ShowItems(allCCs);
+			.ToArray());
 	}
 
 	public void ShowFish() {
@@ -253,8 +248,7 @@ public class iGUISmartPrefab_InventoryPopup : SmartObjectBase, iGUI.IDialog, iGU
 		var fishCCs = playerProfile.Fishes.Objects.Select(specie => CreateCellController(specie)).ToArray();
 		var fishStocksCCs = playerProfile.LargeStockOfFishes.Objects.Select(stock => CreateCellController(stock)).ToArray();
 
-		var allCCs = fishCCs.Concat(fishStocksCCs).ToArray();
-		ShowItems(allCCs);
+		ShowItems(fishCCs.Concat(fishStocksCCs).ToArray());
 	}
 
 	public void ShowLoot() {
@@ -324,10 +318,7 @@ public class iGUISmartPrefab_InventoryPopup : SmartObjectBase, iGUI.IDialog, iGU
 		var fishStats = stats.OrderByDescending(x => x.MaxWeight);
 
 		// convert to array of ItemCellControllers because we we use its ToArray() later
-		var fishesCCs = fishStats.Select(fishStat => CreateCellController(fishStat)).ToArray();
-
-
-		ShowItems(fishesCCs);
+		ShowItems(fishStats.Select(fishStat => CreateCellController(fishStat)).ToArray());
 	}
 
 	// end of Category Actions

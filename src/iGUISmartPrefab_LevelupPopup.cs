@@ -125,8 +125,7 @@ public class iGUISmartPrefab_LevelupPopup : SmartObjectBase, IDismissableDialog
             itemObject.Script.SetItemName( item.Title );
 
             // Every item gets the same position, so placement relies on the gizmo's own layout.
-            UnityEngine.Vector2 rewardItemPos = new UnityEngine.Vector2( 0.5f, 0 );
-            itemObject.GuiElement.setPosition( rewardItemPos );
+            itemObject.GuiElement.setPosition( new UnityEngine.Vector2( 0.5f, 0 ) );
         }
 
         // The reward image is only ever hidden here, never re-enabled, so a later call with items

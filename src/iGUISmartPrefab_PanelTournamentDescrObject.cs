@@ -162,8 +162,7 @@ public class iGUISmartPrefab_PanelTournamentDescrObject : SmartObjectBase {
 				containerCompeteActions.enabled = false;
 				containerSpeedupActions.enabled = true;
 				
-				var timeleft = (userStats.LastTime.Add(tournamentDuration) - MainTimer.Now);
-				m_timer.Script.SetTimeLeft(timeleft, tournamentDuration, false);
+				m_timer.Script.SetTimeLeft(userStats.LastTime.Add(tournamentDuration) - MainTimer.Now, tournamentDuration, false);
 				
 				var speedupCost = GameObjectGameSingleton<UserProfileManager>.GetInstance().Tournaments.CalculateTournamentSpeedupCost(m_tournament);
 				m_buttonNow.Script.SetLabel(Localization.Translate("IDS_TOURNAMENT_PANEL_BUTTON_NOW"), speedupCost.ToString(), Currency.Money);

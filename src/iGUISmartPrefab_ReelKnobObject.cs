@@ -167,8 +167,7 @@ public class iGUISmartPrefab_ReelKnobObject : SmartObjectBase
                 
         // Converts radians to degrees using 6.2832 as 2π. The result is measured from the knob
         // centre, from -180 to 180.
-        float angleInDegrees = Mathf.Atan2(Y, X) * 360/6.2832f; 
-        return angleInDegrees;
+        return Mathf.Atan2(Y, X) * 360/6.2832f;
     }
     
     float currentAngle = 0.0f;

@@ -333,9 +333,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		var allBuildings = CatalogManager.Shared.BuildingManager.GetAllBuildings();
 		// Buildings are shown only when the profile meets one of the unlock variants. Buildings
 		// have no AvailableInShop check, unlike the other categories.
-		var items = allBuildings.Where((building) => ProfileHasSponsorsFor(building.UnlockConditionVariants)).Select((building) => CreateCellController(building)).ToArray();
-
-		ShowItems(items);
+		ShowItems(allBuildings.Where((building) => ProfileHasSponsorsFor(building.UnlockConditionVariants)).Select((building) => CreateCellController(building)).ToArray());
 	}
 
 	public void ShowFish()
@@ -343,9 +341,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		SetSelectedCategory(m_fishCategory);
 
 		var allItems = CatalogManager.Shared.FishSpeciesManager.GetAllFishSpecies();
-		var items = allItems.Where((specie) => specie.XmlModel.AvailableInShop && ProfileHasSponsorsFor(specie.UnlockConditionVariants)).Select((specie) => CreateCellController(specie)).ToArray();
-
-		ShowItems(items);
+		ShowItems(allItems.Where((specie) => specie.XmlModel.AvailableInShop && ProfileHasSponsorsFor(specie.UnlockConditionVariants)).Select((specie) => CreateCellController(specie)).ToArray());
 	}
 
 	public void ShowTackle()
@@ -356,9 +352,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		var reelsAnLines = CatalogManager.Shared.InventoryManager.GetAllReelsAndLines();
 		var itemsForRods = rods.Where((rod) => rod.AvailableInShop && ProfileHasSponsorsFor(rod.UnlockConditionVariants)).Select((rod) => CreateCellController(rod)).ToArray(); 
 		var itemsForReelsAndLines = reelsAnLines.Where((reel) => reel.AvailableInShop && ProfileHasSponsorsFor(reel.UnlockConditionVariants)).Select((reel) => CreateCellController(reel)).ToArray();
-		var items = itemsForRods.Concat(itemsForReelsAndLines).OrderBy((itemCC) => GetOrderNumberForTackle(itemCC)).ToArray();
-			
-		ShowItems(items);
+		ShowItems(itemsForRods.Concat(itemsForReelsAndLines).OrderBy((itemCC) => GetOrderNumberForTackle(itemCC)).ToArray());
 	}
 
 	public void ShowBaitsAndLures()
@@ -369,9 +363,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		var lures = CatalogManager.Shared.InventoryManager.GetAllLures();
 		var itemsForBaits = baits.Where((bait) => bait.AvailableInShop && ProfileHasSponsorsFor(bait.UnlockConditionVariants)).Select((bait) => CreateCellController(bait)).ToArray(); 
 		var itemsForLures = lures.Where((lure) => lure.AvailableInShop && ProfileHasSponsorsFor(lure.UnlockConditionVariants)).Select((lure) => CreateCellController(lure)).ToArray();
-		var items = itemsForBaits.Concat(itemsForLures).OrderBy((itemCC) => GetOrderNumberForBaitsAndLures(itemCC)).ToArray();
-				
-		ShowItems(items);
+		ShowItems(itemsForBaits.Concat(itemsForLures).OrderBy((itemCC) => GetOrderNumberForBaitsAndLures(itemCC)).ToArray());
 	}
 
 	public void ShowConsumables()
@@ -388,8 +380,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		var itemsForFoods = foods.Where((food) => food.AvailableInShop && ProfileHasSponsorsFor(food.UnlockConditionVariants)).Select((food) => CreateCellController(food)).ToArray();
 		// The display order is foods, then drinks, fish foods and fish finders. This order is
 		// fixed by the concatenation, not by sorting.
-		var items = itemsForFoods.Concat(itemsForDrinks).Concat(itemsForFishFoods).Concat(itemsForFishFinders).ToArray();
-		ShowItems(items);
+		ShowItems(itemsForFoods.Concat(itemsForDrinks).Concat(itemsForFishFoods).Concat(itemsForFishFinders).ToArray());
 	}
 
 	public void ShowProperty()
@@ -404,8 +395,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 		var itemsForSupports = supports.Where((support) => support.AvailableInShop && ProfileHasSponsorsFor(support.UnlockConditionVariants)).Select((support) => CreateCellController(support)).ToArray();
 		var itemsForClothes = allClothes.Where((clothes) => clothes.AvailableInShop && ProfileHasSponsorsFor(clothes.UnlockConditionVariants)).Select((clothes) => CreateCellController(clothes)).ToArray();
 		// The display order is clothes, then supports, then transport.
-		var items = itemsForClothes.Concat(itemsForSupports).Concat(itemsForTransport).ToArray();
-		ShowItems(items);
+		ShowItems(itemsForClothes.Concat(itemsForSupports).Concat(itemsForTransport).ToArray());
 	}
 
 	public void ShowResources()

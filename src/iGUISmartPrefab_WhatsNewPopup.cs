@@ -94,8 +94,7 @@ public class iGUISmartPrefab_WhatsNewPopup : SmartObjectBase, IDialog, IDismissa
         labelInfoText.refreshRect();
 
         // Capped at the maximum dialog height, so long text can go beyond the visible popup.
-        var newPopupHeight = Math.Min(GUIConstants.MaxDialogHeight(), m_defaultPopupHeight + labelInfoText.rect.height);
-        whatsNewPopup.setHeight(newPopupHeight);
+        whatsNewPopup.setHeight(Math.Min(GUIConstants.MaxDialogHeight(), m_defaultPopupHeight + labelInfoText.rect.height));
     }
 
     private void RefreshButtonsContainer()
