@@ -19,7 +19,7 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 	/// Fixed once per instance from the screen size. A small screen shows a single row of 4,
 	/// otherwise two rows of 4. Paging arithmetic and the cell array both depend on this value.
 	/// </summary>
-	private readonly int ITEMS_PER_PAGE = (!ScreenProperties.isDeviceHasSmallScreen()) ? 8 : 4;
+	private readonly int ITEMS_PER_PAGE = (!ScreenProperties.isDeviceHasSmallScreen()) ? 2 * ITEMS_PER_ROW : ITEMS_PER_ROW;
 	#region Content
 	#region Inspector Properties
 	/// <summary>
@@ -501,8 +501,8 @@ public class iGUISmartPrefab_ShopPopup : SmartObjectBase, IDialog, IDismissableD
 			{
 				// The grid has two rows of 4, matching ITEMS_PER_ROW. Cells 0..3 go to row 1 and
 				// cells 4..7 to row 2. On small screens only 4 cells exist, so row 2 stays empty.
-				int rowNumber = i / 4;
-				int columnNumber = i % 4;
+				int rowNumber = i / ITEMS_PER_ROW;
+				int columnNumber = i % ITEMS_PER_ROW;
 				var container = (rowNumber == 0) ? containerRow1 : containerRow2;
 
 				var cell = SmartPrefab<iGUISmartPrefab_ItemObject>.Create(container, "iGUISmartPrefab_ShopItemObject");
