@@ -26,11 +26,11 @@ public class RodBender : MonoBehaviour
         // radians.
         float angle = bendAngle * (1f - bendQ);
 
-        foreach (GameObject go in bones)
+        foreach (GameObject bone in bones)
         {
             // Reset before rotating, because Rotate adds to the current rotation.
-            go.transform.localRotation = Quaternion.identity;
-            go.transform.Rotate(new Vector3(0, 0, 1), angle * Mathf.Rad2Deg, Space.Self);
+            bone.transform.localRotation = Quaternion.identity;
+            bone.transform.Rotate(new Vector3(0, 0, 1), angle * Mathf.Rad2Deg, Space.Self);
             angle *= bendQ;
         }
 	}

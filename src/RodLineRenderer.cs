@@ -32,9 +32,9 @@ public class RodLineRenderer : MonoBehaviour
         GameObject source = GameObject.Find("RodParamsOverrider");
         if (source != null)
         {
-            RodParamsOverrider ro = source.GetComponent<RodParamsOverrider>();
-            this.nearDistence = ro.nearDistance;
-            this.farDistance = ro.farDistance;
+            RodParamsOverrider overrider = source.GetComponent<RodParamsOverrider>();
+            this.nearDistence = overrider.nearDistance;
+            this.farDistance = overrider.farDistance;
         }
     }
 	
@@ -63,15 +63,15 @@ public class RodLineRenderer : MonoBehaviour
         for (int i = 0; i < lengthOfLineRenderer; i++)
         {
             Vector3 point = Vector3.Lerp(start, end, (float)i / (float)(lengthOfLineRenderer - 1));
-            float curvature = Mathf.PI * i / (float)(lengthOfLineRenderer - 1);
+            float sagAngle = Mathf.PI * i / (float)(lengthOfLineRenderer - 1);
             // The sag follows a half sine, zero at both ends and largest in the middle; higher
             // tention makes it smaller.
-            float lift = Mathf.Sin(curvature) * (1f - Mathf.Pow(tention, 0.1f));
+            float sag = Mathf.Sin(sagAngle) * (1f - Mathf.Pow(tention, 0.1f));
             // At castState 0.25 the factor is 1 - 0.5*2 = 0, and past that it turns negative, so
             // the line bows upward.
-            lift *= 1f - (Mathf.Pow(castState, 0.5f) * 2f);
+            sag *= 1f - (Mathf.Pow(castState, 0.5f) * 2f);
             
-            point.y -= lift;
+            point.y -= sag;
             
             lineRenderer.SetPosition(i, point);
         }
@@ -79,11 +79,11 @@ public class RodLineRenderer : MonoBehaviour
 
     private Vector3 CalculateEndPosition()
     {
-        // distance 1225 gives q = 1, the far end; the (1 - castState)^2 factor pulls the end back
-        // toward lineStart while casting.
-        float q = Mathf.Sqrt(distance) / 35f;
-        q *= Mathf.Pow(1f - castState, 2f);
-        Vector3 endPosition = lineStart + (lineEnd - lineStart) * q;
+        // distance 1225 gives fraction = 1, the far end; the (1 - castState)^2 factor pulls the end
+        // back toward lineStart while casting.
+        float fraction = Mathf.Sqrt(distance) / 35f;
+        fraction *= Mathf.Pow(1f - castState, 2f);
+        Vector3 endPosition = lineStart + (lineEnd - lineStart) * fraction;
         return endPosition;
     }
 
@@ -93,26 +93,26 @@ public class RodLineRenderer : MonoBehaviour
         // Lifted slightly above the computed point so the effect sits just over the water surface.
         position.y += 0.02f;
         // The splash prefab must carry a Scale component, or the call below throws.
-        GameObject g = Instantiate(Resources.Load("Splashes/CastSplash")) as GameObject;
-        g.transform.position = position;
-        g.GetComponent<Scale>().UpdateScale(0.3f);
+        GameObject splash = Instantiate(Resources.Load("Splashes/CastSplash")) as GameObject;
+        splash.transform.position = position;
+        splash.GetComponent<Scale>().UpdateScale(0.3f);
     }
 
     public void MakeSplashForBite()
     {
         Vector3 position = CalculateEndPosition();
         position.y += 0.02f;
-        GameObject g = Instantiate(Resources.Load("Splashes/BiteSplash")) as GameObject;
-        g.transform.position = position;
-        g.GetComponent<Scale>().UpdateScale(0.3f);
+        GameObject splash = Instantiate(Resources.Load("Splashes/BiteSplash")) as GameObject;
+        splash.transform.position = position;
+        splash.GetComponent<Scale>().UpdateScale(0.3f);
     }
 
     public void MakeSplashForAggressive()
     {
         Vector3 position = CalculateEndPosition();
         position.y += 0.02f;
-        GameObject g = Instantiate(Resources.Load("Splashes/AggrSplash")) as GameObject;
-        g.transform.position = position;
-        g.GetComponent<Scale>().UpdateScale(0.3f);
+        GameObject splash = Instantiate(Resources.Load("Splashes/AggrSplash")) as GameObject;
+        splash.transform.position = position;
+        splash.GetComponent<Scale>().UpdateScale(0.3f);
     }       
 }
