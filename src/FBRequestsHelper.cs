@@ -54,14 +54,14 @@ public class FBRequestsHelper
 		// The script path is appended to the address with no separator added.
 		string restHost = serverAddr + scriptPath;
 		
-		WWWSender controller = WWWSender.CreateInstance();
-		controller.RequestUrl(
+		WWWSender sender = WWWSender.CreateInstance();
+		sender.RequestUrl(
 			string.Format("{0}?object_id={1}&access_token={2}", restHost, requestId, accessToken), new Dictionary<string, string>(),
 			delegate (string result) {
 				LOG.Debug("Deleting apprequest successful: " + requestId);
-				// The controller is released in both callbacks and must not be used after either
+				// The sender is released in both callbacks and must not be used after either
 				// one runs.
-				controller.DestroyInstance();
+				sender.DestroyInstance();
 			},
 			delegate (string error) {
 				if (IsNetworkErrorDescription(error))
@@ -72,34 +72,34 @@ public class FBRequestsHelper
 				// Any failure, network or not, drops this server from the pool, so later calls
 				// pick another address.
 				Balancer.GetInstance().ApacheServerSSLPool.RemoveAddress(serverAddr);	
-				controller.DestroyInstance();
+				sender.DestroyInstance();
 			}
 		);
 	}
 
-	public void RequestProfileFields(string name, 
+	public void RequestProfileFields(string graphPath, 
 									string[] fields, 
 									Action<Dictionary<string, object>> resultHandler, 
 									Action<GraphRequestError> errorHandler)
 	{
 		// Overload with no optional fields.
-		RequestProfileFields(name, fields, null, resultHandler, errorHandler);
+		RequestProfileFields(graphPath, fields, null, resultHandler, errorHandler);
 	}
 	
-	public void RequestProfileFields(string name, 
+	public void RequestProfileFields(string graphPath, 
 									string[] fields, 
 									string[] optionalFields, 
 									Action<Dictionary<string, object>> resultHandler, 
 									Action<GraphRequestError> errorHandler)
 	{	
-		LOG.Debug("RequestProfileFields, name: " + name);
-		string path = string.Empty;
+		LOG.Debug("RequestProfileFields, name: " + graphPath);
+		string parameters = string.Empty;
 		string fieldsString = string.Empty;
 		if (fields != null && fields.Length > 0)
 		{			
-			path += "fields=";
+			parameters += "fields=";
 			fieldsString = string.Join(",", fields);
-			path += fieldsString;
+			parameters += fieldsString;
 		}
 		// Optional fields join the same list. For example, fields {"id","name"} with optional
 		// {"picture"} gives "fields=id,name,picture", and optional alone gives "fields=picture".
@@ -109,18 +109,18 @@ public class FBRequestsHelper
 			if (fieldsString.Equals(string.Empty))
 			{
 				fieldsString = string.Join(",", optionalFields);
-				path += "fields=";
-				path += fieldsString;
+				parameters += "fields=";
+				parameters += fieldsString;
 			}
 			else 
 			{
 				fieldsString = string.Join(",", optionalFields);
-				path += "," + fieldsString;
+				parameters += "," + fieldsString;
 			}
 		}
 
-		// The name is the graph path, and the built string goes as the query parameters.
-		graphRequest(name, path, 
+		// graphPath goes as the graph path, and the built parameters as the query parameters.
+		graphRequest(graphPath, parameters, 
 			delegate(string result){
 				LOG.Debug("RequestProfileFields complete");
 				if (result != null && !result.Equals(string.Empty))

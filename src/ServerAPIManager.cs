@@ -488,11 +488,11 @@ public class ServerAPIManager : GameObjectGameSingleton<ServerAPIManager>
         LOG.Debug("PostCustomEvent request.");
 
         // evnt is inserted raw as the event object, so the caller must supply valid JSON.
-        string newUserJSON = string.Format(@"{{""userId"": ""{0}"",""event"":{1}}}", userId, evnt);
+        string postEventJSON = string.Format(@"{{""userId"": ""{0}"",""event"":{1}}}", userId, evnt);
 
-        LOG.Debug("PostCustomEvent request: \n" + newUserJSON);
+        LOG.Debug("PostCustomEvent request: \n" + postEventJSON);
 
-        ServerApi().Users.SendEvent(newUserJSON,
+        ServerApi().Users.SendEvent(postEventJSON,
             result =>
             {
                 LOG.Debug("PostCustomEvent Success: " + result);
