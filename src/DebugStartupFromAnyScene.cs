@@ -24,11 +24,11 @@ public class DebugStartupFromAnyScene : MonoBehaviour
 
 	void DestroyAllObjectsInCurrentSceneToPerformCleanStartup ()
 	{
-		GameObject[] objs = (GameObject[])GameObject.FindObjectsOfType (typeof(GameObject));
-		foreach (GameObject o in objs) {
+		GameObject[] sceneObjects = (GameObject[])GameObject.FindObjectsOfType (typeof(GameObject));
+		foreach (GameObject sceneObject in sceneObjects) {
 			// Keeps this object so the current Awake can finish loading the startup scene.
-			if (o != gameObject)
-				Destroy (o);
+			if (sceneObject != gameObject)
+				Destroy (sceneObject);
 		}
 	}
 }

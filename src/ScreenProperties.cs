@@ -28,7 +28,7 @@ public static class ScreenProperties
 	private static bool initialized = false;
 
 	private static Action onScreenSizeChanged = null;
-	private static Action<int,int> onScreenSizeChanged2 = null;
+	private static Action<int,int> onScreenSizeChangedWithSize = null;
 	
 	public static bool isDeviceHasSmallScreen()
 	{
@@ -87,7 +87,7 @@ public static class ScreenProperties
 
 	public static void RegisterScreenChangeCallback(Action<int,int> callback)
 	{
-		onScreenSizeChanged2 += callback;
+		onScreenSizeChangedWithSize += callback;
 	}
 	
 	public static void UnRegisterScreenChangeCallback(Action callback)
@@ -97,7 +97,7 @@ public static class ScreenProperties
 
 	public static void UnRegisterScreenChangeCallback(Action<int,int> callback)
 	{
-		onScreenSizeChanged2 -= callback;
+		onScreenSizeChangedWithSize -= callback;
 	}
 
 	public static void DetectResize()
@@ -119,9 +119,9 @@ public static class ScreenProperties
 					onScreenSizeChanged();
 				}
 
-				if( onScreenSizeChanged2 != null )
+				if( onScreenSizeChangedWithSize != null )
 				{
-					onScreenSizeChanged2((int)screenWidth, (int)screenHeight);
+					onScreenSizeChangedWithSize((int)screenWidth, (int)screenHeight);
 				}
 			}
 			else

@@ -75,16 +75,16 @@ public class TimerLabel3d : MonoBehaviour
         if ( m_timerObject.GuiElement.enabled )
         {
             // world -> screen
-            Vector2 setpos = Camera.main.WorldToGUIPoint( Position );
+            Vector2 screenPoint = Camera.main.WorldToGUIPoint( Position );
 
             // screen -> container relative
-            Vector2 newpos = m_container.PointToClient( setpos );
+            Vector2 containerPoint = m_container.PointToClient( screenPoint );
 
             // apply offset
-            newpos += m_offset;
+            containerPoint += m_offset;
 
             // set new position
-            m_timerObject.GuiElement.SetPositionFixed( newpos );
+            m_timerObject.GuiElement.SetPositionFixed( containerPoint );
 
             float elapsedtime = Time.time - m_timeStarted;
             // Example: currentTime 10 s plus 2.5 s since creation shows 12.5 s elapsed, or
