@@ -332,8 +332,7 @@ public class RecordsLogicHelper {
 		}
 		
 		// Every received event id is passed along, including ones that lost to a newer timestamp.
-		string[] updateEventIDs = events.Select( x => x.ID ).ToArray();
-		profileManager.UpdateProfile( updateEventIDs );
+		profileManager.UpdateProfile( events.Select( x => x.ID ).ToArray() );
 		profileManager.EndUpdate();       
 	}
 

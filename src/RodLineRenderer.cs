@@ -83,8 +83,7 @@ public class RodLineRenderer : MonoBehaviour
         // back toward lineStart while casting.
         float fraction = Mathf.Sqrt(distance) / 35f;
         fraction *= Mathf.Pow(1f - castState, 2f);
-        Vector3 endPosition = lineStart + (lineEnd - lineStart) * fraction;
-        return endPosition;
+        return lineStart + (lineEnd - lineStart) * fraction;
     }
 
     public void MakeSplashForLanding()

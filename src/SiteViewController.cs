@@ -72,8 +72,7 @@ public class SiteViewController
     /** returns GuiImage3d. Use this to control its position. */
     public GuiImage3d CreateIcon( Vector3 position, Texture icon )
     {
-        GuiImage3d image3d = GuiImage3d.Create( m_siteViewContainer, position, icon );
-        return image3d;
+        return GuiImage3d.Create( m_siteViewContainer, position, icon );
     }
 
     /** returns TimerLabel3d. Use this to control its position. */

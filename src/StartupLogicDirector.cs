@@ -14,8 +14,6 @@ public class StartupLogicDirector : MonoBehaviour {
 		GoogleAnaliticsManager.GetInstance().SubscribeForGameEvents();
 		
 		// Default login parameters.
-		SceneLoader.LoginSceneParams sp = new SceneLoader.LoginSceneParams();
-		
-		SceneLoader.LoadLoginLevel(sp);
+		SceneLoader.LoadLoginLevel(new SceneLoader.LoginSceneParams());
 	}
 }

@@ -40,8 +40,7 @@ public class WhatsNewLogicHelper
             "ShowWhatsNewScreen is called when there is no promo to show");
         
         LOG.InfoFormat("WhatsNewLogicHelper({0}):ShowWhatsNewScreen", m_id);
-        UPWhatsNewEvent whatsNewEvent = GameObjectGameSingleton<WhatsNewManager>.GetInstance().FetchWhatsNewToShown();
-        m_guiDirector.ShowWhatsNew(whatsNewEvent);
+        m_guiDirector.ShowWhatsNew(GameObjectGameSingleton<WhatsNewManager>.GetInstance().FetchWhatsNewToShown());
 	}
     
 }

@@ -16,7 +16,6 @@ public static class tk2dHelper
     {
         // Invalid sprite definitions are skipped. The result is -1 when no sprite matches, and on
         // duplicate names the first match wins.
-        var id =  Array.FindIndex(collection.spriteDefinitions, (tk2dSpriteDefinition def) => def.Valid && def.name == spriteName);
-        return id;
+        return Array.FindIndex(collection.spriteDefinitions, (tk2dSpriteDefinition def) => def.Valid && def.name == spriteName);
     }
 }
