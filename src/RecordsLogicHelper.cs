@@ -373,7 +373,7 @@ public class RecordsLogicHelper {
 		var updatedRecords = recordsMap.Values; 
 		// With more than ten users, the lowest results are dropped. A dropped user has no row,
 		// which the friend-side merge reports as place int.MaxValue.
-		UPRecord[] newTopRecords = updatedRecords.OrderByDescending( x => x.Result ).Take( 10 ).ToArray();
+		UPRecord[] newTopRecords = updatedRecords.OrderByDescending( x => x.Result ).Take( ProfileManagerConstants.RecordsTableSize ).ToArray();
 		
 		recordsProperty.Records.Clear();
 		foreach( UPRecord record in newTopRecords ) {
