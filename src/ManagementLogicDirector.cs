@@ -402,10 +402,9 @@ public class ManagementLogicDirector : GameObjectSceneSingleton<ManagementLogicD
         };
         foreach (UPGiftEvent message in FriendsManager.GetInstance().Messages)
         {
-            UPGiftEvent each = message;
-            Gift gift = CatalogManager.Shared.GiftsManager.GetGift(each.GiftId);
-            popup.Script.AddMessage(Localization.Translate("IDS_MESSAGE_GIFT", each.UserName, gift != null ? gift.XmlModel.Title : each.GiftId),
-                () => FriendsManager.GetInstance().AcceptGift(each), () => FriendsManager.GetInstance().DeclineGift(each));
+            Gift gift = CatalogManager.Shared.GiftsManager.GetGift(message.GiftId);
+            popup.Script.AddMessage(Localization.Translate("IDS_MESSAGE_GIFT", message.UserName, gift != null ? gift.XmlModel.Title : message.GiftId),
+                () => FriendsManager.GetInstance().AcceptGift(message), () => FriendsManager.GetInstance().DeclineGift(message));
         }
         GUIDirector.ShowPopup(popup.Script);
     }
