@@ -332,8 +332,7 @@ public class RecordsLogicHelper {
 		}
 		
 		// Every received event id is passed along, including ones that lost to a newer timestamp.
-		string[] updateEventIDs = events.Select( x => x.ID ).ToArray();
-		profileManager.UpdateProfile( updateEventIDs );
+		profileManager.UpdateProfile( events.Select( x => x.ID ).ToArray() );
 		profileManager.EndUpdate();       
 	}
 
@@ -374,7 +373,7 @@ public class RecordsLogicHelper {
 		var updatedRecords = recordsMap.Values; 
 		// With more than ten users, the lowest results are dropped. A dropped user has no row,
 		// which the friend-side merge reports as place int.MaxValue.
-		UPRecord[] newTopRecords = updatedRecords.OrderByDescending( x => x.Result ).Take( 10 ).ToArray();
+		UPRecord[] newTopRecords = updatedRecords.OrderByDescending( x => x.Result ).Take( ProfileManagerConstants.RecordsTableSize ).ToArray();
 		
 		recordsProperty.Records.Clear();
 		foreach( UPRecord record in newTopRecords ) {
