@@ -121,31 +121,31 @@ namespace SocialFishing.Catalog
 				// index decides which concrete ability type the item is cast to.
 				var abilityGroupName=XmlModel.Abilities.ItemsElementName[i];
 				IxleNor.Debug.Assert(XmlModel.Abilities.Items != null, "XmlModel.Items != null");
-				var items=XmlModel.Abilities.Items[i];
+				var abilityItem=XmlModel.Abilities.Items[i];
 				switch (abilityGroupName)
 				{
 						case XMLModel.ItemsChoiceType1.CoinsIncome:
-							Abilities[i]=new CoinsIncome((XMLModel.BuildingCoinsIncome)items);
+							Abilities[i]=new CoinsIncome((XMLModel.BuildingCoinsIncome)abilityItem);
 							break;
 						case XMLModel.ItemsChoiceType1.BaitGeneration:
-							Abilities[i]=new BaitGeneration((XMLModel.BuildingBaitGeneration)items);
+							Abilities[i]=new BaitGeneration((XMLModel.BuildingBaitGeneration)abilityItem);
 							break;
 						case XMLModel.ItemsChoiceType1.MaximumClientsBonus:
 							// For these two bonus kinds the XML item is a plain integer, not an
 							// element object.
-							Abilities[i]=new MaximumClientsBonus((int)items);
+							Abilities[i]=new MaximumClientsBonus((int)abilityItem);
 							break;
 						case XMLModel.ItemsChoiceType1.MaximumEnergyBonus:
-							Abilities[i]=new MaximumEnergyBonus((int)items);
+							Abilities[i]=new MaximumEnergyBonus((int)abilityItem);
 							break;
 						case XMLModel.ItemsChoiceType1.LootCollectionUnlock:
 							Abilities[i]=new LootCollectionUnlock();
 							break;
 						case XMLModel.ItemsChoiceType1.FishBreedingUnlock:
-							Abilities[i]=new FishBreedingUnlock((XMLModel.BuildingFishBreedingUnlock)items);
+							Abilities[i]=new FishBreedingUnlock((XMLModel.BuildingFishBreedingUnlock)abilityItem);
 							break;
 						case XMLModel.ItemsChoiceType1.RecordsUnlock:
-							Abilities[i]=new RecordsUnlock((XMLModel.BuildingRecordsUnlock)items);
+							Abilities[i]=new RecordsUnlock((XMLModel.BuildingRecordsUnlock)abilityItem);
 							break;
 						default:
 							// An element name with no case here stops loading for the whole

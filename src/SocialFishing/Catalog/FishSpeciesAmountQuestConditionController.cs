@@ -46,7 +46,7 @@ namespace SocialFishing.Catalog
 
           // Holds the largest single population seen, not a total. For example, populations of 3
           // and 4 give 4, so a required amount of 5 stays unmet.
-          FishSpeciesAmount difference = FishSpeciesAmount.none;
+          FishSpeciesAmount largestAmount = FishSpeciesAmount.none;
           UPLake[] lakes;
           if (QuestConditionDescription.Lake == null)
           {
@@ -89,16 +89,16 @@ namespace SocialFishing.Catalog
               
               foreach (UPFishPopulation fish in fishSpecies)
               {
-                  if (difference < fish.Amount)
+                  if (largestAmount < fish.Amount)
                   {
-                      difference = fish.Amount;
+                      largestAmount = fish.Amount;
                   }
               }
           }
 
           // Only ever sets the state to 1 and never clears it, so a later drop in population does
           // not undo completion.
-          if (difference >= QuestConditionDescription.Amount)
+          if (largestAmount >= QuestConditionDescription.Amount)
               StateNumber = 1;
 
           if (this.IsConditionTrue()) 

@@ -92,7 +92,7 @@ namespace SocialFishing.Catalog {
 			str += "\nLocationFeatures:";
 			str = LocationFeatures.Aggregate(str, (current, feature) => current + ("\n\t" + feature));
 			str += "\nTournaments:";
-			str = Tournaments.Aggregate(str, (current, feature) => current + ("\n\t" + feature.XmlModel.Name));
+			str = Tournaments.Aggregate(str, (current, tournament) => current + ("\n\t" + tournament.XmlModel.Name));
 			str += "\n\tRegion: " + Region;
 			str += "\n\tPinLocation: " + PinLocation;
 			return str;

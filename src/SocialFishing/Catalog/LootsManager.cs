@@ -27,13 +27,13 @@ namespace SocialFishing.Catalog
         {
         }
 
-        public Loot GetLoot(string fishingLocationID)
+        public Loot GetLoot(string lootID)
         {
             var systemName = "Loot";
             // The assert only reports; a missing id still throws KeyNotFoundException on the
             // lookup below.
-            Debug.Assert(m_lootsMap.ContainsKey(fishingLocationID), "Collection of [" + systemName + "] must contain requested object with ID: '" + fishingLocationID + "'");
-            return m_lootsMap[fishingLocationID];
+            Debug.Assert(m_lootsMap.ContainsKey(lootID), "Collection of [" + systemName + "] must contain requested object with ID: '" + lootID + "'");
+            return m_lootsMap[lootID];
         }
 
         public Loot[] GetAllLoots()

@@ -12,25 +12,25 @@ namespace SocialFishing.Catalog
     public class LotteryPrizesManager
     {
         private readonly XMLModel.Catalog m_catalog;
-        private readonly List<LotteryPrize> m_giftsList;
+        private readonly List<LotteryPrize> m_prizes;
 
         public LotteryPrizesManager(XMLModel.Catalog catalog)
         {
             m_catalog = catalog;
 
-            m_giftsList = ContainerHelper.CreateList(Array.ConvertAll(m_catalog.LotteryPrizesCatalog.LotteryPrize,
+            m_prizes = ContainerHelper.CreateList(Array.ConvertAll(m_catalog.LotteryPrizesCatalog.LotteryPrize,
                 item => new LotteryPrize(item)
             ));
 
             // Max throws on an empty prize list, so the catalog needs at least one prize.
-            LotteryDaysCount = m_giftsList.Max(prize => prize.XmlModel.DaysInRow);
+            LotteryDaysCount = m_prizes.Max(prize => prize.XmlModel.DaysInRow);
         }
 
         public void SetCrossReferences()
         {
-            Array.ForEach(GetAllLotteryPrizes(), gift =>
+            Array.ForEach(GetAllLotteryPrizes(), prize =>
             {
-                gift.SetCrossReferences();
+                prize.SetCrossReferences();
             });
         }
 
@@ -42,12 +42,12 @@ namespace SocialFishing.Catalog
         public List<LotteryPrize> GetLotteryPrizeForDaysInRow(Int32 daysCount)
         {
             // A cycle length of 0 would make the modulo throw.
-            return m_giftsList.FindAll(prize => prize.XmlModel.DaysInRow == (daysCount % LotteryDaysCount != 0 ? daysCount % LotteryDaysCount : LotteryDaysCount));
+            return m_prizes.FindAll(prize => prize.XmlModel.DaysInRow == (daysCount % LotteryDaysCount != 0 ? daysCount % LotteryDaysCount : LotteryDaysCount));
         }
 
         public LotteryPrize[] GetAllLotteryPrizes()
         {
-            return m_giftsList.ToArray();
+            return m_prizes.ToArray();
         }
 
         public int LotteryDaysCount { get; private set; }

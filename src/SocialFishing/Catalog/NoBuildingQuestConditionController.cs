@@ -47,24 +47,24 @@ namespace SocialFishing.Catalog
             // even if the building appears.
             if (IsConditionTrue()) return;
 
-            Int32 found = 1;
+            Int32 absent = 1;
 
             foreach (UPLake lake in userProfile.Lakes.Objects)
             {
                 if (this.CheckBaseMap(lake))
                 {
-                    found = 0;
+                    absent = 0;
                     break;
                 }
             }
 
             // The field is scanned only when no lake already holds the building.
-            if (found == 1 && this.CheckBaseMap(userProfile.Field))
+            if (absent == 1 && this.CheckBaseMap(userProfile.Field))
             {
-                found = 0;
+                absent = 0;
             }
 
-            StateNumber = found;
+            StateNumber = absent;
 
             if (IsConditionTrue())
             {

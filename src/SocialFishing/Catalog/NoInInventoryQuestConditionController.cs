@@ -44,7 +44,7 @@ namespace SocialFishing.Catalog
             // After the condition is met, acquiring the item again does not undo it.
             if (IsConditionTrue()) return;
 
-            Int32 found = 1;
+            Int32 absent = 1;
 
             foreach (UPBaseItem item in userProfile.Items.Objects)
             {
@@ -60,12 +60,12 @@ namespace SocialFishing.Catalog
                         }
                     }
 
-                    found = 0;
+                    absent = 0;
                     break;
                 }
             }
 
-            StateNumber = found;
+            StateNumber = absent;
 
             if (IsConditionTrue())
             {

@@ -12,14 +12,14 @@ namespace SocialFishing.Catalog
     public class PlantsManager
     {
         private readonly XMLModel.Catalog m_catalog;
-        private readonly Dictionary<string, Plant> m_buildingsMap;
+        private readonly Dictionary<string, Plant> m_plantsMap;
 
         public PlantsManager(XMLModel.Catalog catalog)
         {
             m_catalog = catalog;
 
             // ToDictionary throws on duplicate plant ids.
-            m_buildingsMap = ContainerHelper.CreateList(Array.ConvertAll(m_catalog.PlantsCatalog.Plant, item => new Plant(item)))
+            m_plantsMap = ContainerHelper.CreateList(Array.ConvertAll(m_catalog.PlantsCatalog.Plant, item => new Plant(item)))
                 .ToDictionary(item => item.XmlModel.id);
         }
 
@@ -36,13 +36,13 @@ namespace SocialFishing.Catalog
             var systemName = "Plant";
             // The assert only reports; a missing id still throws KeyNotFoundException on the
             // lookup below.
-            Debug.Assert(m_buildingsMap.ContainsKey(id), "Collection of [" + systemName + "] must contain requested object with ID: '" + id + "'");
-            return m_buildingsMap[id];
+            Debug.Assert(m_plantsMap.ContainsKey(id), "Collection of [" + systemName + "] must contain requested object with ID: '" + id + "'");
+            return m_plantsMap[id];
         }
 
         public Plant[] GetAllPlants()
         {
-            return m_buildingsMap.Values.ToArray();
+            return m_plantsMap.Values.ToArray();
         }
     }
 }

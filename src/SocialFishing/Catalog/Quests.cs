@@ -469,11 +469,11 @@ namespace SocialFishing.Catalog
   {
     public BaseInventoryItem[] InventoryItems { get; private set; }
 
-    public InventoryQT(XMLModel.InventoryQT completedQuestQT)
+    public InventoryQT(XMLModel.InventoryQT inventoryQT)
     {
       // Every linked item id must already exist in the inventory manager when the quest's cross
       // references are set.
-      InventoryItems = Array.ConvertAll(completedQuestQT.InventoryItemLink,
+      InventoryItems = Array.ConvertAll(inventoryQT.InventoryItemLink,
                                         item => CatalogManager.Shared.InventoryManager.GetItem(item.id));
     }
 

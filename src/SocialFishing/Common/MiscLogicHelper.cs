@@ -11,11 +11,11 @@ namespace SocialFishing.Common
 
         public static float GetFishSellPrice(Catalog.FishSpecies specie, float weight, bool hasRoe)
         {
-            float definerSpecieWeight = GetSpecieMeanWeight(specie);
+            float meanWeight = GetSpecieMeanWeight(specie);
             // Price scales linearly with weight against the species mean weight: a fish at exactly
             // the mean weight sells for SellingPrice, twice the mean for double. A zero mean
             // weight gives infinity or NaN.
-            float price = specie.XmlModel.SellingPrice * weight / definerSpecieWeight;
+            float price = specie.XmlModel.SellingPrice * weight / meanWeight;
 
             if (hasRoe)
             {
@@ -71,8 +71,8 @@ namespace SocialFishing.Common
             }
             else if (tournament.VictoryTerm is Catalog.TotalFishSpeciesesWeight)
             {
-                Catalog.TotalFishSpeciesesWeight t = (Catalog.TotalFishSpeciesesWeight)tournament.VictoryTerm;
-                conditionText = string.Format(Localization.Translate("IDS_WEIGHT_OF_ALL"), t.FishSpecies.XmlModel.Name);
+                Catalog.TotalFishSpeciesesWeight term = (Catalog.TotalFishSpeciesesWeight)tournament.VictoryTerm;
+                conditionText = string.Format(Localization.Translate("IDS_WEIGHT_OF_ALL"), term.FishSpecies.XmlModel.Name);
             }
             else if (tournament.VictoryTerm is Catalog.SpeciesNumber)
             {
@@ -84,8 +84,8 @@ namespace SocialFishing.Common
             }
             else if (tournament.VictoryTerm is Catalog.HighestFishSpeciesWeight)
             {
-                Catalog.HighestFishSpeciesWeight t = (Catalog.HighestFishSpeciesWeight)tournament.VictoryTerm;
-                conditionText = string.Format(Localization.Translate("IDS_HIGHEST_WEIGHT_OF"), t.FishSpecies.XmlModel.Name);
+                Catalog.HighestFishSpeciesWeight term = (Catalog.HighestFishSpeciesWeight)tournament.VictoryTerm;
+                conditionText = string.Format(Localization.Translate("IDS_HIGHEST_WEIGHT_OF"), term.FishSpecies.XmlModel.Name);
             }
 
             return conditionText;
