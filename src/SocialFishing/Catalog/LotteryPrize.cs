@@ -31,8 +31,7 @@ namespace SocialFishing.Catalog
 
         public override string ToString()
         {
-            var summary = XmlModel.DaysInRow + "\n\tReward: " + Reward;
-            return summary;
+            return XmlModel.DaysInRow + "\n\tReward: " + Reward;
         }
     }
 }

@@ -45,14 +45,12 @@ namespace SocialFishing.Catalog
         public override string ToString()
         {
             // ToString and ToShortString currently build the same text.
-            string result = this.XmlModel.id + "\n\tName: " + this.XmlModel.Name + "\n\tReputationNeeded: " + this.XmlModel.ReputationNeeded;
-            return result;
+            return this.XmlModel.id + "\n\tName: " + this.XmlModel.Name + "\n\tReputationNeeded: " + this.XmlModel.ReputationNeeded;
         }
 
         public string ToShortString()
         {
-            string result = this.XmlModel.id + "\n\tName: " + this.XmlModel.Name + "\n\tReputationNeeded: " + this.XmlModel.ReputationNeeded;
-            return result;
+            return this.XmlModel.id + "\n\tName: " + this.XmlModel.Name + "\n\tReputationNeeded: " + this.XmlModel.ReputationNeeded;
         }
 
         #endregion

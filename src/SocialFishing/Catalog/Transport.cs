@@ -16,9 +16,8 @@ namespace SocialFishing.Catalog
 
         public override string ToString()
         {
-            string summary = XmlModel.id + "/" + Title
+            return XmlModel.id + "/" + Title
                 + "\nConditionsVariants: " + UnlockConditionVariants;
-            return summary;
         }
     }
 }

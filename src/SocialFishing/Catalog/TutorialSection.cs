@@ -94,8 +94,7 @@ namespace SocialFishing.Catalog
 
         public override string ToString()
         {
-            string result = this.XmlModel.Title + "\n\tQuests count: " + this.Quests.Length;
-            return result;
+            return this.XmlModel.Title + "\n\tQuests count: " + this.Quests.Length;
         }
 
         #endregion
