@@ -53,7 +53,7 @@ namespace SocialFishing.Catalog
         {
             string result = this.XmlModel.id + "\n\tDiscount: " + this.XmlModel.Discount + "\n\tDuration: " + this.XmlModel.Duration + "\n\tPack:";
             result += "\n\t\tBuildings:";
-            // Buildings and fish species are listed by XML id, while inventories on line 307 use
+            // Buildings and fish species are listed by XML id, while inventories below use
             // each item's own ToString.
             result = this.Buildings.Aggregate(result, (current, item) => current + ("\n\t\t\t" + item.XmlModel.id));
             result += "\n\t\tFishSpecies:";
