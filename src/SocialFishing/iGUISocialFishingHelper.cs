@@ -123,11 +123,11 @@ namespace SocialFishing
 
         public static string FormatWeightString(float weight)
         {
-            // The whole part is shown as kg. The fraction is shown in sixteenths, so 2.5 gives 2
+            // The whole part is shown as pounds. The fraction is shown in sixteenths, so 2.5 gives 2
             // and 8.
-            int kg = (int)weight;
-            int lbs = Mathf.FloorToInt((weight - kg) * 16);
-            return string.Format(Localization.Translate("IDS_FISH_WEIGHT", kg, lbs));
+            int pounds = (int)weight;
+            int ounces = Mathf.FloorToInt((weight - pounds) * 16);
+            return string.Format(Localization.Translate("IDS_FISH_WEIGHT", pounds, ounces));
         }
     }
 }

@@ -51,7 +51,7 @@ public class BaitGenerationBuildingFeature : BaseBuildingFeature, IResourceGener
     {
         Debug.Assert(!Building.VisitorMode, "Can not gather resources in visitor mode");
         
-        if (GameObjectSceneSingleton<ResourceSpendController>.GetInstance().CheckCanSpendEnergy(FISHING_RECIPE_ENERGY_COST))
+        if (GameObjectSceneSingleton<ResourceSpendController>.GetInstance().CheckCanSpendEnergy(GATHER_FROM_BUILDING_ENERGY_COST))
         {
             GameObjectGameSingleton<UserProfileManager>.GetInstance().BeginUpdate();
 
@@ -60,7 +60,7 @@ public class BaitGenerationBuildingFeature : BaseBuildingFeature, IResourceGener
             // Resetting the timer restarts the collection period from now.
             m_timer.Reset();
 
-            GameObjectGameSingleton<UserProfileManager>.GetInstance().Resource.ChangeEnergy(-FISHING_RECIPE_ENERGY_COST);
+            GameObjectGameSingleton<UserProfileManager>.GetInstance().Resource.ChangeEnergy(-GATHER_FROM_BUILDING_ENERGY_COST);
             GameObjectGameSingleton<UserProfileManager>.GetInstance().Resource.AddExperience(GATHER_FROM_BUILDING_EXP);
             GameObjectGameSingleton<UserProfileManager>.GetInstance().Inventory.AddItem(m_baitGenerationInfo.GeneratedBaits, itemsCount);
             
@@ -104,7 +104,7 @@ public class BaitGenerationBuildingFeature : BaseBuildingFeature, IResourceGener
         }
     }
     
-    public const int FISHING_RECIPE_ENERGY_COST = 1;
+    public const int GATHER_FROM_BUILDING_ENERGY_COST = 1;
     public const int GATHER_FROM_BUILDING_EXP = 10;
     
     BaitGeneration m_baitGenerationInfo;

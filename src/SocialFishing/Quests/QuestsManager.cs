@@ -301,7 +301,7 @@ namespace SocialFishing.Quests
         /// </summary>
         private void OnQuestSelected(string questId)
         {
-            QuestController controller = m_quests.Find(quest => quest.Quest.QuestRaw.id == questId);
+            QuestController controller = m_quests.Find(questController => questController.Quest.QuestRaw.id == questId);
             if (controller == null)
                 return;
 

@@ -197,9 +197,9 @@ namespace SocialFishing.ShopAndInventory
 		/// </summary>
 		public static void FillActionSheetWithCostCheck(iGUISmartPrefab_ActionSheet sheet, int costAmount, iGUI.Currency costCurrency, Action getShinersAction, Action getCoinsAction){
 			//check for money/coins
-			bool haveMinimumShiners = GameObjectGameSingleton<UserProfileManager>.GetInstance ().Resource.HaveEnoughMoneyOrCoins(costAmount, costCurrency);
+			bool canAffordCost = GameObjectGameSingleton<UserProfileManager>.GetInstance ().Resource.HaveEnoughMoneyOrCoins(costAmount, costCurrency);
 			
-			if (!haveMinimumShiners) {
+			if (!canAffordCost) {
 				sheet.AddLabel (Localization.Translate ("IDS_UNLOCK_CONDITION_NO_MONEY"));
 				FillActionSheetWithGetMoreMoneyOrCoinsButton(sheet, costAmount, costCurrency, getShinersAction, getCoinsAction);
 			}
