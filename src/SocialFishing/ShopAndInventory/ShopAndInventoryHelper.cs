@@ -349,11 +349,11 @@ namespace SocialFishing.ShopAndInventory
 
 			var bestFor = from x in weights.Multipliers
 				where !x.Key.XmlModel.IsMonster
-					&& x.Value >= 5f
+					&& x.Value >= ProfileManagerConstants.BestForFishSpecieMultiplier
 					select x;
 			var usedFor = from x in weights.Multipliers
 				where !x.Key.XmlModel.IsMonster
-					&& x.Value >= 3f && x.Value < 5f
+					&& x.Value >= ProfileManagerConstants.UsedForFishSpecieMultiplier && x.Value < ProfileManagerConstants.BestForFishSpecieMultiplier
 					select x;
 
 			if(bestFor.Count() > 0){
