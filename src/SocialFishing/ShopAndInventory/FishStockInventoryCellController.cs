@@ -18,8 +18,7 @@ namespace SocialFishing.ShopAndInventory
 	    /// </summary>
 	    protected override void Sell() 
 		{
-			UPLargeStockOfFishes ufs = m_data.FishStock;
-			UserProfileManager.GetInstance().Inventory.SellItem(ufs, 1);
+			UserProfileManager.GetInstance().Inventory.SellItem(m_data.FishStock, 1);
 			GameObjectGameSingleton<AudioManager>.GetInstance().PlaySound(AudioManager.Effects.ButtonSell);
 	    }	
 		

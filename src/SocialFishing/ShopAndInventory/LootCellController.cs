@@ -13,8 +13,7 @@ namespace SocialFishing.ShopAndInventory
 
         public override void SetupItemCell(iGUI.SmartPrefab<iGUISmartPrefab_ItemObject> itemCell)
         {
-            Catalog.Loot loot = m_data;
-            itemCell.Script.SetItemImage(loot.XmlModel.Image);
+            itemCell.Script.SetItemImage(m_data.XmlModel.Image);
             itemCell.Script.SetBackColor(iGUISmartPrefab_ItemObject.BackColor.Yellow);
         }
     }

@@ -359,16 +359,14 @@ namespace SocialFishing.ShopAndInventory
 			if(bestFor.Count() > 0){
 				items.Add(new iGUI.ItemParameterGUI(Localization.Translate("IDS_ITEM_DETAILS_BAITS_LURES_BEST_FOR")));
 				foreach(KeyValuePair<FishSpecies, float> p in bestFor){
-					FishSpecies entry = p.Key;
-					items.Add(new iGUI.ItemParameterGUI(entry.XmlModel.Name));
+					items.Add(new iGUI.ItemParameterGUI(p.Key.XmlModel.Name));
 				}
 			}
 
 			if(usedFor.Count() > 0){
 				items.Add(new iGUI.ItemParameterGUI(Localization.Translate("IDS_ITEM_DETAILS_BAITS_LURES_USED_FOR")));
 				foreach(KeyValuePair<FishSpecies, float> p in usedFor){
-					FishSpecies entry = p.Key;
-					items.Add(new iGUI.ItemParameterGUI(entry.XmlModel.Name));
+					items.Add(new iGUI.ItemParameterGUI(p.Key.XmlModel.Name));
 				}
 			}	
 			return items.ToArray();
