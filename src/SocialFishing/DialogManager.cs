@@ -80,9 +80,7 @@ namespace SocialFishing
 			{
 				// Every dialog not active and not the disabled window; Except also drops
 				// duplicates.
-				IDialog[] res = m_popups.Concat( m_windows ).Except( new IDialog[] { ActiveDialog } ).Except( DisabledDialogs ).ToArray();
-				
-				return res;
+				return m_popups.Concat( m_windows ).Except( new IDialog[] { ActiveDialog } ).Except( DisabledDialogs ).ToArray();
 			}
 		}
 		

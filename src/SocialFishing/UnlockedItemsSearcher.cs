@@ -37,8 +37,7 @@ namespace SocialFishing
 		        return new BaseInventoryItem[0];
 		    }
 
-		    var items = GetNewItems(oldProfile, profile);
-            return SortItemsByPrice(items);
+            return SortItemsByPrice(GetNewItems(oldProfile, profile));
 		}
 		
 		/// <summary>
@@ -52,8 +51,7 @@ namespace SocialFishing
             UPProfile newProfile = profile.CloneProfile();
             newProfile.Sponsors.AddObject(sponsor);
 
-            var items = GetNewItems(profile, newProfile);
-            return SortItemsByPrice(items);
+            return SortItemsByPrice(GetNewItems(profile, newProfile));
 		}
 
         public static BaseInventoryItem[] GetSponsoredItems(Sponsor sponsor)
