@@ -37,9 +37,8 @@ namespace SocialFishing.StoreKit
 			{
 				foreach (PurchaseDescription description in descriptions)
 				{
-					PurchaseDescription product = description;
-					int count = product.Product.XmlModel.Money > 0 ? product.Product.XmlModel.Money : product.Product.XmlModel.Coins;
-					popup.AddProduct(count, product.Price, product.ProductId, () => Purchase(product, purchaseEnded));
+					int count = description.Product.XmlModel.Money > 0 ? description.Product.XmlModel.Money : description.Product.XmlModel.Coins;
+					popup.AddProduct(count, description.Price, description.ProductId, () => Purchase(description, purchaseEnded));
 				}
 			});
 		}
