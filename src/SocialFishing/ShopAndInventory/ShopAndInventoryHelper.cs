@@ -197,9 +197,9 @@ namespace SocialFishing.ShopAndInventory
 		/// </summary>
 		public static void FillActionSheetWithCostCheck(iGUISmartPrefab_ActionSheet sheet, int costAmount, iGUI.Currency costCurrency, Action getShinersAction, Action getCoinsAction){
 			//check for money/coins
-			bool haveMinimumShiners = GameObjectGameSingleton<UserProfileManager>.GetInstance ().Resource.HaveEnoughMoneyOrCoins(costAmount, costCurrency);
+			bool canAffordCost = GameObjectGameSingleton<UserProfileManager>.GetInstance ().Resource.HaveEnoughMoneyOrCoins(costAmount, costCurrency);
 			
-			if (!haveMinimumShiners) {
+			if (!canAffordCost) {
 				sheet.AddLabel (Localization.Translate ("IDS_UNLOCK_CONDITION_NO_MONEY"));
 				FillActionSheetWithGetMoreMoneyOrCoinsButton(sheet, costAmount, costCurrency, getShinersAction, getCoinsAction);
 			}
@@ -349,26 +349,24 @@ namespace SocialFishing.ShopAndInventory
 
 			var bestFor = from x in weights.Multipliers
 				where !x.Key.XmlModel.IsMonster
-					&& x.Value >= 5f
+					&& x.Value >= ProfileManagerConstants.BestForFishSpecieMultiplier
 					select x;
 			var usedFor = from x in weights.Multipliers
 				where !x.Key.XmlModel.IsMonster
-					&& x.Value >= 3f && x.Value < 5f
+					&& x.Value >= ProfileManagerConstants.UsedForFishSpecieMultiplier && x.Value < ProfileManagerConstants.BestForFishSpecieMultiplier
 					select x;
 
 			if(bestFor.Count() > 0){
 				items.Add(new iGUI.ItemParameterGUI(Localization.Translate("IDS_ITEM_DETAILS_BAITS_LURES_BEST_FOR")));
 				foreach(KeyValuePair<FishSpecies, float> p in bestFor){
-					FishSpecies entry = p.Key;
-					items.Add(new iGUI.ItemParameterGUI(entry.XmlModel.Name));
+					items.Add(new iGUI.ItemParameterGUI(p.Key.XmlModel.Name));
 				}
 			}
 
 			if(usedFor.Count() > 0){
 				items.Add(new iGUI.ItemParameterGUI(Localization.Translate("IDS_ITEM_DETAILS_BAITS_LURES_USED_FOR")));
 				foreach(KeyValuePair<FishSpecies, float> p in usedFor){
-					FishSpecies entry = p.Key;
-					items.Add(new iGUI.ItemParameterGUI(entry.XmlModel.Name));
+					items.Add(new iGUI.ItemParameterGUI(p.Key.XmlModel.Name));
 				}
 			}	
 			return items.ToArray();
