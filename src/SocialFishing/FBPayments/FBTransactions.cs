@@ -50,13 +50,13 @@ namespace SocialFishing.FBPayments
 
 			// Find the latest action
 			System.DateTime latest = DateTime.MinValue;
-			foreach (JMAction ja in JMModel.actions)
+			foreach (JMAction action in JMModel.actions)
 			{
-				DateTime time = DateTime.Parse(ja.time_updated);
+				DateTime time = DateTime.Parse(action.time_updated);
 				if (latest.CompareTo(time) <= 0)
 				{
 					latest = time;
-					LastAction = ja;
+					LastAction = action;
 				}
 			}
 
@@ -86,13 +86,13 @@ namespace SocialFishing.FBPayments
 
 			ProductId = null;
 			//Find the product id which was ordered
-			foreach (PurchaseProduct pp in CatalogManager.Shared.PurchaseProductsManager.GetAllProducts())
+			foreach (PurchaseProduct product in CatalogManager.Shared.PurchaseProductsManager.GetAllProducts())
 			{
-				String str_to_find = String.Format(fb_item_description_template, pp.XmlModel.FBId.ProductId);
-				String ll = JMModel.items[0].product;
-				ll = ll.Substring(ll.LastIndexOf('/') + 1);
-				if (str_to_find.Equals(ll))
-					ProductId = pp.XmlModel.FBId.ProductId;
+				String str_to_find = String.Format(fb_item_description_template, product.XmlModel.FBId.ProductId);
+				String productFileName = JMModel.items[0].product;
+				productFileName = productFileName.Substring(productFileName.LastIndexOf('/') + 1);
+				if (str_to_find.Equals(productFileName))
+					ProductId = product.XmlModel.FBId.ProductId;
 			}
 
 			Debug.Assert(ProductId != null, "Unexpected product url has been received from FB: " + JMModel.items[0].product);

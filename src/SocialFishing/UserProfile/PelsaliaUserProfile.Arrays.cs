@@ -184,8 +184,8 @@ namespace SocialFishing.UserProfile
 
         public void RemoveObjectByIdentifier(TIndexType id)
         {
-            TType kitToDelete = GetObjectByIdentifier(id);
-            RemoveObjectByIndex(m_objects.IndexOf(kitToDelete));
+            TType objectToDelete = GetObjectByIdentifier(id);
+            RemoveObjectByIndex(m_objects.IndexOf(objectToDelete));
         }
 
         public bool IsObjectExists(TIndexType id)

@@ -18,7 +18,7 @@ namespace SocialFishing.UserProfile
 		/// <summary>
 		/// Raw map data; the building and plant collections wrap its lists.
 		/// </summary>
-		private JMBaseMap m_fieldRaw;
+		private JMBaseMap m_baseMapRaw;
 
 		#region Constructors
 
@@ -26,17 +26,17 @@ namespace SocialFishing.UserProfile
 		/// Loads a saved map, wrapping every saved building and plant. Both collections are keyed
 		/// by slot index, so one building and one plant per slot.
 		/// </summary>
-		public UPBaseMap (JMBaseMap fieldRaw, BaseMap baseMap)
+		public UPBaseMap (JMBaseMap baseMapRaw, BaseMap baseMap)
 		{
-			m_fieldRaw = fieldRaw;
+			m_baseMapRaw = baseMapRaw;
 			Buildings = new UPIrreplaceableIndentifiedCollection<UPBuilding, JMBuilding, int> (
-				objects : new List<UPBuilding>(m_fieldRaw.buildings.ConvertAll<UPBuilding>(x => new UPBuilding(x, baseMap))),
-				rawObjects : m_fieldRaw.buildings,
+				objects : new List<UPBuilding>(m_baseMapRaw.buildings.ConvertAll<UPBuilding>(x => new UPBuilding(x, baseMap))),
+				rawObjects : m_baseMapRaw.buildings,
 				objectConverter : x => x.BuildingRaw,
 				identifierGetter : x => x.Slot.XmlModel.Index);
 			Plants = new UPIrreplaceableIndentifiedCollection<UPPlant, JMPlant, int> (
-				objects: new List<UPPlant>(m_fieldRaw.plants.ConvertAll<UPPlant>(x => new UPPlant(x, baseMap))),
-				rawObjects : m_fieldRaw.plants,
+				objects: new List<UPPlant>(m_baseMapRaw.plants.ConvertAll<UPPlant>(x => new UPPlant(x, baseMap))),
+				rawObjects : m_baseMapRaw.plants,
 				objectConverter: x => x.PlantRaw,
 				identifierGetter : x => x.Slot.XmlModel.Index);
 		}
@@ -52,17 +52,17 @@ namespace SocialFishing.UserProfile
     /// <summary>
     /// Binds empty building and plant collections to the lists of a new raw map.
     /// </summary>
-    public void InitBaseMap(JMBaseMap fieldRaw)
+    public void InitBaseMap(JMBaseMap baseMapRaw)
     {
-      m_fieldRaw = fieldRaw;
+      m_baseMapRaw = baseMapRaw;
       Buildings = new UPIrreplaceableIndentifiedCollection<UPBuilding, JMBuilding, int>(
         objects: new List<UPBuilding>(),
-        rawObjects: m_fieldRaw.buildings,
+        rawObjects: m_baseMapRaw.buildings,
         objectConverter: x => x.BuildingRaw,
         identifierGetter: x => x.Slot.XmlModel.Index);
       Plants = new UPIrreplaceableIndentifiedCollection<UPPlant, JMPlant, int>(
         objects: new List<UPPlant>(),
-        rawObjects: m_fieldRaw.plants,
+        rawObjects: m_baseMapRaw.plants,
         objectConverter: x => x.PlantRaw,
         identifierGetter: x => x.Slot.XmlModel.Index);
     }

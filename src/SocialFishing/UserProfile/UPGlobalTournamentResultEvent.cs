@@ -35,8 +35,8 @@ namespace SocialFishing.UserProfile {
                     LOG.Error("Tournament result can not parsed");
                     return false;
                 }
-            } catch (Exception sie) {
-                LOG.Warn("Can not parse json of UPGlobalTournamentResultEvent, exception: " + sie);
+            } catch (Exception exception) {
+                LOG.Warn("Can not parse json of UPGlobalTournamentResultEvent, exception: " + exception);
                 LOG.Error("Can not parse json of UPGlobalTournamentResultEvent, json: " + eventRaw.@params.tournament);
                 return false;
             }
@@ -66,8 +66,8 @@ namespace SocialFishing.UserProfile {
                 JObject o = JObject.Parse(eventRaw.@params.tournament);
                 JMGlobalTournament tournamentRaw = new JMGlobalTournament(o);
                 Tournament = new UPGlobalTournament(tournamentRaw);
-            } catch (Exception sie) {
-                LOG.Warn("Can not parse json of UPGlobalTournamentResultEvent, exception: " + sie);
+            } catch (Exception exception) {
+                LOG.Warn("Can not parse json of UPGlobalTournamentResultEvent, exception: " + exception);
                 LOG.Error("Can not parse json of UPGlobalTournamentResultEvent, json: " + eventRaw.@params.tournament);
                 Tournament = null;
             }

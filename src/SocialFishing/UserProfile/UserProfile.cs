@@ -33,9 +33,9 @@ namespace SocialFishing.UserProfile
 			// Expects at least "major.minor", e.g. "2.5" gives Major 2 and Minor 5; a string
 			// without a dot throws IndexOutOfRangeException, and non-numeric parts throw
 			// FormatException.
-			string[] versionId = versionString.Split ('.');
-			Major = int.Parse (versionId[0]);
-			Minor = int.Parse (versionId[1]);
+			string[] versionParts = versionString.Split ('.');
+			Major = int.Parse (versionParts[0]);
+			Minor = int.Parse (versionParts[1]);
 		}
 
 		public UPVersion(int major, int minor) {

@@ -49,7 +49,7 @@ namespace SocialFishing.UserProfile
         /// <summary>
         /// Clears both caches, since a newly bought lake adds its slots and profile map.
         /// </summary>
-        private void HandleLakeWasBought(Lake obj)
+        private void HandleLakeWasBought(Lake lake)
         {
             ClearBuildingCaches();
         }

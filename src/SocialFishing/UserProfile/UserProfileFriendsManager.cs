@@ -143,9 +143,9 @@ namespace SocialFishing.UserProfile
 			}
 			if (userName != null && requestId != null)
 			{
-				UPFriendRequest[] requests1 = FindInvitedFriendRequestEvent(userId, userName, requestId);
-				LOG.WarnFormat("found friend requests by request id {0}", requests1.Length);
-				return requests1;
+				UPFriendRequest[] invitedRequests = FindInvitedFriendRequestEvent(userId, userName, requestId);
+				LOG.WarnFormat("found friend requests by request id {0}", invitedRequests.Length);
+				return invitedRequests;
 			}
 			return new UPFriendRequest[]{}; // request not found
 		}

@@ -118,16 +118,16 @@ namespace SocialFishing.UserProfile
 
         public bool HaveItemOfType(BaseInventoryItem itemType)
         {
-            UPBaseItem profileRod = Profile.Items.Objects.FirstOrDefault(inventoryItem => inventoryItem.BaseItemType == itemType);
-            return profileRod != null;
+            UPBaseItem ownedItem = Profile.Items.Objects.FirstOrDefault(inventoryItem => inventoryItem.BaseItemType == itemType);
+            return ownedItem != null;
         }
 
         public bool HaveItemOfClass<T>() where T : BaseInventoryItem
         {
             // Only an exact runtime type match counts. Subclasses of T are not matched.
-            UPBaseItem profileRod =
+            UPBaseItem ownedItem =
                 Profile.Items.Objects.FirstOrDefault(inventoryItem => inventoryItem.BaseItemType.GetType() == typeof (T));
-            return profileRod != null;
+            return ownedItem != null;
         }
 
         public Food[] UnlockedFoodItemsToBuy()

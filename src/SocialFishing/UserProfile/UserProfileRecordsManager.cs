@@ -278,15 +278,15 @@ namespace SocialFishing.UserProfile
             int oldPlace = 0;
 			foreach (UPRecord entry in records.Records.Objects)
             {
-				RecordEntry entryI = new RecordEntry (ownerId, buildingId, entry, oldPlace);
-                entriesWithMe.Add (entryI);
+				RecordEntry recordEntry = new RecordEntry (ownerId, buildingId, entry, oldPlace);
+                entriesWithMe.Add (recordEntry);
 
                 if (entry.UserId == myId)
                 {
                     IxleNor.Debug.Assert(myOldEntry == null, "There should be only one my old entry");
-                    myOldEntry = entryI;
-                    result.myOldPlace = entryI.Place;
-                    result.myNewPlace = entryI.Place;
+                    myOldEntry = recordEntry;
+                    result.myOldPlace = recordEntry.Place;
+                    result.myNewPlace = recordEntry.Place;
                 }
                 ++oldPlace;
 			}

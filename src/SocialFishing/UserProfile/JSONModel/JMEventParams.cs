@@ -86,13 +86,13 @@ namespace SocialFishing.UserProfile.JSONModel {
             // "false" become a boolean. Any other text leaves it null, and so does an absent key.
             var value = JsonClassHelper.GetJToken<JValue>(obj, "action_enabled");
             if (value != null) {
-                string temp = JsonClassHelper.ReadString(value);
+                string actionEnabledText = JsonClassHelper.ReadString(value);
 
                 // The null check comes before ToLower, so a value that reads as null goes to the
                 // final branch instead of throwing.
-                if (temp != null && temp.ToLower().Equals("true")) {
+                if (actionEnabledText != null && actionEnabledText.ToLower().Equals("true")) {
                     action_enabled = true;
-                } else if (temp != null && temp.ToLower().Equals("false")) {
+                } else if (actionEnabledText != null && actionEnabledText.ToLower().Equals("false")) {
                     action_enabled = false;
                 } else {
                     action_enabled = null;
@@ -141,9 +141,9 @@ namespace SocialFishing.UserProfile.JSONModel {
             action_not_platform = JsonClassHelper.ReadOptionalString(obj, "action_not_platform");
 
             {//could be float
-                var temp = JsonClassHelper.ReadOptionalFloat(obj, "castsLeft");
-                if (temp != null) {
-                    castsLeft = (int)temp.Value;
+                var castsLeftValue = JsonClassHelper.ReadOptionalFloat(obj, "castsLeft");
+                if (castsLeftValue != null) {
+                    castsLeft = (int)castsLeftValue.Value;
                 }
             }
 
@@ -151,9 +151,9 @@ namespace SocialFishing.UserProfile.JSONModel {
                 // "shinersReward" arrives as a string. An empty string is treated like a missing
                 // key. Convert.ToInt32 throws on text that is not an integer, for example "5.0" or
                 // "abc", and that aborts the whole constructor.
-                string temp = JsonClassHelper.ReadOptionalString(obj, "shinersReward");
-                if (temp != null && !temp.Equals(string.Empty)) {
-                    shinersReward = Convert.ToInt32(temp);
+                string shinersRewardText = JsonClassHelper.ReadOptionalString(obj, "shinersReward");
+                if (shinersRewardText != null && !shinersRewardText.Equals(string.Empty)) {
+                    shinersReward = Convert.ToInt32(shinersRewardText);
                 }
             }
 
