@@ -250,7 +250,7 @@ namespace SocialFishing.UserProfile
                 fullResponse = JObject.Parse(json);
                 // If the "account" key is missing or malformed, the result is null or the catch
                 // path runs. Either way the caller gets null.
-                accountProfile = (JObject) JsonClassHelper.ReadObject(JsonClassHelper.GetJToken<JObject>(fullResponse, "account"));
+                accountProfile = JsonClassHelper.ReadObject(JsonClassHelper.GetJToken<JObject>(fullResponse, "account"));
             } catch (Exception exception) {
                 LOG.Warn("Can not parse json from the server, exception: " + exception);
                 LOG.Error("Can not parse json from the server, json: " + json);

@@ -167,7 +167,7 @@ namespace SocialFishing.UserProfile
 			FriendRequests = new UPIdentifiedCollection<UPFriendRequest, JMFriendRequest, string>(m_profileRaw.friend_requests.ConvertAll((x)=> {return new UPFriendRequest(x);}), m_profileRaw.friend_requests, (x)=>x.FriendRequestRaw, (x)=>x.FriendRequestRaw.userId);
             Sponsors = new UPIdentifiedCollection<Sponsor, string, string>(profileRaw.sponsors.ConvertAll<Sponsor>((x) => CatalogManager.Shared.SponsorsManager.GetSponsor(x)), profileRaw.sponsors, (x) => x.XmlModel.id, (x) => x.XmlModel.id);
             FishingLocations = new UPIdentifiedCollection<UPFishingLocation, JMFishingLocation, string>(profileRaw.locations.ConvertAll((x) => { return new UPFishingLocation(x); }), profileRaw.locations, (x) => x.FishingLocationRaw, (x) => x.FishingLocationRaw.id);
-            Lakes = new UPIdentifiedCollection<UPLake, JMLake, string>(profileRaw.lakes.ConvertAll((x) => { return new UPLake(x, CatalogManager.Shared.PlayerSiteManager.GetLake(x.id)) as UPLake; }), profileRaw.lakes, (x) => x.LakeRaw, (x) => x.LakeRaw.id);
+            Lakes = new UPIdentifiedCollection<UPLake, JMLake, string>(profileRaw.lakes.ConvertAll((x) => { return new UPLake(x, CatalogManager.Shared.PlayerSiteManager.GetLake(x.id)); }), profileRaw.lakes, (x) => x.LakeRaw, (x) => x.LakeRaw.id);
 			
 
 			// Clients are keyed by type, and loots by loot name rather than by an id, so there is
@@ -183,8 +183,8 @@ namespace SocialFishing.UserProfile
             MyRecordsTables = new UPIdentifiedCollection<UPMyRecordsTable, JMMyRecordsTable, string>(profileRaw.my_records.ConvertAll((x) => new UPMyRecordsTable(x)), profileRaw.my_records, (x) => x.MyRecordsTableRaw, (x) => x.MyRecordsTableRaw.owner_id);
 			EquippedItems = new UPEquippedItems(this, profileRaw.equipped);
 			
-			// The field is cast to JMBaseMap and combined with the catalog's shared field map.
-			m_field = new UPField((JMBaseMap)profileRaw.field, CatalogManager.Shared.PlayerSiteManager.FieldMap);
+			// The field is combined with the catalog's shared field map.
+			m_field = new UPField(profileRaw.field, CatalogManager.Shared.PlayerSiteManager.FieldMap);
 			
 			m_stats = new UPStats(profileRaw.stats);
 
@@ -282,7 +282,7 @@ namespace SocialFishing.UserProfile
 			}
 			set
 			{
-				m_profileRaw.level = (int)value;
+				m_profileRaw.level = value;
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace SocialFishing.UserProfile
 			}
 			set
 			{
-				m_profileRaw.attraction = (int)value;
+				m_profileRaw.attraction = value;
 			}
 		}
 
@@ -306,7 +306,7 @@ namespace SocialFishing.UserProfile
 			}
 			set
 			{
-				m_profileRaw.experience = (int)value;
+				m_profileRaw.experience = value;
 			}
 		}
 		
@@ -318,7 +318,7 @@ namespace SocialFishing.UserProfile
 			}
 			set
 			{
-				m_profileRaw.reputation = (int)value;
+				m_profileRaw.reputation = value;
 			}
 		}
 
@@ -330,7 +330,7 @@ namespace SocialFishing.UserProfile
 			}
 			set
 			{
-				m_profileRaw.money = (int)value;
+				m_profileRaw.money = value;
 			}
 		}
 
@@ -342,7 +342,7 @@ namespace SocialFishing.UserProfile
 			}
 			set
 			{
-				m_profileRaw.coins = (int)value;
+				m_profileRaw.coins = value;
 			}
 		}
 		
@@ -367,7 +367,7 @@ namespace SocialFishing.UserProfile
 			}
 			set
 			{
-				m_profileRaw.visitedDaysInRow = (int)value;
+				m_profileRaw.visitedDaysInRow = value;
 			}
 		}
 

@@ -89,7 +89,7 @@ namespace SocialFishing.UserProfile
 	        var resultClients = Array.FindAll(clientTypes, clientType => clientType.XmlModel.MinimumAttraction <= Profile.Attraction);
 
 	        // Throws when no client type is unlocked, because Max is called on an empty sequence.
-	        return (int)resultClients.Max(clientType => clientType.XmlModel.MinimumAttraction);
+	        return resultClients.Max(clientType => clientType.XmlModel.MinimumAttraction);
 	    }
 
 	    public int GetAttractionLevelMaxValue()
@@ -100,7 +100,7 @@ namespace SocialFishing.UserProfile
 	        // no next threshold.
 	        if (resultClients.Length == 0)
 	            return -1;
-	        return (int)resultClients.Min(clientType => clientType.XmlModel.MinimumAttraction);
+	        return resultClients.Min(clientType => clientType.XmlModel.MinimumAttraction);
 	    }
 
 	    public Asset GetAttractionLevelPicture(int minAttractionLevel)

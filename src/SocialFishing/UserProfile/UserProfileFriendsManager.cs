@@ -217,11 +217,11 @@ namespace SocialFishing.UserProfile
 		{
 			if (Profile.Friends.Objects.Length > Profile.MaxFriendsCount)
 			{
-				Profile.MaxFriendsCount = (int)Profile.Friends.Objects.Length;
+				Profile.MaxFriendsCount = Profile.Friends.Objects.Length;
 			}
 			if (Profile.FriendRequests.Objects.Length > Profile.MaxPendingFriendsCount)
 			{
-				Profile.MaxPendingFriendsCount = (int)Profile.FriendRequests.Objects.Length;
+				Profile.MaxPendingFriendsCount = Profile.FriendRequests.Objects.Length;
 			}
 			if (Profile.Friends.Objects.Length + Profile.FriendRequests.Objects.Length  > Profile.MaxTotalFriendsCount)
 			{

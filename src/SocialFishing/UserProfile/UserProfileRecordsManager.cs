@@ -95,7 +95,7 @@ namespace SocialFishing.UserProfile
 				result = 0f;
 				
 				if (recordsInfo.Prizes.Length > 0) {
-					result = (float)recordsInfo.Prizes [0].XmlModel.MaxResult * 0.9f;
+					result = recordsInfo.Prizes [0].XmlModel.MaxResult * 0.9f;
 				}
 				
 				return GetRewardForPlace (recordsInfo.Prizes, 0, result);

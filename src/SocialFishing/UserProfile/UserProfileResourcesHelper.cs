@@ -16,38 +16,37 @@ namespace SocialFishing.UserProfile
         public static void AssertHaveEnoughMoneyOrCoins(UPProfile profile, Cost cost, int count)
         {
             if (cost.Coins > 0) {
-                Debug.Assert(profile.Coins >= (int)cost.Coins * count,
+                Debug.Assert(profile.Coins >= cost.Coins * count,
                              string.Format("Not enough coins. Need: {0}({1}x{2}) Have: {3}",
                                            cost.Coins * count, count, cost.Coins, profile.Coins));
             }
             if (cost.Money > 0) {
-                Debug.Assert(profile.Money >= (int)cost.Money * count,
+                Debug.Assert(profile.Money >= cost.Money * count,
                              string.Format("Not enough shiners. Need: {0}({1}x{2}) Have: {3}",
                                            cost.Money * count, count, cost.Money, profile.Money));
             }
         }
 
         /// <summary>
-        /// Both currencies are deducted when both are set. The product is truncated to int after
-        /// multiplying, so a fractional cost is not rounded per unit.
+        /// Both currencies are deducted when both are set.
         /// </summary>
         public static void DeductCost(UPProfile profile, Cost cost, int count)
         {
             if (cost.Coins > 0) {
-                profile.Coins -= (int)(cost.Coins * count);
+                profile.Coins -= cost.Coins * count;
             }
             if (cost.Money > 0) {
-                profile.Money -= (int)(cost.Money * count);
+                profile.Money -= cost.Money * count;
             }
         }
 
         public static void AppendCost(UPProfile profile, Catalog.XMLModel.Cost cost, int count)
         {
             if (cost.Coins > 0) {
-                profile.Coins += (int)(cost.Coins * count);
+                profile.Coins += cost.Coins * count;
             }
             if (cost.Money > 0) {
-                profile.Money += (int)(cost.Money * count);
+                profile.Money += cost.Money * count;
             }
         }
 
@@ -103,11 +102,11 @@ namespace SocialFishing.UserProfile
         public static void ExtractCost(Cost cost, out int amount, out Currency currency)
         {
             if (cost.Coins > 0) {
-                amount = (int)cost.Coins;
+                amount = cost.Coins;
                 currency = Currency.Coins;
             }
             else {
-                amount = (int)cost.Money;
+                amount = cost.Money;
                 currency = Currency.Money;
             }
         }

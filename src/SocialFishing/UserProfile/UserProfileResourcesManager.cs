@@ -71,7 +71,7 @@ namespace SocialFishing.UserProfile
             int max = ProfileManagerConstants.MaximumStaminaBase;
             foreach (UPCloth cloth in Profile.ClothItems)
             {
-                max += (int) ((Cloth) cloth.BaseItemType).XmlModel.MaximumStaminaBonus;
+                max += ((Cloth) cloth.BaseItemType).XmlModel.MaximumStaminaBonus;
             }
             return max;
         }

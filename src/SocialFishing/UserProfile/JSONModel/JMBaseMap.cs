@@ -24,8 +24,8 @@ namespace SocialFishing.UserProfile.JSONModel {
         /// element read as its own typed object.
         /// </summary>
         public JMBaseMap(JObject obj) {
-            buildings = ContainerHelper.CreateList((JMBuilding[])JsonClassHelper.ReadArray<JMBuilding>(JsonClassHelper.GetJToken<JArray>(obj, "buildings"), JsonClassHelper.ReadStronglyTypedObject<JMBuilding>, typeof(JMBuilding[])));
-            plants = ContainerHelper.CreateList((JMPlant[])JsonClassHelper.ReadArray<JMPlant>(JsonClassHelper.GetJToken<JArray>(obj, "plants"), JsonClassHelper.ReadStronglyTypedObject<JMPlant>, typeof(JMPlant[])));
+            buildings = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMBuilding>(JsonClassHelper.GetJToken<JArray>(obj, "buildings"), JsonClassHelper.ReadStronglyTypedObject<JMBuilding>, typeof(JMBuilding[])));
+            plants = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMPlant>(JsonClassHelper.GetJToken<JArray>(obj, "plants"), JsonClassHelper.ReadStronglyTypedObject<JMPlant>, typeof(JMPlant[])));
         }
     }
 }

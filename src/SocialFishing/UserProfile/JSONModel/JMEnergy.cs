@@ -20,7 +20,7 @@ namespace SocialFishing.UserProfile.JSONModel
 
 		public JMEnergy(JObject obj)
 		{
-			this.current = (float)JsonClassHelper.ReadFloat(JsonClassHelper.GetJToken<JValue>(obj, "current"));
+			this.current = JsonClassHelper.ReadFloat(JsonClassHelper.GetJToken<JValue>(obj, "current"));
 			this.lastTime = JsonClassHelper.ReadString(JsonClassHelper.GetJToken<JValue>(obj, "lastTime"));
 		}
 	}

@@ -3,8 +3,7 @@ using Newtonsoft.Json.Linq;
 
 namespace SocialFishing.UserProfile.JSONModel {
     /// <summary>
-    /// A caught fish. The weight helper's result is cast to float, so a wider value loses precision
-    /// here.
+    /// A caught fish.
     /// </summary>
     public class JMFish {
 
@@ -17,7 +16,7 @@ namespace SocialFishing.UserProfile.JSONModel {
 
         public JMFish(JObject obj) {
             species = JsonClassHelper.ReadString(JsonClassHelper.GetJToken<JValue>(obj, "species"));
-            weight = (float)JsonClassHelper.ReadFloat(JsonClassHelper.GetJToken<JValue>(obj, "weight"));
+            weight = JsonClassHelper.ReadFloat(JsonClassHelper.GetJToken<JValue>(obj, "weight"));
             roe = JsonClassHelper.ReadBoolean(JsonClassHelper.GetJToken<JValue>(obj, "roe"));
         }
     }

@@ -27,7 +27,7 @@ namespace SocialFishing.UserProfile.JSONModel {
         /// </summary>
         public JMFishingLocation(JObject obj) {
             id = JsonClassHelper.ReadString(JsonClassHelper.GetJToken<JValue>(obj, "id"));
-            working_fish_food = ContainerHelper.CreateList((JMWorkingFishFood[])JsonClassHelper.ReadArray<JMWorkingFishFood>(JsonClassHelper.GetJToken<JArray>(obj, "working_fish_food"), JsonClassHelper.ReadStronglyTypedObject<JMWorkingFishFood>, typeof(JMWorkingFishFood[])));
+            working_fish_food = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMWorkingFishFood>(JsonClassHelper.GetJToken<JArray>(obj, "working_fish_food"), JsonClassHelper.ReadStronglyTypedObject<JMWorkingFishFood>, typeof(JMWorkingFishFood[])));
         }
     }
 }

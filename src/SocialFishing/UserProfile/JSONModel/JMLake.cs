@@ -46,8 +46,8 @@ namespace SocialFishing.UserProfile.JSONModel
             }
             // Population and active bait arrays are turned into lists so both fields are lists, as
             // in the id-only constructor.
-            this.fish_population = ContainerHelper.CreateList<JMFishPopulation>((JMFishPopulation[])JsonCSharpClassGenerator.JsonClassHelper.ReadArray<JMFishPopulation>(JsonCSharpClassGenerator.JsonClassHelper.GetJToken<Newtonsoft.Json.Linq.JArray>(obj, "fish_population"), JsonCSharpClassGenerator.JsonClassHelper.ReadStronglyTypedObject<JMFishPopulation>, typeof(JMFishPopulation[])));
-            this.working_fish_food = ContainerHelper.CreateList<JMWorkingFishFood>((JMWorkingFishFood[])JsonCSharpClassGenerator.JsonClassHelper.ReadArray<JMWorkingFishFood>(JsonCSharpClassGenerator.JsonClassHelper.GetJToken<Newtonsoft.Json.Linq.JArray>(obj, "working_fish_food"), JsonCSharpClassGenerator.JsonClassHelper.ReadStronglyTypedObject<JMWorkingFishFood>, typeof(JMWorkingFishFood[])));
+            this.fish_population = ContainerHelper.CreateList<JMFishPopulation>(JsonCSharpClassGenerator.JsonClassHelper.ReadArray<JMFishPopulation>(JsonCSharpClassGenerator.JsonClassHelper.GetJToken<Newtonsoft.Json.Linq.JArray>(obj, "fish_population"), JsonCSharpClassGenerator.JsonClassHelper.ReadStronglyTypedObject<JMFishPopulation>, typeof(JMFishPopulation[])));
+            this.working_fish_food = ContainerHelper.CreateList<JMWorkingFishFood>(JsonCSharpClassGenerator.JsonClassHelper.ReadArray<JMWorkingFishFood>(JsonCSharpClassGenerator.JsonClassHelper.GetJToken<Newtonsoft.Json.Linq.JArray>(obj, "working_fish_food"), JsonCSharpClassGenerator.JsonClassHelper.ReadStronglyTypedObject<JMWorkingFishFood>, typeof(JMWorkingFishFood[])));
         }
     }
 }

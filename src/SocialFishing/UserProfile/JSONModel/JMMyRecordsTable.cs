@@ -21,7 +21,7 @@ namespace SocialFishing.UserProfile.JSONModel
             owner_id = JsonCSharpClassGenerator.JsonClassHelper.ReadString(JsonCSharpClassGenerator.JsonClassHelper.GetJToken<Newtonsoft.Json.Linq.JValue>(obj, "owner_id"));
             // The records array is converted to a list the same way lake arrays are, keeping the
             // field a list.
-            records = ContainerHelper.CreateList<JMMyRecord>((JMMyRecord[])JsonCSharpClassGenerator.JsonClassHelper.ReadArray<JMMyRecord>(JsonCSharpClassGenerator.JsonClassHelper.GetJToken<Newtonsoft.Json.Linq.JArray>(obj, "records"), JsonCSharpClassGenerator.JsonClassHelper.ReadStronglyTypedObject<JMMyRecord>, typeof(JMMyRecord[])));
+            records = ContainerHelper.CreateList<JMMyRecord>(JsonCSharpClassGenerator.JsonClassHelper.ReadArray<JMMyRecord>(JsonCSharpClassGenerator.JsonClassHelper.GetJToken<Newtonsoft.Json.Linq.JArray>(obj, "records"), JsonCSharpClassGenerator.JsonClassHelper.ReadStronglyTypedObject<JMMyRecord>, typeof(JMMyRecord[])));
         }
     }
 }

@@ -52,7 +52,7 @@ namespace SocialFishing.UserProfile.JSONModel
 			JArray closedEventsArray = JsonClassHelper.GetJToken<JArray>(obj, "eventsToClose");
 			if (closedEventsArray != null) 
 			{
-				eventsToClose = IxleNor.ContainerHelper.CreateList<string>((string[])JsonClassHelper.ReadArray<string>(closedEventsArray, JsonClassHelper.ReadString, typeof(string[])));
+				eventsToClose = IxleNor.ContainerHelper.CreateList<string>(JsonClassHelper.ReadArray<string>(closedEventsArray, JsonClassHelper.ReadString, typeof(string[])));
 			} 
 			else 
 			{

@@ -244,31 +244,29 @@ namespace SocialFishing.UserProfile.JSONModel_1_2
             last_friend_action_time = JsonClassHelper.ReadString(JsonClassHelper.GetJToken<JValue>(obj, "last_friend_action_time"));
             energy = JsonClassHelper.ReadStronglyTypedObject<JMEnergy>(JsonClassHelper.GetJToken<JObject>(obj, "energy"));
             stamina = JsonClassHelper.ReadStronglyTypedObject<JMEnergy>(JsonClassHelper.GetJToken<JObject>(obj, "stamina"));
-            // Each array is read into a typed array and then wrapped in a List. The cast must name
-            // the same element type as the generic argument and the typeof argument, or the cast
-            // fails at run time.
-            fishes = ContainerHelper.CreateList((JMFish[])JsonClassHelper.ReadArray<JMFish>(JsonClassHelper.GetJToken<JArray>(obj, "fishes"), JsonClassHelper.ReadStronglyTypedObject<JMFish>, typeof(JMFish[])));
-            fishes_stock = ContainerHelper.CreateList((JMLargeStockOfFishes[])JsonClassHelper.ReadArray<JMLargeStockOfFishes>(JsonClassHelper.GetJToken<JArray>(obj, "fishes_stock"), JsonClassHelper.ReadStronglyTypedObject<JMLargeStockOfFishes>, typeof(JMLargeStockOfFishes[])));
-            loots = ContainerHelper.CreateList((JMLoot[])JsonClassHelper.ReadArray<JMLoot>(JsonClassHelper.GetJToken<JArray>(obj, "loots"), JsonClassHelper.ReadStronglyTypedObject<JMLoot>, typeof(JMLoot[])));
-            items = ContainerHelper.CreateList((JMItem[])JsonClassHelper.ReadArray<JMItem>(JsonClassHelper.GetJToken<JArray>(obj, "items"), JsonClassHelper.ReadStronglyTypedObject<JMItem>, typeof(JMItem[])));
+            // Each array is read into a typed array and then wrapped in a List.
+            fishes = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMFish>(JsonClassHelper.GetJToken<JArray>(obj, "fishes"), JsonClassHelper.ReadStronglyTypedObject<JMFish>, typeof(JMFish[])));
+            fishes_stock = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMLargeStockOfFishes>(JsonClassHelper.GetJToken<JArray>(obj, "fishes_stock"), JsonClassHelper.ReadStronglyTypedObject<JMLargeStockOfFishes>, typeof(JMLargeStockOfFishes[])));
+            loots = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMLoot>(JsonClassHelper.GetJToken<JArray>(obj, "loots"), JsonClassHelper.ReadStronglyTypedObject<JMLoot>, typeof(JMLoot[])));
+            items = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMItem>(JsonClassHelper.GetJToken<JArray>(obj, "items"), JsonClassHelper.ReadStronglyTypedObject<JMItem>, typeof(JMItem[])));
             // sponsors and app_versions hold plain strings, so ReadString is passed as the element
             // reader instead of ReadStronglyTypedObject.
-            sponsors = ContainerHelper.CreateList((string[])JsonClassHelper.ReadArray<string>(JsonClassHelper.GetJToken<JArray>(obj, "sponsors"), JsonClassHelper.ReadString, typeof(string[])));
-            friends = ContainerHelper.CreateList((JMFriend[])JsonClassHelper.ReadArray<JMFriend>(JsonClassHelper.GetJToken<JArray>(obj, "friends"), JsonClassHelper.ReadStronglyTypedObject<JMFriend>, typeof(JMFriend[])));
-            friend_requests = ContainerHelper.CreateList((JMFriendRequest[])JsonClassHelper.ReadArray<JMFriendRequest>(JsonClassHelper.GetJToken<JArray>(obj, "friend_requests"), JsonClassHelper.ReadStronglyTypedObject<JMFriendRequest>, typeof(JMFriendRequest[])));
+            sponsors = ContainerHelper.CreateList(JsonClassHelper.ReadArray<string>(JsonClassHelper.GetJToken<JArray>(obj, "sponsors"), JsonClassHelper.ReadString, typeof(string[])));
+            friends = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMFriend>(JsonClassHelper.GetJToken<JArray>(obj, "friends"), JsonClassHelper.ReadStronglyTypedObject<JMFriend>, typeof(JMFriend[])));
+            friend_requests = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMFriendRequest>(JsonClassHelper.GetJToken<JArray>(obj, "friend_requests"), JsonClassHelper.ReadStronglyTypedObject<JMFriendRequest>, typeof(JMFriendRequest[])));
             // stats and field are read in a different order from their declarations. Each read
             // depends only on its own key, so the order here has no effect.
             stats = JsonClassHelper.ReadStronglyTypedObject<JMStats>(JsonClassHelper.GetJToken<JObject>(obj, "stats"));
             field = JsonClassHelper.ReadStronglyTypedObject<JMField>(JsonClassHelper.GetJToken<JObject>(obj, "field"));
-            lakes = ContainerHelper.CreateList((JMLake[])JsonClassHelper.ReadArray<JMLake>(JsonClassHelper.GetJToken<JArray>(obj, "lakes"), JsonClassHelper.ReadStronglyTypedObject<JMLake>, typeof(JMLake[])));
-            locations = ContainerHelper.CreateList((JMFishingLocation[])JsonClassHelper.ReadArray<JMFishingLocation>(JsonClassHelper.GetJToken<JArray>(obj, "locations"), JsonClassHelper.ReadStronglyTypedObject<JMFishingLocation>, typeof(JMFishingLocation[])));
+            lakes = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMLake>(JsonClassHelper.GetJToken<JArray>(obj, "lakes"), JsonClassHelper.ReadStronglyTypedObject<JMLake>, typeof(JMLake[])));
+            locations = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMFishingLocation>(JsonClassHelper.GetJToken<JArray>(obj, "locations"), JsonClassHelper.ReadStronglyTypedObject<JMFishingLocation>, typeof(JMFishingLocation[])));
             equipped = JsonClassHelper.ReadStronglyTypedObject<JMEquippedItems>(JsonClassHelper.GetJToken<JObject>(obj, "equipped"));
-            clients = ContainerHelper.CreateList((JMClient[])JsonClassHelper.ReadArray<JMClient>(JsonClassHelper.GetJToken<JArray>(obj, "clients"), JsonClassHelper.ReadStronglyTypedObject<JMClient>, typeof(JMClient[])));
-            last_tournaments = ContainerHelper.CreateList((JMLastTournament[])JsonClassHelper.ReadArray<JMLastTournament>(JsonClassHelper.GetJToken<JArray>(obj, "last_tournaments"), JsonClassHelper.ReadStronglyTypedObject<JMLastTournament>, typeof(JMLastTournament[])));
-            tournaments = ContainerHelper.CreateList((JMTournament[])JsonClassHelper.ReadArray<JMTournament>(JsonClassHelper.GetJToken<JArray>(obj, "tournaments"), JsonClassHelper.ReadStronglyTypedObject<JMTournament>, typeof(JMTournament[])));
-            quests = ContainerHelper.CreateList((JMQuest[])JsonClassHelper.ReadArray<JMQuest>(JsonClassHelper.GetJToken<JArray>(obj, "quests"), JsonClassHelper.ReadStronglyTypedObject<JMQuest>, typeof(JMQuest[])));
-            quests_completed = ContainerHelper.CreateList((JMQuestCompleted[])JsonClassHelper.ReadArray<JMQuestCompleted>(JsonClassHelper.GetJToken<JArray>(obj, "quests_completed"), JsonClassHelper.ReadStronglyTypedObject<JMQuestCompleted>, typeof(JMQuestCompleted[])));
-            app_versions = ContainerHelper.CreateList((string[])JsonClassHelper.ReadArray<string>(JsonClassHelper.GetJToken<JArray>(obj, "app_versions"), JsonClassHelper.ReadString, typeof(string[])));
+            clients = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMClient>(JsonClassHelper.GetJToken<JArray>(obj, "clients"), JsonClassHelper.ReadStronglyTypedObject<JMClient>, typeof(JMClient[])));
+            last_tournaments = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMLastTournament>(JsonClassHelper.GetJToken<JArray>(obj, "last_tournaments"), JsonClassHelper.ReadStronglyTypedObject<JMLastTournament>, typeof(JMLastTournament[])));
+            tournaments = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMTournament>(JsonClassHelper.GetJToken<JArray>(obj, "tournaments"), JsonClassHelper.ReadStronglyTypedObject<JMTournament>, typeof(JMTournament[])));
+            quests = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMQuest>(JsonClassHelper.GetJToken<JArray>(obj, "quests"), JsonClassHelper.ReadStronglyTypedObject<JMQuest>, typeof(JMQuest[])));
+            quests_completed = ContainerHelper.CreateList(JsonClassHelper.ReadArray<JMQuestCompleted>(JsonClassHelper.GetJToken<JArray>(obj, "quests_completed"), JsonClassHelper.ReadStronglyTypedObject<JMQuestCompleted>, typeof(JMQuestCompleted[])));
+            app_versions = ContainerHelper.CreateList(JsonClassHelper.ReadArray<string>(JsonClassHelper.GetJToken<JArray>(obj, "app_versions"), JsonClassHelper.ReadString, typeof(string[])));
 
             // The rating-prompt levels are read back from JSON rather than defaulted. Only the
             // upgrade path from the previous format sets them to 5.

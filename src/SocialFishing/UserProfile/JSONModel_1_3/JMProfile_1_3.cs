@@ -245,34 +245,33 @@ namespace SocialFishing.UserProfile.JSONModel_1_3
 			energy =  JsonClassHelper.ReadStronglyTypedObject<JMEnergy>(JsonClassHelper.GetJToken<JObject>(obj, "energy"));
 			stamina =  JsonClassHelper.ReadStronglyTypedObject<JMEnergy>(JsonClassHelper.GetJToken<JObject>(obj, "stamina"));
 			// Each list is built by reading the JSON array element by element into a typed array.
-			// The cast to the element array type matches the typeof argument passed alongside it.
 			// CreateList then wraps the array in a List.
 			fishes = ContainerHelper.CreateList<JMFish>(
-				(JMFish[])JsonClassHelper.ReadArray<JMFish>(JsonClassHelper.GetJToken<JArray>(obj, "fishes"),
+				JsonClassHelper.ReadArray<JMFish>(JsonClassHelper.GetJToken<JArray>(obj, "fishes"),
 						JsonClassHelper.ReadStronglyTypedObject<JMFish>, typeof(JMFish[])));
 			fishes_stock = ContainerHelper.CreateList<JMLargeStockOfFishes>(
-				(JMLargeStockOfFishes[])JsonClassHelper.ReadArray<JMLargeStockOfFishes>(JsonClassHelper.GetJToken<JArray>(obj, "fishes_stock"),
+				JsonClassHelper.ReadArray<JMLargeStockOfFishes>(JsonClassHelper.GetJToken<JArray>(obj, "fishes_stock"),
 						JsonClassHelper.ReadStronglyTypedObject<JMLargeStockOfFishes>, typeof(JMLargeStockOfFishes[])));
 
 			loots = ContainerHelper.CreateList<JMLoot>(
-				(JMLoot[])JsonClassHelper.ReadArray<JMLoot>(JsonClassHelper.GetJToken<JArray>(obj, "loots"),
+				JsonClassHelper.ReadArray<JMLoot>(JsonClassHelper.GetJToken<JArray>(obj, "loots"),
 						JsonClassHelper.ReadStronglyTypedObject<JMLoot>, typeof(JMLoot[])));
 
 
 			items = ContainerHelper.CreateList<JMItem>(
-				(JMItem[])JsonClassHelper.ReadArray<JMItem>(JsonClassHelper.GetJToken<JArray>(obj, "items"),
+				JsonClassHelper.ReadArray<JMItem>(JsonClassHelper.GetJToken<JArray>(obj, "items"),
 						JsonClassHelper.ReadStronglyTypedObject<JMItem>, typeof(JMItem[])));
 			
 			// The sponsors list is read with ReadString for each element, because its entries are
 			// plain strings rather than objects.
-			sponsors = ContainerHelper.CreateList<String>((String[])JsonClassHelper.ReadArray<String>(JsonClassHelper.GetJToken<JArray>(obj, "sponsors"), JsonClassHelper.ReadString, typeof(String[])));
+			sponsors = ContainerHelper.CreateList<String>(JsonClassHelper.ReadArray<String>(JsonClassHelper.GetJToken<JArray>(obj, "sponsors"), JsonClassHelper.ReadString, typeof(String[])));
 
 			friends = ContainerHelper.CreateList<JMFriend>(
-				(JMFriend[])JsonClassHelper.ReadArray<JMFriend>(JsonClassHelper.GetJToken<JArray>(obj, "friends"),
+				JsonClassHelper.ReadArray<JMFriend>(JsonClassHelper.GetJToken<JArray>(obj, "friends"),
 						JsonClassHelper.ReadStronglyTypedObject<JMFriend>, typeof(JMFriend[])));
 			
 			friend_requests = ContainerHelper.CreateList<JMFriendRequest>(
-				(JMFriendRequest[])JsonClassHelper.ReadArray<JMFriendRequest>(JsonClassHelper.GetJToken<JArray>(obj, "friend_requests"),
+				JsonClassHelper.ReadArray<JMFriendRequest>(JsonClassHelper.GetJToken<JArray>(obj, "friend_requests"),
 						JsonClassHelper.ReadStronglyTypedObject<JMFriendRequest>, typeof(JMFriendRequest[])));
 
 			// This constructor reads stats before field, equipped and clients, unlike the copy
@@ -280,35 +279,35 @@ namespace SocialFishing.UserProfile.JSONModel_1_3
 			stats =  JsonClassHelper.ReadStronglyTypedObject<JMStats>(JsonClassHelper.GetJToken<JObject>(obj, "stats"));
 			field =  JsonClassHelper.ReadStronglyTypedObject<JMField>(JsonClassHelper.GetJToken<JObject>(obj, "field"));
 			lakes = ContainerHelper.CreateList<JMLake>(
-				(JMLake[])JsonClassHelper.ReadArray<JMLake>(JsonClassHelper.GetJToken<JArray>(obj, "lakes"),
+				JsonClassHelper.ReadArray<JMLake>(JsonClassHelper.GetJToken<JArray>(obj, "lakes"),
 						JsonClassHelper.ReadStronglyTypedObject<JMLake>, typeof(JMLake[])));
 			
 			locations = ContainerHelper.CreateList<JMFishingLocation>(
-				(JMFishingLocation[])JsonClassHelper.ReadArray<JMFishingLocation>(JsonClassHelper.GetJToken<JArray>(obj, "locations"),
+				JsonClassHelper.ReadArray<JMFishingLocation>(JsonClassHelper.GetJToken<JArray>(obj, "locations"),
 						JsonClassHelper.ReadStronglyTypedObject<JMFishingLocation>, typeof(JMFishingLocation[])));
 			
 			equipped =  JsonClassHelper.ReadStronglyTypedObject<JMEquippedItems>(JsonClassHelper.GetJToken<JObject>(obj, "equipped"));
 			clients = ContainerHelper.CreateList<JMClient>(
-				(JMClient[])JsonClassHelper.ReadArray<JMClient>(JsonClassHelper.GetJToken<JArray>(obj, "clients"),
+				JsonClassHelper.ReadArray<JMClient>(JsonClassHelper.GetJToken<JArray>(obj, "clients"),
 						JsonClassHelper.ReadStronglyTypedObject<JMClient>, typeof(JMClient[])));
 		
 			last_tournaments = ContainerHelper.CreateList<JMLastTournament>(
-				(JMLastTournament[])JsonClassHelper.ReadArray<JMLastTournament>(JsonClassHelper.GetJToken<JArray>(obj, "last_tournaments"),
+				JsonClassHelper.ReadArray<JMLastTournament>(JsonClassHelper.GetJToken<JArray>(obj, "last_tournaments"),
 						JsonClassHelper.ReadStronglyTypedObject<JMLastTournament>, typeof(JMLastTournament[])));
 			
 			tournaments = ContainerHelper.CreateList<JMTournament>(
-				(JMTournament[])JsonClassHelper.ReadArray<JMTournament>(JsonClassHelper.GetJToken<JArray>(obj, "tournaments"),
+				JsonClassHelper.ReadArray<JMTournament>(JsonClassHelper.GetJToken<JArray>(obj, "tournaments"),
 						JsonClassHelper.ReadStronglyTypedObject<JMTournament>, typeof(JMTournament[])));
 			
 			quests = ContainerHelper.CreateList<JMQuest>(
-				(JMQuest[])JsonClassHelper.ReadArray<JMQuest>(JsonClassHelper.GetJToken<JArray>(obj, "quests"),
+				JsonClassHelper.ReadArray<JMQuest>(JsonClassHelper.GetJToken<JArray>(obj, "quests"),
 						JsonClassHelper.ReadStronglyTypedObject<JMQuest>, typeof(JMQuest[])));
 			
 			quests_completed = ContainerHelper.CreateList<JMQuestCompleted>(
-				(JMQuestCompleted[])JsonClassHelper.ReadArray<JMQuestCompleted>(JsonClassHelper.GetJToken<JArray>(obj, "quests_completed"),
+				JsonClassHelper.ReadArray<JMQuestCompleted>(JsonClassHelper.GetJToken<JArray>(obj, "quests_completed"),
 						JsonClassHelper.ReadStronglyTypedObject<JMQuestCompleted>, typeof(JMQuestCompleted[])));
 			
-			app_versions = ContainerHelper.CreateList<String>((String[])JsonClassHelper.ReadArray<String>(JsonClassHelper.GetJToken<JArray>(obj, "app_versions"), JsonClassHelper.ReadString, typeof(String[])));
+			app_versions = ContainerHelper.CreateList<String>(JsonClassHelper.ReadArray<String>(JsonClassHelper.GetJToken<JArray>(obj, "app_versions"), JsonClassHelper.ReadString, typeof(String[])));
 			
 			rate_me_next_level_fb = JsonClassHelper.ReadInteger(JsonClassHelper.GetJToken<JValue>(obj, "rate_me_next_level_fb"));
 			rate_me_next_level_android = JsonClassHelper.ReadInteger(JsonClassHelper.GetJToken<JValue>(obj, "rate_me_next_level_android"));
