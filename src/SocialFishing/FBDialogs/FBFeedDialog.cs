@@ -37,7 +37,7 @@ namespace SocialFishing.FBDialogs
             eventParams.Add("show_error", "true");
             eventParams.Add("description", description);
             eventParams.Add("caption", caption);
-            eventParams.Add("link", fbConfigReader.GetValue("fb_url") + fbConfigReader.GetValue("fb_redirect") as string);
+            eventParams.Add("link", fbConfigReader.GetValue("fb_url") + fbConfigReader.GetValue("fb_redirect"));
             // The picture URL is the SSL server address followed by the configured wall image path
             // and the template image name, joined with nothing between them.
             eventParams.Add("picture", string.Format("{0}{1}{2}", Balancer.GetInstance().ApacheServerSSLPool.GetAddress(), serverConfigReader.GetValue("fb_wall_images_path"), pictureUrl));
