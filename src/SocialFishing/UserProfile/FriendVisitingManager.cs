@@ -60,8 +60,7 @@ namespace SocialFishing.UserProfile
 		{
 			// Throws if no friend profile is set, so only call while IsVisiting is true. Returns
 			// null when the friend does not own the lake.
-			var result = FriendProfile.Lakes.Objects.FirstOrDefault(x => x.LakeDescription == lakeInfo);
-			return result;
+			return FriendProfile.Lakes.Objects.FirstOrDefault(x => x.LakeDescription == lakeInfo);
 		}
 
 		public bool IsLakeOwned(Lake lakeInfo)

@@ -121,8 +121,7 @@ namespace SocialFishing.UserProfile
                 {
                     initialFormatVersion = new UPVersion(profileShort.FormatVersion.Major, profileShort.FormatVersion.Minor);
                 }
-                UPUser result = new UPUser(new JMUser(json));
-                return result;
+                return new UPUser(new JMUser(json));
             }
             catch (Exception exception)
             {
@@ -175,8 +174,7 @@ namespace SocialFishing.UserProfile
             }
             // After the last step the object is always the current JMProfile model, because every
             // step from 1.3 on produces a JMProfile.
-            JMProfile result = (JMProfile) srcProfile;
-            return result;
+            return (JMProfile) srcProfile;
         }
 
         public string Serialize2JSON(UPUser user)
@@ -204,14 +202,12 @@ namespace SocialFishing.UserProfile
 
         public bool IsProfileVersionSupported(JObject json)
         {
-            var profileRaw= new JMUserShort(json);
-            return IsProfileVersionSupported(profileRaw);
+            return IsProfileVersionSupported(new JMUserShort(json));
         }
 
         public bool IsProfileVersionSupported(JMUserShort profileRaw)
         {
-            UPProfileShort profile = new UPProfileShort(profileRaw.profile);
-            return IsProfileVersionSupported(profile);
+            return IsProfileVersionSupported(new UPProfileShort(profileRaw.profile));
         }
 
         public bool IsProfileVersionSupported(UPProfileShort profile)

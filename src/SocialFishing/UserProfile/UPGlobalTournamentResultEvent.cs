@@ -27,8 +27,7 @@ namespace SocialFishing.UserProfile {
             // Errors while parsing or mapping the JSON are caught, so bad input gives false rather
             // than an exception.
             try {
-                JObject o = JObject.Parse(eventRaw.@params.tournament);
-                JMGlobalTournament tournamentRaw = new JMGlobalTournament(o);
+                JMGlobalTournament tournamentRaw = new JMGlobalTournament(JObject.Parse(eventRaw.@params.tournament));
                 // This uses the same tournament rules as the list event, so results must meet
                 // every list requirement, including known fish and location.
                 if (!UPGlobalTournament.AreEventParametersCorrect(tournamentRaw)) {
@@ -63,8 +62,7 @@ namespace SocialFishing.UserProfile {
             // The JSON is parsed a second time here. On failure the error is logged and Tournament
             // is set to null, so callers must check it.
             try {
-                JObject o = JObject.Parse(eventRaw.@params.tournament);
-                JMGlobalTournament tournamentRaw = new JMGlobalTournament(o);
+                JMGlobalTournament tournamentRaw = new JMGlobalTournament(JObject.Parse(eventRaw.@params.tournament));
                 Tournament = new UPGlobalTournament(tournamentRaw);
             } catch (Exception exception) {
                 LOG.Warn("Can not parse json of UPGlobalTournamentResultEvent, exception: " + exception);

@@ -204,8 +204,7 @@ namespace SocialFishing.UserProfile
 				profileBackup.timeStamp = StringConverter.GetInstance ().DateTime2String (timeStamp);
 			}
 
-			string profileBackupString = MiniJSON.JsonEncode ((Dictionary<string, object>) HashtableHelper.ConvertObject (profileBackup));
-			PlayerPrefs.SetString (_profileBackupPrefix + userId, profileBackupString);
+			PlayerPrefs.SetString (_profileBackupPrefix + userId, MiniJSON.JsonEncode ((Dictionary<string, object>) HashtableHelper.ConvertObject (profileBackup)));
 
 			RememberSavedProfileId (userId);
 			PlayerPrefs.Save ();
@@ -221,8 +220,7 @@ namespace SocialFishing.UserProfile
 			var profileBackup = m_backups [userId];
 			profileBackup.timeStamp = StringConverter.GetInstance().DateTime2String(timeStamp);
 
-			string profileBackupString = MiniJSON.JsonEncode ((Dictionary<string, object>) HashtableHelper.ConvertObject (profileBackup));
-			PlayerPrefs.SetString (_profileBackupPrefix + userId, profileBackupString);
+			PlayerPrefs.SetString (_profileBackupPrefix + userId, MiniJSON.JsonEncode ((Dictionary<string, object>) HashtableHelper.ConvertObject (profileBackup)));
 			RememberSavedProfileId (userId);
 			PlayerPrefs.Save ();
 		}
@@ -277,8 +275,7 @@ namespace SocialFishing.UserProfile
 			if (savedProfileIdsList.FindIndex (savedId => savedId.Equals (userId)) == -1) {
 				savedProfileIdsList.Add (userId);
 			}
-			string savedProfileIdsString = string.Join(",", savedProfileIdsList.ToArray());
-			PlayerPrefs.SetString (_savedProfileIdsKey, savedProfileIdsString);
+			PlayerPrefs.SetString (_savedProfileIdsKey, string.Join(",", savedProfileIdsList.ToArray()));
 			PlayerPrefs.Save ();
 		}
 
@@ -295,8 +292,7 @@ namespace SocialFishing.UserProfile
 			else {
 				LOG.ErrorFormat ("Trying to remove unexists saved profile id, user id: {0}", userId);
 			}
-			string savedProfileIdsString = string.Join(",", savedProfileIdsList.ToArray());
-			PlayerPrefs.SetString (_savedProfileIdsKey, savedProfileIdsString);
+			PlayerPrefs.SetString (_savedProfileIdsKey, string.Join(",", savedProfileIdsList.ToArray()));
 			PlayerPrefs.Save ();
 		}
 

@@ -254,8 +254,7 @@ namespace SocialFishing.UserProfile
         /// <returns>If building is present at some lake - that lake. null otherwise.</returns>
         public UPLake GetLakeOfBuilding(UPBuilding building)
         {
-            var lake = Profile.Lakes.Objects.FirstOrDefault(x => x.Buildings.Objects.Contains(building));
-            return lake;
+            return Profile.Lakes.Objects.FirstOrDefault(x => x.Buildings.Objects.Contains(building));
         }
 
         /// <summary>

@@ -154,10 +154,9 @@ namespace SocialFishing.UserProfile
 		{
 			// Matches entries that share request id and name but carry a different user id; an
 			// entry with a null RequestId or Name would throw here.
-			UPFriendRequest[] result = Profile.FriendRequests.Objects
+			return Profile.FriendRequests.Objects
 				.Where(iter => iter.RequestId.Equals(requestId) && iter.Name.Equals(userName) && !iter.UserId.Equals(userId))
 				.ToArray();
-			return result;
 		}
 
 		public void RemoveRequestedNeighbour(string userId)

@@ -154,8 +154,7 @@ namespace SocialFishing.UserProfile
         {
             // This reads the singleton manager's profile, not the Profile property of this
             // instance.
-            UPFish fish = global::UserProfileManager.GetInstance().GetProfile().Profile.Fishes.Objects.FirstOrDefault(x => x.Species == specie);
-            return fish;
+            return global::UserProfileManager.GetInstance().GetProfile().Profile.Fishes.Objects.FirstOrDefault(x => x.Species == specie);
         }
 
         public LootsCollection GetCollectionOfLoot(Loot loot)

@@ -111,9 +111,7 @@ namespace SocialFishing.UserProfile
 
             // The cost depends on the remaining time. It is recomputed at every call, so the price
             // checked and the price charged can differ if the clock moves between the two calls.
-            int realSpeedupCost = UserProfileResourcesHelper.GetMoneyToFinishTimedAction(timeLeftToEndTournament, 3f);
-
-            return realSpeedupCost;
+            return UserProfileResourcesHelper.GetMoneyToFinishTimedAction(timeLeftToEndTournament, 3f);
         }
 
         public bool CanSpeedupTournament(Tournament tournament)

@@ -30,8 +30,7 @@ namespace SocialFishing.UserProfile.JSONModel
 			// The "values" key may be absent; that case is handled below instead of going to
 			// ReadArray.
 			JArray jToken = JsonClassHelper.GetJToken<JArray>(obj, "values");
-			bool flag = jToken == null;
-			if (flag)
+			if (jToken == null)
 			{
 				// A missing "values" array gives an empty list, never null, so callers can iterate
 				// without checking.
