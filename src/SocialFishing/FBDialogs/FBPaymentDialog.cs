@@ -137,8 +137,7 @@ namespace SocialFishing.FBDialogs
                 jobj = Newtonsoft.Json.Linq.JObject.Parse(json);
                 if (jobj != null)
                 {
-                    SocialFishing.FBDialogs.JSONModel.JMFBPaymentResult jsonModel = new SocialFishing.FBDialogs.JSONModel.JMFBPaymentResult(jobj);
-                    return new FBPaymentResult(jsonModel);
+                    return new FBPaymentResult(new SocialFishing.FBDialogs.JSONModel.JMFBPaymentResult(jobj));
                 }
             }
             catch (Newtonsoft.Json.JsonReaderException ex)

@@ -137,8 +137,7 @@ namespace SocialFishing.FBPayments
 				msg = JObject.Parse(json);
 				if (msg != null)
 				{
-					var a = new SocialFishing.FBPayments.JSONModel.JMFBTransactions(msg);
-					return new FBTransactionsList(a);
+					return new FBTransactionsList(new SocialFishing.FBPayments.JSONModel.JMFBTransactions(msg));
 				}
 			}
 			catch (JsonReaderException jsonEx)
