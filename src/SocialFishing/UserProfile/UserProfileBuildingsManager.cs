@@ -224,7 +224,7 @@ namespace SocialFishing.UserProfile
             }
             else if (cost.Money > 0)
             {
-                price = (int)Math.Floor(cost.Money * 250f * percentage);
+                price = (int)Math.Floor(cost.Money * ProfileManagerConstants.MoneyToCoinsConversionRate * percentage);
                 currency = Currency.Coins;
             }
             else

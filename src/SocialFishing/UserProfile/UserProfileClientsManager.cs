@@ -204,7 +204,7 @@ namespace SocialFishing.UserProfile
 	        m_manager.Inventory.ReceiveReward(reward);
 
 	        // Each serve costs exactly 1 energy, regardless of the reward.
-	        UserProfileManager.GetInstance().Resource.ChangeEnergy(-1);
+	        UserProfileManager.GetInstance().Resource.ChangeEnergy(-ProfileManagerConstants.EnergyCostForServeClient);
 
 	        // Resolving LastClient.
 	        // During serving queue can be changed so it really have to check.

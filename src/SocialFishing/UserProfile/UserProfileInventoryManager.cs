@@ -31,14 +31,14 @@ namespace SocialFishing.UserProfile
             {
                 // The repair price is 20% of the catalog coin cost, rounded up. For example, 47
                 // coins gives ceil(9.4) = 10.
-                price = Mathf.CeilToInt(cost.Coins*0.2f);
+                price = Mathf.CeilToInt(cost.Coins*ProfileManagerConstants.FixItemCostRate);
                 currency = Currency.Coins;
             }
             else if (cost.Money > 0)
             {
                 // A money cost is converted at 250 coins per unit before taking 20%, so repairs
                 // are always paid in coins. For example, Money 3 gives ceil(3*250*0.2) = 150.
-                price = Mathf.CeilToInt(cost.Money*250f*0.2f);
+                price = Mathf.CeilToInt(cost.Money*ProfileManagerConstants.MoneyToCoinsConversionRate*ProfileManagerConstants.FixItemCostRate);
                 currency = Currency.Coins;
             }
             else
@@ -52,9 +52,9 @@ namespace SocialFishing.UserProfile
         public void GetSellPrice(UPBaseItem item, int count, out int price, out Currency currency)
         {
             // An intact item sells for half its catalog cost, and a broken one for a fifth.
-            float brokenCoef = 0.5f;
+            float brokenCoef = ProfileManagerConstants.SellItemCostRate;
             if (item is IUPBrokenableItem && ((IUPBrokenableItem) item).Broken)
-                brokenCoef = 0.2f;
+                brokenCoef = ProfileManagerConstants.SellBrokenItemCostRate;
             
             float sizeCoef = 1.0f;
             
@@ -78,7 +78,7 @@ namespace SocialFishing.UserProfile
             else if (cost.Money > 0)
             {
                 // A money cost is converted at 250 coins per unit and always paid out in coins.
-                price = (int) Math.Floor(cost.Money*250f*brokenCoef*sizeCoef*chargeCoef);
+                price = (int) Math.Floor(cost.Money*ProfileManagerConstants.MoneyToCoinsConversionRate*brokenCoef*sizeCoef*chargeCoef);
                 currency = Currency.Coins;
             }
             else

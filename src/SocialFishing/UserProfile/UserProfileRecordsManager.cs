@@ -116,7 +116,7 @@ namespace SocialFishing.UserProfile
         	if (result == 0f)
         		return null;
                         
-            if (place < 3) {
+            if (place < ProfileManagerConstants.RecordsTopPlacesThatGetRewards) {
                 Catalog.RecordsUnlock.RecordPrize fallbackPrize = null;
                 if (prizesSortedByMaxResult.Length > 0) {
                     fallbackPrize = prizesSortedByMaxResult[prizesSortedByMaxResult.Length - 1];
@@ -305,12 +305,12 @@ namespace SocialFishing.UserProfile
 					entriesWithMe.Remove(myOldEntry);
 					entriesWithMe.Add (myRecordEntry);
 					
-					RecordEntry[] entries = entriesWithMe.OrderByDescending((RecordEntry entry) => entry.Result).Take(10).ToArray();
+					RecordEntry[] entries = entriesWithMe.OrderByDescending((RecordEntry entry) => entry.Result).Take(ProfileManagerConstants.RecordsTableSize).ToArray();
 					
 					int newPlace = 0;
 					// If the merged entry falls out of the top 10, the player's new place stays
 					// NO_PLACE.
-					result.myNewPlace = int.MaxValue;
+					result.myNewPlace = MergeRecordsTableWithMyRecordResult.NO_PLACE;
                     foreach (RecordEntry entry in entries)
 					{
 						entry.Place = newPlace;
