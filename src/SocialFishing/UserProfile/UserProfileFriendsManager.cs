@@ -143,9 +143,9 @@ namespace SocialFishing.UserProfile
 			}
 			if (userName != null && requestId != null)
 			{
-				UPFriendRequest[] requests1 = FindInvitedFriendRequestEvent(userId, userName, requestId);
-				LOG.WarnFormat("found friend requests by request id {0}", requests1.Length);
-				return requests1;
+				UPFriendRequest[] invitedRequests = FindInvitedFriendRequestEvent(userId, userName, requestId);
+				LOG.WarnFormat("found friend requests by request id {0}", invitedRequests.Length);
+				return invitedRequests;
 			}
 			return new UPFriendRequest[]{}; // request not found
 		}
@@ -154,10 +154,9 @@ namespace SocialFishing.UserProfile
 		{
 			// Matches entries that share request id and name but carry a different user id; an
 			// entry with a null RequestId or Name would throw here.
-			UPFriendRequest[] result = Profile.FriendRequests.Objects
+			return Profile.FriendRequests.Objects
 				.Where(iter => iter.RequestId.Equals(requestId) && iter.Name.Equals(userName) && !iter.UserId.Equals(userId))
 				.ToArray();
-			return result;
 		}
 
 		public void RemoveRequestedNeighbour(string userId)
@@ -217,11 +216,11 @@ namespace SocialFishing.UserProfile
 		{
 			if (Profile.Friends.Objects.Length > Profile.MaxFriendsCount)
 			{
-				Profile.MaxFriendsCount = (int)Profile.Friends.Objects.Length;
+				Profile.MaxFriendsCount = Profile.Friends.Objects.Length;
 			}
 			if (Profile.FriendRequests.Objects.Length > Profile.MaxPendingFriendsCount)
 			{
-				Profile.MaxPendingFriendsCount = (int)Profile.FriendRequests.Objects.Length;
+				Profile.MaxPendingFriendsCount = Profile.FriendRequests.Objects.Length;
 			}
 			if (Profile.Friends.Objects.Length + Profile.FriendRequests.Objects.Length  > Profile.MaxTotalFriendsCount)
 			{

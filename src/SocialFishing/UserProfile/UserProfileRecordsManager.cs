@@ -95,7 +95,7 @@ namespace SocialFishing.UserProfile
 				result = 0f;
 				
 				if (recordsInfo.Prizes.Length > 0) {
-					result = (float)recordsInfo.Prizes [0].XmlModel.MaxResult * 0.9f;
+					result = recordsInfo.Prizes [0].XmlModel.MaxResult * 0.9f;
 				}
 				
 				return GetRewardForPlace (recordsInfo.Prizes, 0, result);
@@ -116,7 +116,7 @@ namespace SocialFishing.UserProfile
         	if (result == 0f)
         		return null;
                         
-            if (place < 3) {
+            if (place < ProfileManagerConstants.RecordsTopPlacesThatGetRewards) {
                 Catalog.RecordsUnlock.RecordPrize fallbackPrize = null;
                 if (prizesSortedByMaxResult.Length > 0) {
                     fallbackPrize = prizesSortedByMaxResult[prizesSortedByMaxResult.Length - 1];
@@ -278,15 +278,15 @@ namespace SocialFishing.UserProfile
             int oldPlace = 0;
 			foreach (UPRecord entry in records.Records.Objects)
             {
-				RecordEntry entryI = new RecordEntry (ownerId, buildingId, entry, oldPlace);
-                entriesWithMe.Add (entryI);
+				RecordEntry recordEntry = new RecordEntry (ownerId, buildingId, entry, oldPlace);
+                entriesWithMe.Add (recordEntry);
 
                 if (entry.UserId == myId)
                 {
                     IxleNor.Debug.Assert(myOldEntry == null, "There should be only one my old entry");
-                    myOldEntry = entryI;
-                    result.myOldPlace = entryI.Place;
-                    result.myNewPlace = entryI.Place;
+                    myOldEntry = recordEntry;
+                    result.myOldPlace = recordEntry.Place;
+                    result.myNewPlace = recordEntry.Place;
                 }
                 ++oldPlace;
 			}
@@ -305,12 +305,12 @@ namespace SocialFishing.UserProfile
 					entriesWithMe.Remove(myOldEntry);
 					entriesWithMe.Add (myRecordEntry);
 					
-					RecordEntry[] entries = entriesWithMe.OrderByDescending((RecordEntry entry) => entry.Result).Take(10).ToArray();
+					RecordEntry[] entries = entriesWithMe.OrderByDescending((RecordEntry entry) => entry.Result).Take(ProfileManagerConstants.RecordsTableSize).ToArray();
 					
 					int newPlace = 0;
 					// If the merged entry falls out of the top 10, the player's new place stays
 					// NO_PLACE.
-					result.myNewPlace = int.MaxValue;
+					result.myNewPlace = MergeRecordsTableWithMyRecordResult.NO_PLACE;
                     foreach (RecordEntry entry in entries)
 					{
 						entry.Place = newPlace;

@@ -89,7 +89,7 @@ namespace SocialFishing.UserProfile
 	        var resultClients = Array.FindAll(clientTypes, clientType => clientType.XmlModel.MinimumAttraction <= Profile.Attraction);
 
 	        // Throws when no client type is unlocked, because Max is called on an empty sequence.
-	        return (int)resultClients.Max(clientType => clientType.XmlModel.MinimumAttraction);
+	        return resultClients.Max(clientType => clientType.XmlModel.MinimumAttraction);
 	    }
 
 	    public int GetAttractionLevelMaxValue()
@@ -100,7 +100,7 @@ namespace SocialFishing.UserProfile
 	        // no next threshold.
 	        if (resultClients.Length == 0)
 	            return -1;
-	        return (int)resultClients.Min(clientType => clientType.XmlModel.MinimumAttraction);
+	        return resultClients.Min(clientType => clientType.XmlModel.MinimumAttraction);
 	    }
 
 	    public Asset GetAttractionLevelPicture(int minAttractionLevel)
@@ -204,7 +204,7 @@ namespace SocialFishing.UserProfile
 	        m_manager.Inventory.ReceiveReward(reward);
 
 	        // Each serve costs exactly 1 energy, regardless of the reward.
-	        UserProfileManager.GetInstance().Resource.ChangeEnergy(-1);
+	        UserProfileManager.GetInstance().Resource.ChangeEnergy(-ProfileManagerConstants.EnergyCostForServeClient);
 
 	        // Resolving LastClient.
 	        // During serving queue can be changed so it really have to check.

@@ -49,7 +49,7 @@ namespace SocialFishing.UserProfile
         /// <summary>
         /// Clears both caches, since a newly bought lake adds its slots and profile map.
         /// </summary>
-        private void HandleLakeWasBought(Lake obj)
+        private void HandleLakeWasBought(Lake lake)
         {
             ClearBuildingCaches();
         }
@@ -224,7 +224,7 @@ namespace SocialFishing.UserProfile
             }
             else if (cost.Money > 0)
             {
-                price = (int)Math.Floor(cost.Money * 250f * percentage);
+                price = (int)Math.Floor(cost.Money * ProfileManagerConstants.MoneyToCoinsConversionRate * percentage);
                 currency = Currency.Coins;
             }
             else
@@ -254,8 +254,7 @@ namespace SocialFishing.UserProfile
         /// <returns>If building is present at some lake - that lake. null otherwise.</returns>
         public UPLake GetLakeOfBuilding(UPBuilding building)
         {
-            var lake = Profile.Lakes.Objects.FirstOrDefault(x => x.Buildings.Objects.Contains(building));
-            return lake;
+            return Profile.Lakes.Objects.FirstOrDefault(x => x.Buildings.Objects.Contains(building));
         }
 
         /// <summary>
