@@ -148,18 +148,18 @@ namespace Minigame
 			// and rod factors; for example (1 + 0.5) * 0.01 * 1 * 1 = 0.015 with unmatched bait.
 			var species = location.SpecieProbabilityWeights;
 			var speciesProbailityMuls = new System.Collections.Generic.Dictionary<FishSpecies, float>();
-			foreach ( var specStampPair in species )
+			foreach ( var speciesWeight in species )
 			{
-				float weightMult = specStampPair.Value;
+				float weightMult = speciesWeight.Value;
 				// The finder bonus is added before multiplying, so bait, chum and rod also scale
 				// the bonus.
-				if (specStampPair.Key.Equals(specVisibleInFinder) && fishFinder != null) {
+				if (speciesWeight.Key.Equals(specVisibleInFinder) && fishFinder != null) {
 					weightMult += fishFinder.ProbabilityBonus;
 				}
 				
 				// A species the bait does not list, or any species when there is no bait, keeps
 				// only 1% of its weight.
-				float baitMult = bait != null && bait.FishSpeciesProbabilityWeightsMult.ContainsKey( specStampPair.Key ) ? bait.FishSpeciesProbabilityWeightsMult[ specStampPair.Key ] : 0.01f;
+				float baitMult = bait != null && bait.FishSpeciesProbabilityWeightsMult.ContainsKey( speciesWeight.Key ) ? bait.FishSpeciesProbabilityWeightsMult[ speciesWeight.Key ] : 0.01f;
 				weightMult *= baitMult;
 
 				if ( workingChums != null ) 
@@ -168,22 +168,22 @@ namespace Minigame
 					{
 						// Several active chums multiply together; a chum that does not list a
 						// species leaves that species unchanged.
-						float chumMult = food.AffectedFishSpecies.Multipliers.ContainsKey( specStampPair.Key ) ? food.AffectedFishSpecies.Multipliers[ specStampPair.Key ] : 1.0f;
+						float chumMult = food.AffectedFishSpecies.Multipliers.ContainsKey( speciesWeight.Key ) ? food.AffectedFishSpecies.Multipliers[ speciesWeight.Key ] : 1.0f;
 						weightMult *= chumMult;
 					}
 				}
 				
-				float rodCoef = CalculateRodCoef( specStampPair.Key, species.Keys, rod );
+				float rodCoef = CalculateRodCoef( speciesWeight.Key, species.Keys, rod );
 				weightMult *= rodCoef;
 
 				// A unique species already in the player's stats gets zero weight, so it cannot be
 				// caught twice.
-				if ( specStampPair.Key.IsUnique && UserProfileManager.GetInstance().GetProfile().Profile.Stats.FishSpecies.IsObjectExists(specStampPair.Key.XmlModel.id) )
+				if ( speciesWeight.Key.IsUnique && UserProfileManager.GetInstance().GetProfile().Profile.Stats.FishSpecies.IsObjectExists(speciesWeight.Key.XmlModel.id) )
 				{
 					weightMult = 0.0f;
 				}
 
-				speciesProbailityMuls[specStampPair.Key] = weightMult;
+				speciesProbailityMuls[speciesWeight.Key] = weightMult;
 			}
 
 			// Above level 1 a junk entry with weight 50 goes into the pool; its null model makes
@@ -205,29 +205,29 @@ namespace Minigame
 				return 1;
 			}
 
-			var specWeightsAsArray = new System.Collections.Generic.List<FishSpecies>( species );
+			var speciesByMeanWeight = new System.Collections.Generic.List<FishSpecies>( species );
 			// Species are ranked by mean weight so that each one's rank can be matched against rod
 			// length.
-			specWeightsAsArray.Sort (new SpecieWeightMeanComparator());
+			speciesByMeanWeight.Sort (new SpecieWeightMeanComparator());
 
-			float Rsf;
-			if (specWeightsAsArray.Count <= 1) {
-				Rsf = 1.0f;
+			float speciesRank;
+			if (speciesByMeanWeight.Count <= 1) {
+				speciesRank = 1.0f;
 			} else {
-				// Rank is normalised to [0, 1]; with 5 species, the third has Rsf 0.5.
-				Rsf = (float)(specWeightsAsArray.IndexOf(spec))/
-					(float)(specWeightsAsArray.Count - 1);
+				// Rank is normalised to [0, 1]; with 5 species, the third has speciesRank 0.5.
+				speciesRank = (float)(speciesByMeanWeight.IndexOf(spec))/
+					(float)(speciesByMeanWeight.Count - 1);
 			}
             //Normalized Rod Length from 4 to 14 feet
-			float Rsfr = (rod.Length - 4.0f)/10.0f;
+			float rodLengthRank = (rod.Length - 4.0f)/10.0f;
 
-            // Distance between species position and rod length, reflects closeness to required weight range
-			float D = 5;
-			// Gaussian falloff: for a 9 ft rod (Rsfr 0.5) and Rsf 0.5 the factor is 1, and for Rsf
-			// 0 it is exp(-1.25), about 0.29.
-			float Rpdv = Mathf.Exp(-(float)D * Mathf.Pow(Rsf - Rsfr, 2));
+            // Sharpness of the falloff as species position and rod length move apart
+			float falloff = 5;
+			// Gaussian falloff: for a 9 ft rod (rodLengthRank 0.5) and speciesRank 0.5 the factor is 1,
+			// and for speciesRank 0 it is exp(-1.25), about 0.29.
+			float rodCoef = Mathf.Exp(-(float)falloff * Mathf.Pow(speciesRank - rodLengthRank, 2));
 
-			return Rpdv;
+			return rodCoef;
 		}
     }
 

@@ -26,9 +26,9 @@ namespace Minigame
                 bonus = fishFinder.ProbabilityBonus;
             }
 
-            foreach ( var collectionStampPair in collections )
+            foreach ( var collectionWeight in collections )
             {
-                collectionProbailityMuls[collectionStampPair.Key] = collectionStampPair.Value + bonus;
+                collectionProbailityMuls[collectionWeight.Key] = collectionWeight.Value + bonus;
             }
 			// The empty collection with weight 1000 usually outweighs real collections, so most
 			// rolls give no loot.
@@ -51,8 +51,8 @@ namespace Minigame
 
             // Integer Range excludes the upper bound, so the index is always valid; an empty Loots
             // array would fail here.
-            int num = UnityEngine.Random.Range( 0, lootsCollection.Loots.Length );
-            SocialFishing.Catalog.Loot lootModel = lootsCollection.Loots[num];
+            int lootIndex = UnityEngine.Random.Range( 0, lootsCollection.Loots.Length );
+            SocialFishing.Catalog.Loot lootModel = lootsCollection.Loots[lootIndex];
             return new LootInstance( lootModel, 
                                      lootsCollection.XmlModel.Weight,
                                      lootsCollection.XmlModel.Aggressiveness,
