@@ -267,7 +267,7 @@ namespace Minigame
 			float lineRetrive;
 			float fishSpeed;
 			float agressiveForceAffect;
-			float reelDragAffectToDeltaTime;
+			float lineOut;
 			
 			if( m_isLineReleased )
 			{
@@ -283,12 +283,12 @@ namespace Minigame
 				// weight catchable would give infinity.
 				fishSpeed = (float)( CatchingConstants.ForceSpeedCoefficient * fishSpeed / m_catchable.Weight );
 
-				reelDragAffectToDeltaTime = fishSpeed * deltaTime;
+				lineOut = fishSpeed * deltaTime;
 				
-				lineRetrive = reelDragAffectToDeltaTime;
+				lineRetrive = lineOut;
 				
 				// Line given out turns the reel backwards, tracked in degrees for display.
-				float reelTurns = reelDragAffectToDeltaTime / ( m_inventory.ReelAndLine.Retrive * CatchingConstants.ReelingTurnSpeedCoefficient );
+				float reelTurns = lineOut / ( m_inventory.ReelAndLine.Retrive * CatchingConstants.ReelingTurnSpeedCoefficient );
 				m_reelOffDegree += reelTurns * 360.0f;
 			}
 			else
@@ -357,16 +357,16 @@ namespace Minigame
 				m_currentFishStrength = 0.0f;
 			}
 			
-			float affect = ( m_isFishAgressive == false ) ? 0.0f : CatchingConstants.AggressiveForce;
+			float aggressiveForce = ( m_isFishAgressive == false ) ? 0.0f : CatchingConstants.AggressiveForce;
 			if ( m_isLineReleased )
 			{
 				// With line out the pull is capped by drag, so tension can never exceed the drag
 				// effect.
-				m_pullingForce = System.Math.Min( m_currentFishStrength * ( 1.0f +  affect ), reelDragAffect );
+				m_pullingForce = System.Math.Min( m_currentFishStrength * ( 1.0f +  aggressiveForce ), reelDragAffect );
 			}
 			else
 			{
-				m_pullingForce = m_currentFishStrength * ( 1.0f +  affect ) + CatchingConstants.ReelingWaterFriction * m_catchable.Weight * reelingSpeed / CatchingConstants.MaxReelingSpeed;
+				m_pullingForce = m_currentFishStrength * ( 1.0f +  aggressiveForce ) + CatchingConstants.ReelingWaterFriction * m_catchable.Weight * reelingSpeed / CatchingConstants.MaxReelingSpeed;
 			}
 			// Tension moves toward the pull with lag set by rod Action; a larger Action means
 			// slower change.
@@ -416,11 +416,11 @@ namespace Minigame
 				m_gameResult = FishingResult.LineIsBroken;
 			}
 
-			float lineRetrive = m_inventory.ReelAndLine.Strenght;
+			float lineStrength = m_inventory.ReelAndLine.Strenght;
 
 			// The same shape as line breaking but with a fixed 5, so under equal tension escape is
 			// as likely as a line break.
-			float fishEscapeProbability = (float)( ( m_lineTension - lineRetrive ) / ( m_inventory.ReelAndLine.Strenght * 5.0f ) );
+			float fishEscapeProbability = (float)( ( m_lineTension - lineStrength ) / ( m_inventory.ReelAndLine.Strenght * 5.0f ) );
             if (UnityEngine.Random.value < fishEscapeProbability * deltaTime)
             {
                 m_gameState = FishingState.Done;
