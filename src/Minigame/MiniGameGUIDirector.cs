@@ -98,16 +98,16 @@ namespace Minigame
 			
 			// The chum slots are rebuilt from the working fish foods on every redraw; an empty
 			// array gives a count of zero and skips the loop.
-			UPWorkingFishFood[] wff = m_logicDirector.WorkingFishFoods;
-			m_GUIContainer.SetChumCount (wff.Length);
-			for (int i = 0; i < wff.Length; i++) {
-				m_GUIContainer.SetChumName (i, wff [i].FishFood.Title);
+			UPWorkingFishFood[] workingFoods = m_logicDirector.WorkingFishFoods;
+			m_GUIContainer.SetChumCount (workingFoods.Length);
+			for (int i = 0; i < workingFoods.Length; i++) {
+				m_GUIContainer.SetChumName (i, workingFoods [i].FishFood.Title);
 				// Remaining time is activation time plus the food's duration in minutes, minus
 				// now. For example, activated at 10:00 with a 30 minute duration and now 10:20, it
 				// gives 10 minutes. Once the food has expired the value goes negative and is
 				// passed on unchanged.
-				m_GUIContainer.SetChumRemainingTime (i, (wff [i].ActivationTime + TimeSpan.FromMinutes (wff [i].FishFood.XmlModel.DurationTime)) - MainTimer.Now);
-				m_GUIContainer.SetChumImageAsset (i, wff[i].FishFood.Image);
+				m_GUIContainer.SetChumRemainingTime (i, (workingFoods [i].ActivationTime + TimeSpan.FromMinutes (workingFoods [i].FishFood.XmlModel.DurationTime)) - MainTimer.Now);
+				m_GUIContainer.SetChumImageAsset (i, workingFoods[i].FishFood.Image);
 			}
 
 			// The level is compared with the one seen on the previous redraw. Any change,
@@ -306,17 +306,17 @@ namespace Minigame
 		{
 			// Priority order: an individual tournament, then a record competition, then a global
 			// tournament. Only the first one that is not null is shown.
-			TournamentInstance mainOpp = m_logicDirector.CurrentTournament;
-			if (mainOpp != null) {
-				m_GUIContainer.SetTournamentMode (true, mainOpp);
+			TournamentInstance tournament = m_logicDirector.CurrentTournament;
+			if (tournament != null) {
+				m_GUIContainer.SetTournamentMode (true, tournament);
 			} else {
-				RecordCompetitionInstance rc = m_logicDirector.CurrentRecordCompetition;
-				if (rc != null) {
-					m_GUIContainer.SetTournamentMode (true, rc);
+				RecordCompetitionInstance recordCompetition = m_logicDirector.CurrentRecordCompetition;
+				if (recordCompetition != null) {
+					m_GUIContainer.SetTournamentMode (true, recordCompetition);
 				} else {
-					GlobalTornamentInstance gtlu = m_logicDirector.CurrentGlobalTournament;
-					if (gtlu != null) {
-						m_GUIContainer.SetTournamentMode (true, gtlu);
+					GlobalTornamentInstance globalTournament = m_logicDirector.CurrentGlobalTournament;
+					if (globalTournament != null) {
+						m_GUIContainer.SetTournamentMode (true, globalTournament);
 					} else {
 						m_GUIContainer.SetTournamentMode (false);
 					}
@@ -447,7 +447,7 @@ namespace Minigame
 			// The share flow makes the dialog passive while posting. Success hides the dialog;
 			// cancel and error make it interactive again. Guests are asked to connect to Facebook
 			// instead.
-			collectionCompleteDialog.Script.AddShareTapCallback (delegate(iGUIElement a) {
+			collectionCompleteDialog.Script.AddShareTapCallback (delegate(iGUIElement caller) {
 				if (GameObjectGameSingleton<UserSessionManager>.GetInstance ().IsUserAGuest ()) {
 					m_messagesGUIContainer.ShowFacebookRequiredDialog ();
 				} else {
@@ -469,10 +469,10 @@ namespace Minigame
 		{
 			tournEndDialog = m_GUIContainer.ShowTournamentEndDialog ();
 			tournEndDialog.Script.SetTournament (m_logicDirector.CurrentTournament);
-			tournEndDialog.Script.AddDismissTapCallback (delegate(iGUIElement a) {
+			tournEndDialog.Script.AddDismissTapCallback (delegate(iGUIElement caller) {
 				LogicDirector.LoadManagementScene();
 			});
-			tournEndDialog.Script.AddShareTapCallback (delegate(iGUIElement a) {
+			tournEndDialog.Script.AddShareTapCallback (delegate(iGUIElement caller) {
 				// PlayerPlace appears to be zero-based: places 0 to 2 (shown as 1st to 3rd, hence
 				// the +1 below) can share, and any other place just leaves the scene.
 				if (m_logicDirector.CurrentTournament.PlayerPlace <= 2) {
@@ -480,10 +480,10 @@ namespace Minigame
 						m_messagesGUIContainer.ShowFacebookRequiredDialog ();
 					} else {
 						tournEndDialog.Script.GetRootElement ().passive = true;
-						global::SocialFishing.Catalog.Tournament t = m_logicDirector.CurrentTournament.Tournament;
+						global::SocialFishing.Catalog.Tournament tournament = m_logicDirector.CurrentTournament.Tournament;
 						// For example, a PlayerPlace of 0 is shared as place 1.
-						int p = m_logicDirector.CurrentTournament.PlayerPlace + 1;
-						global::SocialFishing.FBDialogs.ShareingHelper.ShareTournamentReward (t, p, delegate() {
+						int sharedPlace = m_logicDirector.CurrentTournament.PlayerPlace + 1;
+						global::SocialFishing.FBDialogs.ShareingHelper.ShareTournamentReward (tournament, sharedPlace, delegate() {
 							// A successful share leaves the fishing scene, the same as dismissing.
 							LogicDirector.LoadManagementScene();
 						}, delegate() {
@@ -504,10 +504,10 @@ namespace Minigame
 		{
 			tournEndDialog = m_GUIContainer.ShowTournamentEndDialog ();
 			tournEndDialog.Script.SetRecordCompetition (m_logicDirector.CurrentRecordCompetition, improvedResult);
-			tournEndDialog.Script.AddDismissTapCallback (delegate(iGUIElement a) {
+			tournEndDialog.Script.AddDismissTapCallback (delegate(iGUIElement caller) {
 				LogicDirector.LoadManagementScene();
 			});
-			tournEndDialog.Script.AddShareTapCallback (delegate(iGUIElement a) {
+			tournEndDialog.Script.AddShareTapCallback (delegate(iGUIElement caller) {
 				// Sharing also requires that the player improved their result. The place is passed
 				// as a string without the +1 used for tournaments.
 				if (m_logicDirector.CurrentRecordCompetition.PlayerPlace <= 2 && improvedResult) {
@@ -535,10 +535,10 @@ namespace Minigame
 		{
 			tournEndDialog = m_GUIContainer.ShowTournamentEndDialog ();
 			tournEndDialog.Script.SetGlobalTournament (m_logicDirector.CurrentGlobalTournament);
-			tournEndDialog.Script.AddDismissTapCallback (delegate(iGUIElement a) {
+			tournEndDialog.Script.AddDismissTapCallback (delegate(iGUIElement caller) {
 				LogicDirector.LoadManagementScene();
 			});
-			tournEndDialog.Script.AddShareTapCallback (delegate(iGUIElement a) {
+			tournEndDialog.Script.AddShareTapCallback (delegate(iGUIElement caller) {
 				// Global tournaments have no share flow; the share button just leaves the scene,
 				// the same as dismissing.
 				LogicDirector.LoadManagementScene();
@@ -671,25 +671,25 @@ namespace Minigame
 		}
 		public static iGUISmartPrefab_ShopPopup ShowShop ()
 		{
-			iGUISmartPrefab_ShopPopup inv = m_GUIContainer.ShowShop ();
+			iGUISmartPrefab_ShopPopup shop = m_GUIContainer.ShowShop ();
 			// The shop from the fishing screen limits itself to these five categories.
-			iGUISmartPrefab_ShopPopup.Category[] visChats = new iGUISmartPrefab_ShopPopup.Category[] {
+			iGUISmartPrefab_ShopPopup.Category[] visibleCategories = new iGUISmartPrefab_ShopPopup.Category[] {
 				iGUISmartPrefab_ShopPopup.Category.Tackle,
 				iGUISmartPrefab_ShopPopup.Category.BaitsLures,
 				iGUISmartPrefab_ShopPopup.Category.Consumables,
 				iGUISmartPrefab_ShopPopup.Category.Property,
 				iGUISmartPrefab_ShopPopup.Category.Resources,
 			};
-			inv.SetVisibleCategories(visChats);
-			return inv;
+			shop.SetVisibleCategories(visibleCategories);
+			return shop;
 		}
 		public static void ShowMainMenu ()
 		{
-			var m_menuPopup = m_GUIContainer.ShowMainMenu ();
+			var menuPopup = m_GUIContainer.ShowMainMenu ();
 			// Every path of the menu hides the dialog and clears the local reference held by the
 			// closures.
-			m_menuPopup.Script.Dismissed += delegate(IDismissableDialog a) {m_GUIContainer.HideDialog(m_menuPopup.Script); m_menuPopup = null;};
-			m_menuPopup.Script.BuyClicked += delegate() {
+			menuPopup.Script.Dismissed += delegate(IDismissableDialog caller) {m_GUIContainer.HideDialog(menuPopup.Script); menuPopup = null;};
+			menuPopup.Script.BuyClicked += delegate() {
 				// The resource and tool panels stay passive until the purchase callback runs; if
 				// OnBuyMoney never calls it, they stay locked.
 				m_GUIContainer.resourcesPanel.GuiElement.passive = true;
@@ -698,13 +698,13 @@ namespace Minigame
 					m_GUIContainer.resourcesPanel.GuiElement.passive = false;
 					m_GUIContainer.toolsPanel.GuiElement.passive = false;
 				});
-				m_GUIContainer.HideDialog(m_menuPopup.Script);
-				m_menuPopup = null;
+				m_GUIContainer.HideDialog(menuPopup.Script);
+				menuPopup = null;
 			};
-			m_menuPopup.Script.HelpClicked += delegate() {
+			menuPopup.Script.HelpClicked += delegate() {
 				m_logicDirector.OnHelp ();
-				m_GUIContainer.HideDialog(m_menuPopup.Script);
-				m_menuPopup = null;
+				m_GUIContainer.HideDialog(menuPopup.Script);
+				menuPopup = null;
 			};
 		}
 		
@@ -721,8 +721,8 @@ namespace Minigame
 						return;
 			}
 			FishingLocationFeatureDescription[] features = m_logicDirector.LocationFeatures;
-			foreach (FishingLocationFeatureDescription fd in features) {
-				m_GUIContainer.AddLocationFeature (fd.Name, fd.Description, fd.Image);
+			foreach (FishingLocationFeatureDescription feature in features) {
+				m_GUIContainer.AddLocationFeature (feature.Name, feature.Description, feature.Image);
 			}
 		}
 		
@@ -770,11 +770,11 @@ namespace Minigame
 					m_messagesGUIContainer.ShowFacebookRequiredDialog ();
 				} else {
 					fishingResultDialogFish.Script.GetRootElement ().passive = true;
-					global::SocialFishing.Catalog.FishSpecies fs = m_logicDirector.FishSpecies;
-					string w = SocialFishing.iGUISocialFishingHelper.FormatWeightString (m_logicDirector.CatchableWeight);
+					global::SocialFishing.Catalog.FishSpecies species = m_logicDirector.FishSpecies;
+					string weightText = SocialFishing.iGUISocialFishingHelper.FormatWeightString (m_logicDirector.CatchableWeight);
 					// Both success and cancel only re-enable the dialog, so the fish result stays
 					// open for take, sell or release.
-					global::SocialFishing.FBDialogs.ShareingHelper.ShareLegendFish (fs, w, delegate() {
+					global::SocialFishing.FBDialogs.ShareingHelper.ShareLegendFish (species, weightText, delegate() {
 						fishingResultDialogFish.Script.GetRootElement ().passive = false;
 					}, delegate() {
 						fishingResultDialogFish.Script.GetRootElement ().passive = false;
@@ -789,9 +789,9 @@ namespace Minigame
 					m_messagesGUIContainer.ShowFacebookRequiredDialog ();
 				} else {
 					fishingResultDialogFish.Script.GetRootElement ().passive = true;
-					global::SocialFishing.Catalog.FishSpecies fs = m_logicDirector.FishSpecies;
-					string w = SocialFishing.iGUISocialFishingHelper.FormatWeightString (m_logicDirector.CatchableWeight);
-					global::SocialFishing.FBDialogs.ShareingHelper.ShareRecordFish (fs, w, delegate() {
+					global::SocialFishing.Catalog.FishSpecies species = m_logicDirector.FishSpecies;
+					string weightText = SocialFishing.iGUISocialFishingHelper.FormatWeightString (m_logicDirector.CatchableWeight);
+					global::SocialFishing.FBDialogs.ShareingHelper.ShareRecordFish (species, weightText, delegate() {
 						fishingResultDialogFish.Script.GetRootElement ().passive = false;
 					}, delegate() {
 						fishingResultDialogFish.Script.GetRootElement ().passive = false;
@@ -806,9 +806,9 @@ namespace Minigame
 					m_messagesGUIContainer.ShowFacebookRequiredDialog ();
 				} else {
 					fishingResultDialogFish.Script.GetRootElement ().passive = true;
-					global::SocialFishing.Catalog.FishSpecies fs = m_logicDirector.FishSpecies;
-					string w = SocialFishing.iGUISocialFishingHelper.FormatWeightString (m_logicDirector.CatchableWeight);
-					global::SocialFishing.FBDialogs.ShareingHelper.ShareBigFish (fs, w, delegate() {
+					global::SocialFishing.Catalog.FishSpecies species = m_logicDirector.FishSpecies;
+					string weightText = SocialFishing.iGUISocialFishingHelper.FormatWeightString (m_logicDirector.CatchableWeight);
+					global::SocialFishing.FBDialogs.ShareingHelper.ShareBigFish (species, weightText, delegate() {
 						fishingResultDialogFish.Script.GetRootElement ().passive = false;
 					}, delegate() {
 						fishingResultDialogFish.Script.GetRootElement ().passive = false;
@@ -843,8 +843,8 @@ namespace Minigame
 				m_messagesGUIContainer.ShowFacebookRequiredDialog ();
 			} else {
 				levelupDialog.Script.GetRootElement ().passive = true;
-				int l = m_logicDirector.Level;
-				global::SocialFishing.FBDialogs.ShareingHelper.ShareNewLevel (l, delegate() {
+				int level = m_logicDirector.Level;
+				global::SocialFishing.FBDialogs.ShareingHelper.ShareNewLevel (level, delegate() {
 					// The sharing reward is granted only in the success callback; cancel and error
 					// just re-enable the popup.
 					GameObjectGameSingleton<UserProfileManager>.GetInstance ().Resource.ReceiveSharingReward ();
@@ -897,11 +897,10 @@ namespace Minigame
 
 		public static void ShowAddMoreEnergy ()
 		{
-			// Energy checks for the Food class and stamina checks for Drink, the reverse of what
-			// the local names say. If the player owns such an item, the inventory opens on
-			// consumables; otherwise the shop does.
-			bool haveDrinks = GameObjectGameSingleton<UserProfileManager>.GetInstance ().Inventory.HaveItemOfClass<SocialFishing.Catalog.Food> ();
-			if (haveDrinks) {
+			// Energy checks for the Food class and stamina checks for Drink. If the player owns
+			// such an item, the inventory opens on consumables; otherwise the shop does.
+			bool haveFoods = GameObjectGameSingleton<UserProfileManager>.GetInstance ().Inventory.HaveItemOfClass<SocialFishing.Catalog.Food> ();
+			if (haveFoods) {
 				iGUISmartPrefab_InventoryPopup inv = ShowInventory ();
 				inv.ShowConsumables ();
 			} else {
@@ -912,8 +911,8 @@ namespace Minigame
 
 		public static void ShowAddMoreStamina ()
 		{
-			bool haveFoods = GameObjectGameSingleton<UserProfileManager>.GetInstance ().Inventory.HaveItemOfClass<SocialFishing.Catalog.Drink> ();
-			if (haveFoods) {
+			bool haveDrinks = GameObjectGameSingleton<UserProfileManager>.GetInstance ().Inventory.HaveItemOfClass<SocialFishing.Catalog.Drink> ();
+			if (haveDrinks) {
 				iGUISmartPrefab_InventoryPopup inv = ShowInventory ();
 				inv.ShowConsumables ();
 			} else {
