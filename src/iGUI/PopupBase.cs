@@ -255,8 +255,8 @@ namespace iGUI
                     break;
             }
 
-            var activeArrowInScreen2 = new Vector2(activeArrowXInScreen, activeArrowYInScreen);
-            var activeArrowInContainer = activeArrowContainer.PointToClient(activeArrowInScreen2);
+            var arrowTargetInScreen = new Vector2(activeArrowXInScreen, activeArrowYInScreen);
+            var activeArrowInContainer = activeArrowContainer.PointToClient(arrowTargetInScreen);
 			activeArrow.setPosition(activeArrowInContainer);
 		}
 		
