@@ -17,12 +17,12 @@ public class GSAgeRange : BaseGSDimension
 			int age = -1;
 			
 			if (profile.IsBirthdaySet) {
-				var tmpAge = DateTimeHelper.GetAge (profile.Birthday);
+				var birthdayAge = DateTimeHelper.GetAge (profile.Birthday);
 				
 				// A birthday age must lie strictly between 13 and 100. An age of exactly 13 or 100
 				// falls back to the declared age range.
-				if (tmpAge > 13 && tmpAge < 100) {
-					age = tmpAge;
+				if (birthdayAge > 13 && birthdayAge < 100) {
+					age = birthdayAge;
 				}
 			}
 			

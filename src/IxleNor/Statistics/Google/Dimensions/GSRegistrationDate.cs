@@ -11,9 +11,9 @@ public class GSRegistrationDate : BaseGSDimension
 	protected GSRegistrationDate (DateTime profileCreateDate)
 	{
 		// TimeSpan.Days truncates, so 6 days 23 hours counts as 6.
-		var ts = MainTimer.Now - profileCreateDate;
+		var sinceRegistration = MainTimer.Now - profileCreateDate;
 		
-		int days = ts.Days;
+		int days = sinceRegistration.Days;
 		AddParameter ("cd2", days.ToString ());
 		
 		// Reads MainTimer.Now a second time, so cd3 can differ from cd2 / 7 at a day boundary.
