@@ -19,9 +19,9 @@ namespace api
             Session.session_ident["Cookie"] = null;
         }
 
-        static public void SetSessionCookie(string s)
+        static public void SetSessionCookie(string cookie)
         {
-            Session.session_ident["Cookie"] = s;
+            Session.session_ident["Cookie"] = cookie;
         }
 
         /// <summary>
