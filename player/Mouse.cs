@@ -33,7 +33,7 @@ public static class Mouse
     static Vector2 Position(iGUIElement element)
     {
         Rect r = element.getAbsoluteRect();
-        float radius = Mathf.Min(r.width, r.height) / 2, a = s_angle * Mathf.Deg2Rad;
-        return new Vector2(r.center.x + radius * Mathf.Cos(a), r.center.y + radius * Mathf.Sin(a));
+        float radius = Mathf.Min(r.width, r.height) / 2, radians = s_angle * Mathf.Deg2Rad;
+        return new Vector2(r.center.x + radius * Mathf.Cos(radians), r.center.y + radius * Mathf.Sin(radians));
     }
 }

@@ -56,12 +56,12 @@ static class Program
     static bool Within(iGUIElement element, string[] path)
     {
         int i = path.Length - 2;
-        for (var x = element.container; x != null && i >= 0; x = x.container)
+        for (var outer = element.container; outer != null && i >= 0; outer = outer.container)
         {
-            if (!path[i].StartsWith("\"")) { if (x.name == path[i]) i--; continue; }
+            if (!path[i].StartsWith("\"")) { if (outer.name == path[i]) i--; continue; }
             // "TEXT": the nearest element around that shows the text, holding no other element of the name.
-            if (!x.GetComponentsInChildren<iGUILabel>().Any(l => Visible(l) && "\"" + l.label.text + "\"" == path[i])) continue;
-            if (x.GetComponentsInChildren<iGUIElement>().Count(e => e.name == element.name && e.isClickable) > 1) return false;
+            if (!outer.GetComponentsInChildren<iGUILabel>().Any(l => Visible(l) && "\"" + l.label.text + "\"" == path[i])) continue;
+            if (outer.GetComponentsInChildren<iGUIElement>().Count(e => e.name == element.name && e.isClickable) > 1) return false;
             i--;
         }
         return i < 0;
@@ -89,11 +89,11 @@ static class Program
     /// <summary>The whole view when elements came or went, else only the lines whose label changed.</summary>
     static string Changes(string before, string now)
     {
-        var a = (before ?? "").Split('\n');
-        var b = now.Split('\n');
+        var beforeLines = (before ?? "").Split('\n');
+        var nowLines = now.Split('\n');
         Func<string, string> shape = l => l.Split('"')[0];
-        if (a.Length != b.Length || a.Where((l, i) => shape(l) != shape(b[i])).Any()) return now;
-        return string.Concat(b.Where((l, i) => l != a[i]).Select(l => "~ " + l.TrimStart() + "\n"));
+        if (beforeLines.Length != nowLines.Length || beforeLines.Where((l, i) => shape(l) != shape(nowLines[i])).Any()) return now;
+        return string.Concat(nowLines.Where((l, i) => l != beforeLines[i]).Select(l => "~ " + l.TrimStart() + "\n"));
     }
 
     static void Describe(Transform t, int depth, StringBuilder sb)
