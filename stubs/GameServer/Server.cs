@@ -274,45 +274,45 @@ namespace GameServer
                 ["points"] = x.Value.Points, ["castsLeft"] = x.Value.CastsLeft };
         }
 
-        JObject GlobalTournament(string userId, string type, JObject p)
+        JObject GlobalTournament(string userId, string type, JObject parameters)
         {
             if (type == "gt_start_session")
             {
                 JToken tournament = ActionAnswers["gt_get_tournaments"].SelectMany(e => e["params"]?["tournaments"] ?? new JArray())
-                    .FirstOrDefault(t => (string)t["tournamentId"] == (string)p["tournament_id"]);
+                    .FirstOrDefault(t => (string)t["tournamentId"] == (string)parameters["tournament_id"]);
                 if (tournament == null)
                     return Event(7, new JObject { ["code"] = "TOURNAMENT_NOT_FOUND" });
                 // The player's active session is told of, unless a new one is to end it.
                 var active = m_gtSessions.FirstOrDefault(x => x.Value.UserId == userId && x.Value.CastsLeft > 0);
-                if (active.Value != null && !((bool?)p["override_existing"] ?? false))
+                if (active.Value != null && !((bool?)parameters["override_existing"] ?? false))
                     return Event(7, Started("ACTIVE_SESSION_FOUND", active));
                 if (active.Value != null)
                     active.Value.CastsLeft = 0;
-                var session = new GlobalTournamentSession { UserId = userId, UserName = (string)p["player_name"], TournamentId = (string)tournament["tournamentId"], StartTime = Now(),
+                var session = new GlobalTournamentSession { UserId = userId, UserName = (string)parameters["player_name"], TournamentId = (string)tournament["tournamentId"], StartTime = Now(),
                     CastsLeft = (int?)tournament["castsCount"] ?? 0, Fishes = (tournament["fishes"] ?? new JArray()).Select(f => (string)f).ToArray() };
                 string sessionId = NewId();
                 m_gtSessions[sessionId] = session;
                 return Event(7, Started("OK", new KeyValuePair<string, GlobalTournamentSession>(sessionId, session)));
             }
-            if (!m_gtSessions.TryGetValue((string)p["session_id"] ?? "", out var s) || s.UserId != userId)
+            if (!m_gtSessions.TryGetValue((string)parameters["session_id"] ?? "", out var gtSession) || gtSession.UserId != userId)
                 return Event(type == "gt_generate_fish" ? 9 : 10, new JObject { ["code"] = "SESSION_IS_OVER" });
             if (type == "gt_catch_fish")
             {
-                string number = (string)p["uniqueFishNumber"] ?? "";
-                if (!s.Drawn.TryGetValue(number, out float weight))
+                string number = (string)parameters["uniqueFishNumber"] ?? "";
+                if (!gtSession.Drawn.TryGetValue(number, out float weight))
                     return Event(10, new JObject { ["code"] = "WRONG_FISH_ID" });
-                s.Drawn.Remove(number);
-                s.Points += weight;
+                gtSession.Drawn.Remove(number);
+                gtSession.Points += weight;
                 return Event(10, new JObject { ["code"] = "OK" });
             }
-            if (s.CastsLeft <= 0 || s.Fishes.Length == 0)
+            if (gtSession.CastsLeft <= 0 || gtSession.Fishes.Length == 0)
                 return Event(9, new JObject { ["code"] = "SESSION_IS_OVER" });
-            s.CastsLeft--;
+            gtSession.CastsLeft--;
             float drawn = (float)Math.Round(0.1 + m_random.NextDouble() * 1.4, 2);
             string unique = NewId();
-            s.Drawn[unique] = drawn;
-            return Event(9, new JObject { ["code"] = "OK", ["fishId"] = s.Fishes[m_random.Next(s.Fishes.Length)], ["weight"] = drawn,
-                ["strength"] = drawn, ["castsLeft"] = s.CastsLeft, ["uniqueFishNumber"] = unique });
+            gtSession.Drawn[unique] = drawn;
+            return Event(9, new JObject { ["code"] = "OK", ["fishId"] = gtSession.Fishes[m_random.Next(gtSession.Fishes.Length)], ["weight"] = drawn,
+                ["strength"] = drawn, ["castsLeft"] = gtSession.CastsLeft, ["uniqueFishNumber"] = unique });
         }
 
         static JObject Started(string code, KeyValuePair<string, GlobalTournamentSession> x)
