@@ -62,27 +62,27 @@ public class DeveloperScenesTests : System.IDisposable
     public void EachPopupOfTheDeveloperScenesClosesByEachOfItsButtons()
     {
         string scene = null;
-        foreach (var c in new[] { "LotteryTest Popup lotteryPopup lotteryCrossButton", "LotteryTest Popup lotteryPopup lotteryShareButton",
+        foreach (var testCase in new[] { "LotteryTest Popup lotteryPopup lotteryCrossButton", "LotteryTest Popup lotteryPopup lotteryShareButton",
             "SponsorTests SponsorInfoPopup sponsorInfoPopup sponsorCrossButton", "SponsorTests SponsorInfoPopup sponsorInfoPopup sponsorContinueButton",
             "SponsorTests SponsorSharePopup sponsorInfoPopup sponsorCrossButton", "SponsorTests SponsorSharePopup sponsorInfoPopup sponsorContinueButton",
             "SponsorTests Sponsors_Panel sponsorsListPopup button sponsorInfoPopup sponsorCrossButton crossButton",
             "levelupTest LevelupPopup levelupPopup levelupCrossButton", "levelupTest LevelupPopup levelupPopup levelupShareButton" })
         {
-            var w = c.Split(' ');
-            if (scene != w[0]) { GameRun.Start(scene = w[0]); GameRun.Frames(2); }
+            var steps = testCase.Split(' ');
+            if (scene != steps[0]) { GameRun.Start(scene = steps[0]); GameRun.Frames(2); }
             int prefabs = Prefabs();
-            Engine.PendingGuiClick = w[1].Replace('_', ' ');
-            Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>(w[2]) != null), "no " + w[2]);
-            if (w.Length > 4)
+            Engine.PendingGuiClick = steps[1].Replace('_', ' ');
+            Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>(steps[2]) != null), "no " + steps[2]);
+            if (steps.Length > 4)
             {
-                GameRun.Click(w[3]);
-                Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>(w[4]) != null), "no " + w[4]);
-                GameRun.Click(w[5]);
-                Assert.True(GameRun.RunUntil(() => !Engine.Objects.Any(o => o && o.name == w[4])), w[5] + " left " + w[4]);
-                Assert.NotNull(GameRun.Find<iGUIElement>(w[2]));
+                GameRun.Click(steps[3]);
+                Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>(steps[4]) != null), "no " + steps[4]);
+                GameRun.Click(steps[5]);
+                Assert.True(GameRun.RunUntil(() => !Engine.Objects.Any(o => o && o.name == steps[4])), steps[5] + " left " + steps[4]);
+                Assert.NotNull(GameRun.Find<iGUIElement>(steps[2]));
             }
-            GameRun.Click(w[w.Length - 1]);
-            Assert.True(GameRun.RunUntil(() => Prefabs() == prefabs && !Engine.Objects.Any(o => o && o.name == w[2])), w[w.Length - 1] + " left " + w[2]);
+            GameRun.Click(steps[steps.Length - 1]);
+            Assert.True(GameRun.RunUntil(() => Prefabs() == prefabs && !Engine.Objects.Any(o => o && o.name == steps[2])), steps[steps.Length - 1] + " left " + steps[2]);
         }
     }
 }

@@ -206,8 +206,8 @@ public class FriendsTests : IDisposable
         Assert.True(GameRun.RunUntil(() => Shows("You have already helped this friend enough today.")), "a third help was not refused");
     }
 
-    /// <summary>The Remove of the open action sheet.</summary>
-    static iGUIButton Remove()
+    /// <summary>The Remove button of the open action sheet.</summary>
+    static iGUIButton RemoveButton()
     {
         return Visible<iGUISmartPrefab_ButtonSmallRedObject>(r => r.button);
     }
@@ -223,14 +223,14 @@ public class FriendsTests : IDisposable
 
         // No keeps the friend.
         ClickFriend(b);
-        Assert.True(Remove().click(), "Remove is not enabled");
+        Assert.True(RemoveButton().click(), "Remove is not enabled");
         GameRun.Frames(2);
         GameRun.Click("cancelButton");
         GameRun.Frames(2);
         Assert.True(Profile.Friends.IsObjectExists("fbk:" + b) && FriendSlot(f => f.FriendId == "fbk:" + b) != null, "No removed the friend");
 
         ClickFriend(b);
-        Assert.True(Remove().click(), "Remove is not enabled");
+        Assert.True(RemoveButton().click(), "Remove is not enabled");
         GameRun.Frames(2);
         GameRun.Click("actionButton");
         GameRun.Frames(2);
@@ -243,7 +243,7 @@ public class FriendsTests : IDisposable
         var standard = FriendSlot(f => f.FriendId == "standard_friend");
         Assert.True(standard != null && standard.friendButton.click(), "no standard friend");
         GameRun.Frames(2);
-        Assert.False(Remove().isClickable, "the standard friend can be removed");
+        Assert.False(RemoveButton().isClickable, "the standard friend can be removed");
 
         SocialLogin(b, a);
         Assert.True(CloseOtherPopupsUntil(() => !Profile.Friends.IsObjectExists("fbk:" + a) && FriendSlot(f => f.FriendId == "fbk:" + a) == null && !Shows("Player" + a)), "B still has friend A");

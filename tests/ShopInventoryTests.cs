@@ -15,7 +15,7 @@ public class ShopInventoryTests
     static UPProfile Profile { get { return Manager.GetProfile().Profile; } }
 
     /// <summary>A new guest on the fishery with every popup it shows at first closed.</summary>
-    static void OnFishery()
+    static void ToQuietFishery()
     {
         GameRun.Start();
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen: " + Application.loadedLevelName);
@@ -70,7 +70,7 @@ public class ShopInventoryTests
     [Fact]
     public void BuyingADrinkPutsItInTheInventory_CoinsGoDownAndTheProfileIsSaved()
     {
-        OnFishery();
+        ToQuietFishery();
         int coins = Profile.Coins;
         GameRun.Click("shopButton");
         ClickLabelled("Consumables");
@@ -89,7 +89,7 @@ public class ShopInventoryTests
     [Fact]
     public void WithoutShinersAPackIsRefused_AndTheSheetLeadsToMoreShiners()
     {
-        OnFishery();
+        ToQuietFishery();
         int coins = Profile.Coins;
         GameRun.Click("moreCoinsButton");
         Assert.NotNull(Cell("Coins"));
@@ -104,7 +104,7 @@ public class ShopInventoryTests
     [Fact]
     public void EquippingARodFromTheInventory()
     {
-        OnFishery();
+        ToQuietFishery();
         Manager.Inventory.AddItem(CatalogManager.Shared.InventoryManager.GetItem("inv.rod.uLightBasic"), 1);
         GameRun.Click("inventoryButton");
         ClickCellButton("Ultralight rod");
@@ -115,7 +115,7 @@ public class ShopInventoryTests
     [Fact]
     public void DrinkingWaterRaisesStamina()
     {
-        OnFishery();
+        ToQuietFishery();
         Manager.Resource.ChangeStamina(-5);
         Manager.Inventory.AddItem(CatalogManager.Shared.InventoryManager.GetItem("inv.drink.water"), 1);
         GameRun.Click("inventoryButton");
@@ -129,7 +129,7 @@ public class ShopInventoryTests
     [Fact]
     public void SellingAFishPaysItsPriceInCoins()
     {
-        OnFishery();
+        ToQuietFishery();
         FishSpecies perch = CatalogManager.Shared.FishSpeciesManager.GetAllFishSpecies().First(s => s.XmlModel.Name == "Perch");
         Manager.Inventory.AddItem(perch);
         int coins = Profile.Coins, price;
@@ -149,7 +149,7 @@ public class ShopInventoryTests
     [Fact]
     public void FixingABrokenRod_NotOfferedWithoutTheCoins()
     {
-        OnFishery();
+        ToQuietFishery();
         Manager.Inventory.AddItem(CatalogManager.Shared.InventoryManager.GetItem("inv.rod.uLightBasic"), 1);
         UPRod rod = Profile.RodItems.First(r => r.BaseItemType.Title == "Ultralight rod");
         Manager.Inventory.BreakItem(rod);
@@ -172,7 +172,7 @@ public class ShopInventoryTests
     [Fact]
     public void EnoughExperienceShowsTheLevelUpPopup()
     {
-        OnFishery();
+        ToQuietFishery();
         Assert.True(Manager.Resource.AddExperience(Manager.Resource.GetExperienceToNextLevel()));
         GameRun.Frames(5);
 
@@ -188,7 +188,7 @@ public class ShopInventoryTests
     [Fact]
     public void AUniqueFishSellsForItsPriceInShiners()
     {
-        OnFishery();
+        ToQuietFishery();
         FishSpecies perch = CatalogManager.Shared.FishSpeciesManager.GetAllFishSpecies().First(s => s.XmlModel.Name == "Perch");
         perch.XmlModel.IsUnique = perch.XmlModel.IsUniqueSpecified = true;
         try
@@ -208,7 +208,7 @@ public class ShopInventoryTests
     [Fact]
     public void ServingAClientWithoutEnergyIsRefused_AndYesOpensTheConsumables()
     {
-        OnFishery();
+        ToQuietFishery();
         int waiting = Manager.Clients.GetClientsCount();
         Profile.LastClient = Profile.LastClient.AddMinutes(-6);
         Assert.True(GameRun.RunUntil(() => Manager.Clients.GetClientsCount() == waiting + 1), "no client came");

@@ -50,7 +50,7 @@ public class SmallJobsTests
         return GameRun.RunUntil(() =>
         {
             if (shown()) return true;
-            foreach (string name in Others.Concat(closers))
+            foreach (string name in DefaultClosers.Concat(closers))
             {
                 var button = GameRun.Find<iGUIButton>(name);
                 if (button != null && button.isClickable) button.click();
@@ -66,7 +66,7 @@ public class SmallJobsTests
         Assert.True(GameRun.RunUntil(OnFishery), "the saved guest was not logged in again");
     }
 
-    static readonly string[] Others = { "crossButton", "continueButton", "questCompleteCrossButton" };
+    static readonly string[] DefaultClosers = { "crossButton", "continueButton", "questCompleteCrossButton" };
 
     static bool Shown(string name) { return GameRun.Find<iGUIElement>(name) != null; }
 
