@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Issue 16 (with issue 15's fishing): a tournament from the location panel's cup to its end popup and back.</summary>
 public class TournamentFlowTests
 {
-    static void Login()
+    internal static void Login()
     {
         GameRun.Start();
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
@@ -146,7 +146,7 @@ public class RecordFlowTests
     public void ARecordCompetitionPutsTheHeavierFishOnTheOwnersRecordsTable()
     {
         // The owner: a player with a records building by the lake.
-        TournamentFlowTestsAccess.Login();
+        TournamentFlowTests.Login();
         var manager = UserProfileManager.GetInstance();
         string ownerId = manager.GetUserID();
         Building records = CatalogManager.Shared.BuildingManager.GetAllBuildings().First(b => b.Abilities.Any(a => a is RecordsUnlock));
@@ -157,7 +157,7 @@ public class RecordFlowTests
         Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile(ownerId).ToString().Contains(records.XmlModel.id)), "the building was not saved");
 
         // The visitor opens the owner's fishery, the records building, and competes.
-        TournamentFlowTestsAccess.Login();
+        TournamentFlowTests.Login();
         manager = UserProfileManager.GetInstance();
         SocialFishing.UserProfile.UPUser owner = null;
         UserSessionManager.GetInstance().GetUserProfiles(new[] { ownerId }, r => owner = r.Profiles[0], e => Assert.Fail(e.ToString()));
@@ -185,16 +185,5 @@ public class RecordFlowTests
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("tournamentEndPopup") != null), "no end popup");
         GameRun.Click("tournamentEndCrossButton");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "not back at the fishery");
-    }
-}
-
-static class TournamentFlowTestsAccess
-{
-    public static void Login()
-    {
-        GameRun.Start();
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
-        GameRun.Click("loginGuestButton");
-        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery");
     }
 }
