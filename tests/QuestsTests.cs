@@ -16,7 +16,7 @@ public class QuestsTests
 
     static void ToFishery()
     {
-        SmallJobsTests.Start(true);
+        LotteryAndPromotionsTests.Start(true);
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
         GameRun.Click("loginGuestButton");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery");
@@ -71,7 +71,7 @@ public class QuestsTests
     /// <summary>To the fishery, closing what it shows until the new player's quests wait and no dialog is open.</summary>
     static void ToQuietFishery()
     {
-        SmallJobsTests.Start(true);
+        LotteryAndPromotionsTests.Start(true);
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
         GameRun.Click("loginGuestButton");
         CloseAllUntil(() => HasQuest("quest.qFishingCatchingTutorial") && ManagementLogicDirector.GetInstance().GUIDirector.GetActiveDialog() == null);
