@@ -281,7 +281,7 @@ namespace Minigame
 
 				// Heavier fish run slower for the same force; this divides by Weight, so a zero
 				// weight catchable would give infinity.
-				fishSpeed = (float)( CatchingConstants.ForceSpeedCoefficient * fishSpeed / m_catchable.Weight );
+				fishSpeed = CatchingConstants.ForceSpeedCoefficient * fishSpeed / m_catchable.Weight;
 
 				lineOut = fishSpeed * deltaTime;
 				
@@ -401,7 +401,7 @@ namespace Minigame
 			
 			// Zero or negative while tension is at or below rod power, so the rod can only break
 			// when overloaded.
-			float rodBreakProbability = (float)( ( m_lineTension - m_inventory.Rod.Power ) / ( m_inventory.Rod.Power * CatchingConstants.RodBreakCoefficient ) );
+			float rodBreakProbability = ( m_lineTension - m_inventory.Rod.Power ) / ( m_inventory.Rod.Power * CatchingConstants.RodBreakCoefficient );
             if ( UnityEngine.Random.value < rodBreakProbability * deltaTime )
 			{
 				m_gameState = FishingState.Done;
@@ -409,7 +409,7 @@ namespace Minigame
 			}
 
 			
-			float lineBreakProbability = (float)( ( m_lineTension - m_inventory.ReelAndLine.Strenght ) / ( m_inventory.ReelAndLine.Strenght * CatchingConstants.LineBreakCoefficient ) );
+			float lineBreakProbability = ( m_lineTension - m_inventory.ReelAndLine.Strenght ) / ( m_inventory.ReelAndLine.Strenght * CatchingConstants.LineBreakCoefficient );
             if ( UnityEngine.Random.value < lineBreakProbability * deltaTime )
 			{
 				m_gameState = FishingState.Done;
@@ -420,7 +420,7 @@ namespace Minigame
 
 			// The same shape as line breaking but with a fixed 5, so under equal tension escape is
 			// as likely as a line break.
-			float fishEscapeProbability = (float)( ( m_lineTension - lineStrength ) / ( m_inventory.ReelAndLine.Strenght * 5.0f ) );
+			float fishEscapeProbability = ( m_lineTension - lineStrength ) / ( m_inventory.ReelAndLine.Strenght * 5.0f );
             if (UnityEngine.Random.value < fishEscapeProbability * deltaTime)
             {
                 m_gameState = FishingState.Done;

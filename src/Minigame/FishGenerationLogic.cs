@@ -225,7 +225,7 @@ namespace Minigame
 			float falloff = 5;
 			// Gaussian falloff: for a 9 ft rod (rodLengthRank 0.5) and speciesRank 0.5 the factor is 1,
 			// and for speciesRank 0 it is exp(-1.25), about 0.29.
-			float rodCoef = Mathf.Exp(-(float)falloff * Mathf.Pow(speciesRank - rodLengthRank, 2));
+			float rodCoef = Mathf.Exp(-falloff * Mathf.Pow(speciesRank - rodLengthRank, 2));
 
 			return rodCoef;
 		}
