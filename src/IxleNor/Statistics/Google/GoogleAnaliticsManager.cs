@@ -122,30 +122,30 @@ namespace IxleNor.Statistics.Google
 		/// </summary>
 		private void InventoryWasBought( UPBaseItem item ) {
 			if ( item.BaseItemType.Cost.XmlModel.Coins > 0 )
-				GetInstance().SendEvent( new GSPurchaseItemForCoins( item.BaseItemType.ID, (int)item.BaseItemType.Cost.XmlModel.Coins ) );
+				GetInstance().SendEvent( new GSPurchaseItemForCoins( item.BaseItemType.ID, item.BaseItemType.Cost.XmlModel.Coins ) );
 			else if ( item.BaseItemType.Cost.XmlModel.Money > 0 )
-				GetInstance().SendEvent( new GSPurchaseItemForShiners( item.BaseItemType.ID, (int)item.BaseItemType.Cost.XmlModel.Money ) );
+				GetInstance().SendEvent( new GSPurchaseItemForShiners( item.BaseItemType.ID, item.BaseItemType.Cost.XmlModel.Money ) );
 		}
 
 		private void LakeWasBought( Lake lake ) {
 			if ( lake.Cost.XmlModel.Coins > 0 )
-				GetInstance().SendEvent( new GSPurchaseItemForCoins( lake.XmlModel.id, (int)lake.Cost.XmlModel.Coins ) );
+				GetInstance().SendEvent( new GSPurchaseItemForCoins( lake.XmlModel.id, lake.Cost.XmlModel.Coins ) );
 			else if ( lake.Cost.XmlModel.Money > 0 )
-				GetInstance().SendEvent( new GSPurchaseItemForShiners( lake.XmlModel.id, (int)lake.Cost.XmlModel.Money ) );
+				GetInstance().SendEvent( new GSPurchaseItemForShiners( lake.XmlModel.id, lake.Cost.XmlModel.Money ) );
 		}
 
 		private void FishSpeciesWasBought( FishSpecies fishSpecies ) {
 			if ( fishSpecies.XmlModel.BuyingPrice.Cost.Coins > 0 )
-				GetInstance().SendEvent( new GSPurchaseItemForCoins( fishSpecies.XmlModel.id, (int)fishSpecies.XmlModel.BuyingPrice.Cost.Coins ) );
+				GetInstance().SendEvent( new GSPurchaseItemForCoins( fishSpecies.XmlModel.id, fishSpecies.XmlModel.BuyingPrice.Cost.Coins ) );
 			else if ( fishSpecies.XmlModel.BuyingPrice.Cost.Money > 0 )
-				GetInstance().SendEvent( new GSPurchaseItemForShiners( fishSpecies.XmlModel.id, (int)fishSpecies.XmlModel.BuyingPrice.Cost.Money ) );
+				GetInstance().SendEvent( new GSPurchaseItemForShiners( fishSpecies.XmlModel.id, fishSpecies.XmlModel.BuyingPrice.Cost.Money ) );
 		}
 
 		private void BuildingWasBuilt( Building building ) {
 			if ( building.Cost.XmlModel.Coins > 0 )
-				GetInstance().SendEvent( new GSPurchaseItemForCoins( building.XmlModel.id, (int)building.Cost.XmlModel.Coins ) );
+				GetInstance().SendEvent( new GSPurchaseItemForCoins( building.XmlModel.id, building.Cost.XmlModel.Coins ) );
 			else if ( building.Cost.XmlModel.Money > 0 )
-				GetInstance().SendEvent( new GSPurchaseItemForShiners( building.XmlModel.id, (int)building.Cost.XmlModel.Money ) );
+				GetInstance().SendEvent( new GSPurchaseItemForShiners( building.XmlModel.id, building.Cost.XmlModel.Money ) );
 		}
         
 		/// <summary>
