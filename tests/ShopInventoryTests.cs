@@ -1,6 +1,5 @@
 using System.Linq;
 using iGUI;
-using Newtonsoft.Json.Linq;
 using SocialFishing.Catalog;
 using SocialFishing.Common;
 using SocialFishing.UserProfile;
@@ -64,7 +63,7 @@ public class ShopInventoryTests
     static JMProfile Saved()
     {
         GameRun.Frames(10);
-        return new JMProfile((JObject)GameRun.Server.GetProfile(Manager.GetUserID()));
+        return new JMProfile(GameRun.Server.GetProfile(Manager.GetUserID()));
     }
 
     [Fact]
