@@ -117,12 +117,8 @@ namespace Minigame
         /// </summary>
         private float CalculatePointsForHigherSpeciesWeight( FishSpecies target )
         {
-            float aggregatedValue = 0;
-
-            aggregatedValue = m_bag.Fishes.Where( ( fish ) => { return fish.SpecieOfFish.XmlModel.id.Equals( target.XmlModel.id ); } )
-                .Aggregate( aggregatedValue, ( runningPoints, nextFish ) => { return UnityEngine.Mathf.Max( runningPoints, nextFish.Weight ); } );
-
-            return aggregatedValue;
+            return m_bag.Fishes.Where( ( fish ) => { return fish.SpecieOfFish.XmlModel.id.Equals( target.XmlModel.id ); } )
+                .Aggregate( 0f, ( runningPoints, nextFish ) => { return UnityEngine.Mathf.Max( runningPoints, nextFish.Weight ); } );
         }
 
         /// <summary>
@@ -130,11 +126,7 @@ namespace Minigame
         /// </summary>
         private float CalculatePointsForHigherWeight()
         {
-            float aggregatedValue = 0;
-
-            aggregatedValue = m_bag.Fishes.Aggregate( aggregatedValue, ( runningPoints, nextFish ) => { return UnityEngine.Mathf.Max( runningPoints, nextFish.Weight ); } );
-
-            return aggregatedValue;
+            return m_bag.Fishes.Aggregate( 0f, ( runningPoints, nextFish ) => { return UnityEngine.Mathf.Max( runningPoints, nextFish.Weight ); } );
         }
 
         /// <summary>
@@ -150,21 +142,13 @@ namespace Minigame
         /// </summary>
         private float CalculatePointsForSpeciesWeight(FishSpecies target)
         {
-            float aggregatedValue = 0;
-
-            aggregatedValue = m_bag.Fishes.Where( ( fish ) => { return fish.SpecieOfFish.XmlModel.id.Equals( target.XmlModel.id ); } )
-                .Aggregate( aggregatedValue, ( runningPoints, nextFish ) => { return runningPoints + nextFish.Weight; } );
-            
-            return aggregatedValue;
+            return m_bag.Fishes.Where( ( fish ) => { return fish.SpecieOfFish.XmlModel.id.Equals( target.XmlModel.id ); } )
+                .Aggregate( 0f, ( runningPoints, nextFish ) => { return runningPoints + nextFish.Weight; } );
         }
 
         private float CalculatePointsForWeight()
         {
-            float aggregatedValue = 0;
-
-            aggregatedValue = m_bag.Fishes.Aggregate( aggregatedValue, ( runningPoints, nextFish ) => { return runningPoints + nextFish.Weight; } );
-
-            return aggregatedValue;
+            return m_bag.Fishes.Aggregate( 0f, ( runningPoints, nextFish ) => { return runningPoints + nextFish.Weight; } );
         }
     }
 }

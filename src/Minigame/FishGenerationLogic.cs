@@ -32,9 +32,7 @@ namespace Minigame
 			FishSpecies selectedSpec = SelectSpecie( location, fishFinder, specVisibleInFinder, bait, workingChums, rod, playerLevel );
 			// Species choice comes first because every rolled value below reads the chosen
 			// species' model.
-			Catchable catchable = GeneateFishInstance( selectedSpec, location, playerLevel, rod, extraStrong );
-			
-			return catchable;
+			return GeneateFishInstance( selectedSpec, location, playerLevel, rod, extraStrong );
 		}
 
 		////////////////////////////////////////////////////////////////////////////////
@@ -69,9 +67,7 @@ namespace Minigame
 			// its rod-based weight.
 			bool hardRoe = CalculateHardRoe( weight, selectedSpec, playerLevel );
 			
-			FishInstance instance = new FishInstance( selectedSpec, weight, strenght, hardRoe );
-			
-			return instance;
+			return new FishInstance( selectedSpec, weight, strenght, hardRoe );
 		}
 
 		////////////////////////////////////////////////////////////////////////////////
@@ -192,8 +188,7 @@ namespace Minigame
 				FishSpecies _boot = new FishSpecies(null);
 				speciesProbailityMuls.Add (_boot, 50.0f);
 			}
-			var selectedSpec = SelectFromDictionary<FishSpecies>.SelectRandomKey(speciesProbailityMuls);
-			return selectedSpec;
+			return SelectFromDictionary<FishSpecies>.SelectRandomKey(speciesProbailityMuls);
 		}
 		
 		////////////////////////////////////////////////////////////////////////////////
@@ -225,9 +220,7 @@ namespace Minigame
 			float falloff = 5;
 			// Gaussian falloff: for a 9 ft rod (rodLengthRank 0.5) and speciesRank 0.5 the factor is 1,
 			// and for speciesRank 0 it is exp(-1.25), about 0.29.
-			float rodCoef = Mathf.Exp(-falloff * Mathf.Pow(speciesRank - rodLengthRank, 2));
-
-			return rodCoef;
+			return Mathf.Exp(-falloff * Mathf.Pow(speciesRank - rodLengthRank, 2));
 		}
     }
 

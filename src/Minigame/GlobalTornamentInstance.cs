@@ -194,8 +194,7 @@ namespace Minigame
             get { 
                 // Sorted descending by points; OrderBy is stable, so Reverse places the later of
                 // equal-point competitors first.
-                List<GlobalTournamentCompetitor> list = new List<GlobalTournamentCompetitor>(m_competitors.OrderBy(comp => comp.Points).Reverse());
-                return list.ToArray();
+                return new List<GlobalTournamentCompetitor>(m_competitors.OrderBy(comp => comp.Points).Reverse()).ToArray();
             }
         }
 

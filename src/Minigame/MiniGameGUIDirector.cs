@@ -666,8 +666,7 @@ namespace Minigame
 
 		public static iGUISmartPrefab_InventoryPopup ShowInventory ()
 		{
-			iGUISmartPrefab_InventoryPopup inv = m_GUIContainer.ShowInventory (m_messagesGUIContainer);
-			return inv;
+			return m_GUIContainer.ShowInventory (m_messagesGUIContainer);
 		}
 		public static iGUISmartPrefab_ShopPopup ShowShop ()
 		{

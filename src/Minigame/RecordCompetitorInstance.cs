@@ -89,26 +89,17 @@ namespace Minigame
 
         float CalculateScoreInBag()
         {
-            float score = 0.0f;
             // LARGEST scores the heaviest fish; any other term scores total weight. An empty bag
             // scores 0.
             if (m_term == RecordTerm.MaximumFishWeight)
             {
-                score = 0.0f;
-
                 // Running maximum seeded at 0, so weights 2, 5, 3 give 5.
-                score = m_bag.Fishes.Aggregate(score, (runningPoints, nextFish) => runningPoints > nextFish.Weight ? runningPoints : nextFish.Weight);
-
-                return score;
+                return m_bag.Fishes.Aggregate(0f, (runningPoints, nextFish) => runningPoints > nextFish.Weight ? runningPoints : nextFish.Weight);
             }
             else
             {
-                score = 0.0f;
-
                 // Running sum, so weights 2, 5, 3 give 10.
-                score = m_bag.Fishes.Aggregate(score, (runningPoints, nextFish) => runningPoints + nextFish.Weight);
-
-                return score;
+                return m_bag.Fishes.Aggregate(0f, (runningPoints, nextFish) => runningPoints + nextFish.Weight);
             }
         }
     }

@@ -36,9 +36,7 @@ namespace Minigame
         {
             foreach( var competitor in m_competitors.Where( ( inst ) => { return inst.Profile != null; } ) )
             {              
-                Bot bot = Bot.CreateBot( competitor.Profile, m_tournament, competitor.Bag );
-
-                competitor.Bot = bot;
+                competitor.Bot = Bot.CreateBot( competitor.Profile, m_tournament, competitor.Bag );
             }
         }
 
