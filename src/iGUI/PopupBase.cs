@@ -255,9 +255,7 @@ namespace iGUI
                     break;
             }
 
-            var arrowTargetInScreen = new Vector2(activeArrowXInScreen, activeArrowYInScreen);
-            var activeArrowInContainer = activeArrowContainer.PointToClient(arrowTargetInScreen);
-			activeArrow.setPosition(activeArrowInContainer);
+			activeArrow.setPosition(activeArrowContainer.PointToClient(new Vector2(activeArrowXInScreen, activeArrowYInScreen)));
 		}
 		
 		/// <summary>
