@@ -123,7 +123,7 @@ namespace Minigame
 
 			m_currentFishStrength = m_catchable.Strenght;
 
-			const float randomRange = 0.2f;
+			const float randomRange = CatchingConstants.CastRandomValue;
 			// Starting line is ten times rod length, plus or minus 20%: a 10 ft rod gives 80 to
 			// 120.
 			m_currentLineLength = m_inventory.Rod.Length * 10 * UnityEngine.Random.Range( 1.0f - randomRange, 1.0f + randomRange );
@@ -329,7 +329,7 @@ namespace Minigame
 				// An aggressive fish calms faster once tired, since full strength over current
 				// strength grows as it weakens.
 				agressiveProbability =
-					0.2f
+					CatchingConstants.CalmTimeCoefficient
 					* ( 1.0f - m_catchable.Aggressiveness )
 					* ( m_catchable.Strenght / m_currentFishStrength );
 			}
@@ -420,7 +420,7 @@ namespace Minigame
 
 			// The same shape as line breaking but with a fixed 5, so under equal tension escape is
 			// as likely as a line break.
-			float fishEscapeProbability = ( m_lineTension - lineStrength ) / ( m_inventory.ReelAndLine.Strenght * 5.0f );
+			float fishEscapeProbability = ( m_lineTension - lineStrength ) / ( m_inventory.ReelAndLine.Strenght * CatchingConstants.FishOffHookCoefficient );
             if (UnityEngine.Random.value < fishEscapeProbability * deltaTime)
             {
                 m_gameState = FishingState.Done;

@@ -74,7 +74,7 @@ namespace Minigame
 		private static bool CalculateHardRoe ( float weight, FishSpecies selectedSpec, int playerLevel )
 		{
 			// Players below level 7 never get hard roe.
-			if ( playerLevel < 7 )
+			if ( playerLevel < CatchableGenerationConstants.DoNotGenerateHardRoeUntil )
 			{
 				return false;
 			}
@@ -92,11 +92,11 @@ namespace Minigame
 		{
 			// Strength scales with weight and a random factor in [0.5, 1.0): a 4 kg fish with
 			// species strength 2 gets between 4 and 8.
-			float strenght = weight * selectedSpec.XmlModel.Strength * UnityEngine.Random.Range( 0.5f, 1.0f );
+			float strenght = weight * selectedSpec.XmlModel.Strength * UnityEngine.Random.Range( CatchableGenerationConstants.FishStrenghtMinCoef, CatchableGenerationConstants.FishStrenghtMaxCoef );
 			
 			if ( location.IsStrongFish )
 			{
-				strenght *= 1.5f;
+				strenght *= CatchableGenerationConstants.StrongFishMult;
 			}
 
 			return strenght;
@@ -155,7 +155,7 @@ namespace Minigame
 				
 				// A species the bait does not list, or any species when there is no bait, keeps
 				// only 1% of its weight.
-				float baitMult = bait != null && bait.FishSpeciesProbabilityWeightsMult.ContainsKey( speciesWeight.Key ) ? bait.FishSpeciesProbabilityWeightsMult[ speciesWeight.Key ] : 0.01f;
+				float baitMult = bait != null && bait.FishSpeciesProbabilityWeightsMult.ContainsKey( speciesWeight.Key ) ? bait.FishSpeciesProbabilityWeightsMult[ speciesWeight.Key ] : CatchableGenerationConstants.DefaultBaitWeightCoef;
 				weightMult *= baitMult;
 
 				if ( workingChums != null ) 
@@ -164,7 +164,7 @@ namespace Minigame
 					{
 						// Several active chums multiply together; a chum that does not list a
 						// species leaves that species unchanged.
-						float chumMult = food.AffectedFishSpecies.Multipliers.ContainsKey( speciesWeight.Key ) ? food.AffectedFishSpecies.Multipliers[ speciesWeight.Key ] : 1.0f;
+						float chumMult = food.AffectedFishSpecies.Multipliers.ContainsKey( speciesWeight.Key ) ? food.AffectedFishSpecies.Multipliers[ speciesWeight.Key ] : CatchableGenerationConstants.DefaultChumWeightCoef;
 						weightMult *= chumMult;
 					}
 				}
@@ -184,9 +184,9 @@ namespace Minigame
 
 			// Above level 1 a junk entry with weight 50 goes into the pool; its null model makes
 			// GeneateFishInstance return junk.
-			if (playerLevel > 1) {
+			if (playerLevel > CatchableGenerationConstants.DoNotGenerateCrapUntil) {
 				FishSpecies _boot = new FishSpecies(null);
-				speciesProbailityMuls.Add (_boot, 50.0f);
+				speciesProbailityMuls.Add (_boot, CatchableGenerationConstants.CrapWeight);
 			}
 			return SelectFromDictionary<FishSpecies>.SelectRandomKey(speciesProbailityMuls);
 		}
@@ -214,10 +214,10 @@ namespace Minigame
 					(float)(speciesByMeanWeight.Count - 1);
 			}
             //Normalized Rod Length from 4 to 14 feet
-			float rodLengthRank = (rod.Length - 4.0f)/10.0f;
+			float rodLengthRank = (rod.Length - CatchableGenerationConstants.MinRodLength)/(CatchableGenerationConstants.MaxRodLength - CatchableGenerationConstants.MinRodLength);
 
             // Sharpness of the falloff as species position and rod length move apart
-			float falloff = 5;
+			float falloff = CatchableGenerationConstants.RodCoefWeightSFactor;
 			// Gaussian falloff: for a 9 ft rod (rodLengthRank 0.5) and speciesRank 0.5 the factor is 1,
 			// and for speciesRank 0 it is exp(-1.25), about 0.29.
 			return Mathf.Exp(-falloff * Mathf.Pow(speciesRank - rodLengthRank, 2));

@@ -47,7 +47,7 @@ namespace Minigame
         /// Bonus is 20% of experience rounded up, so 15 gives ceil(3.0) = 3 and 7 gives ceil(1.4) =
         /// 2.
         /// </summary>
-        public int ExpBonus { get { return (int)Mathf.Ceil(Experience * 0.2f); } }
+        public int ExpBonus { get { return (int)Mathf.Ceil(Experience * CatchableGenerationConstants.FishExpBonusOnRelease); } }
 
         /// <summary>
         /// Price the fish can be sold for
@@ -60,7 +60,7 @@ namespace Minigame
         /// True when weight exceeds 1.8 times scale times shape of the species weight distribution:
         /// scale 2, shape 1.5 gives a threshold of 5.4.
         /// </summary>
-        public bool IsTrothy { get { return m_weight > 1.8f * m_specie.XmlModel.WeightDistribution.Scale * m_specie.XmlModel.WeightDistribution.Shape; } }
+        public bool IsTrothy { get { return m_weight > CatchableGenerationConstants.TrothyFishMult * m_specie.XmlModel.WeightDistribution.Scale * m_specie.XmlModel.WeightDistribution.Shape; } }
 
         public bool IsUnique { get { return m_specie.XmlModel.IsUnique; } }
 

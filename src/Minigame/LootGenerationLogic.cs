@@ -32,7 +32,7 @@ namespace Minigame
             }
 			// The empty collection with weight 1000 usually outweighs real collections, so most
 			// rolls give no loot.
-			collectionProbailityMuls.Add (new LootsCollection(null), 1000);
+			collectionProbailityMuls.Add (new LootsCollection(null), CatchableGenerationConstants.NoLootWeight);
 
             var selectedCollection = SelectFromDictionary<LootsCollection>.SelectRandomKey( collectionProbailityMuls );
             
@@ -56,7 +56,7 @@ namespace Minigame
             return new LootInstance( lootModel, 
                                      lootsCollection.XmlModel.Weight,
                                      lootsCollection.XmlModel.Aggressiveness,
-                                     1.0f,
+                                     CatchableGenerationConstants.LootStrenght,
                                      (int)lootsCollection.XmlModel.ExperienceValue);
         }
     }
