@@ -136,7 +136,7 @@ public class LotteryAndPromotionsTests
     [Fact]
     public void APromotionFromTheServerIsShownOnce()
     {
-        var promo = new JObject { ["type"] = 5, ["params"] = new JObject { ["action_enabled"] = "true", ["action_title"] = "Spring sale", ["action_description"] = "Half price rods" } };
+        var promo = new JObject { ["type"] = (int)SocialFishing.UserProfile.UPEvent.EventType.PromoEvent, ["params"] = new JObject { ["action_enabled"] = "true", ["action_title"] = "Spring sale", ["action_description"] = "Half price rods" } };
         Start(true);
         GameRun.Server.ActionAnswers["get_promo_action"] = new List<JObject> { promo };
         try
@@ -195,7 +195,7 @@ public class LotteryAndPromotionsTests
     [Fact]
     public void TheServersWhatsNewNotesShowOnTheFirstFishery_AndNotOnTheNextStart()
     {
-        var notes = new JObject { ["type"] = 6, ["params"] = new JObject { ["new_version"] = "1.0", ["new_changes"] = "Faster boats" } };
+        var notes = new JObject { ["type"] = (int)SocialFishing.UserProfile.UPEvent.EventType.WhatsNewEvent, ["params"] = new JObject { ["new_version"] = "1.0", ["new_changes"] = "Faster boats" } };
         Start(true);
         var old = GameRun.Server.ActionAnswers["get_whats_new"];
         GameRun.Server.ActionAnswers["get_whats_new"] = new List<JObject> { notes };
@@ -223,7 +223,7 @@ public class LotteryAndPromotionsTests
         ToFishery();
         Assert.True(GameRun.CloseDialogsUntil(() => !AppVersion.SharedInstance.IsNewAppVersion()));
         string id = Manager.GetUserID();
-        GameRun.Server.SendEvent(id, new JObject { ["type"] = 12, ["params"] = new JObject { ["shinersReward"] = "25", ["appName"] = "Reef Racer",
+        GameRun.Server.SendEvent(id, new JObject { ["type"] = (int)SocialFishing.UserProfile.UPEvent.EventType.CrossPromotionRewardGiven, ["params"] = new JObject { ["shinersReward"] = "25", ["appName"] = "Reef Racer",
             ["appIconUrl"] = "http://127.0.0.1:" + GameRun.Server.Port + "/icon.png" } });
         Assert.True(GameRun.RunUntil(() => (int?)GameRun.Server.GetProfile(id)["money"] == Manager.GetProfile().Profile.Money), "not saved");
         int money = Manager.GetProfile().Profile.Money;

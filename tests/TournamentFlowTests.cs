@@ -130,7 +130,7 @@ public class TournamentFlowTests
         string userId = UserProfileManager.GetInstance().GetUserID();
         string final = GlobalTournament("gt.perch", "Perch cup").Replace("finished: false}", "finished: true, topSessions: [{id: 's1', userName: 'Rival', userId: 'u2', startTime: '2020-01-02T00:00:00', points: 2.5, castsLeft: 0}, "
             + "{id: 's2', userName: 'Incognito', userId: '" + userId + "', startTime: '2020-01-02T00:00:00', points: 1.5, castsLeft: 0}]}");
-        GameRun.Server.SendEvent(userId, new Newtonsoft.Json.Linq.JObject { ["type"] = 11, ["params"] = new Newtonsoft.Json.Linq.JObject { ["tournament"] = final } });
+        GameRun.Server.SendEvent(userId, new Newtonsoft.Json.Linq.JObject { ["type"] = (int)SocialFishing.UserProfile.UPEvent.EventType.GlobalTournamentResult, ["params"] = new Newtonsoft.Json.Linq.JObject { ["tournament"] = final } });
         MainTimer.InitTimer(MainTimer.Now.AddMinutes(1));
         Assert.True(GameRun.RunUntil(() => GameRun.Label("globalTournamentResults") == "Perch cup"), "no final results");
         Assert.Equal(new[] { "Rival", "Incognito" }, GameRun.Find<iGUIPanel>("globalTournamentResults").GetComponentsInChildren<iGUISmartPrefab_ObjPlacePanelRedObject>().Select(r => r.labelName.label.text));
