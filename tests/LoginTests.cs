@@ -40,6 +40,6 @@ public class LoginTests
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginFacebookButton") != null), "no login screen");
         GameRun.Click("loginFacebookButton");
         Assert.True(GameRun.RunUntil(OnFishery), "no fishery after the social sign-in");
-        Assert.Equal("fbk:" + FBCommonBinding.Shared().getAccessToken().Substring("local:".Length), UserProfileManager.GetInstance().GetUserID());
+        Assert.Equal("fbk:" + FBCommonBinding.Shared().getAccessToken().Substring(FBCommonBinding.TokenPrefix.Length), UserProfileManager.GetInstance().GetUserID());
     }
 }

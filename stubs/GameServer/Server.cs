@@ -215,8 +215,8 @@ namespace GameServer
             JToken authParams = request["authParams"];
             if ((string)request["authType"] == "gst" && authParams?["uuid"] != null)
                 userId = "gst:" + (string)authParams["uuid"];
-            else if ((string)request["authType"] == "fbk" && ((string)authParams?["authToken"] ?? "").StartsWith("local:"))
-                userId = "fbk:" + ((string)authParams["authToken"]).Substring("local:".Length);
+            else if ((string)request["authType"] == "fbk" && ((string)authParams?["authToken"] ?? "").StartsWith(FBCommonBinding.TokenPrefix))
+                userId = "fbk:" + ((string)authParams["authToken"]).Substring(FBCommonBinding.TokenPrefix.Length);
             else
             {
                 status = 401;
