@@ -7,7 +7,7 @@ using IxleNor.Statistics.Google;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 18: game analytics posted to the collector stand-in.</summary>
+/// <summary>Game analytics posted to the collector stand-in.</summary>
 public class AnalyticsTests : System.IDisposable
 {
     public AnalyticsTests() { Dispose(); }

@@ -10,7 +10,7 @@ using SocialFishing.Catalog;
 using SocialFishing.UserProfile;
 using Xunit;
 
-/// <summary>Issue 4: the shipped catalog through CatalogManager.Initialize and the rules the jobs rest on.</summary>
+/// <summary>The shipped catalog through CatalogManager.Initialize and the rules the jobs rest on.</summary>
 public class CatalogTests
 {
     /// <summary>Runs the action and gives the failed asserts it raised, which reach no other listener

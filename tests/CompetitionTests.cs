@@ -5,7 +5,7 @@ using SocialFishing.Catalog;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 16: tournaments against bots and global tournaments (the runs in the fishing scene: TournamentFlowTests on branch verify).</summary>
+/// <summary>Tournaments against bots and global tournaments (the runs in the fishing scene: TournamentFlowTests).</summary>
 public class CompetitionTests
 {
     /// <summary>Guest login; the fishery's own dialogs closed.</summary>

@@ -4,7 +4,7 @@ using SocialFishing.Catalog;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 20: the developer scenes, opened by name and driven by their buttons.</summary>
+/// <summary>The developer scenes, opened by name and driven by their buttons.</summary>
 public class DeveloperScenesTests : System.IDisposable
 {
     public DeveloperScenesTests() { Dispose(); }
@@ -57,7 +57,7 @@ public class DeveloperScenesTests : System.IDisposable
 
     static int Prefabs() { return Engine.Objects.Count(o => o && o.GetComponent<SmartObjectBase>()); }
 
-    /// <summary>Issue 25: each popup goes, with its script's element, by each of its buttons, so the next one is alone; a sponsor's popup opened from the list goes and leaves the list.</summary>
+    /// <summary>Each popup goes, with its script's element, by each of its buttons, so the next one is alone; a sponsor's popup opened from the list goes and leaves the list.</summary>
     [Fact]
     public void EachPopupOfTheDeveloperScenesClosesByEachOfItsButtons()
     {

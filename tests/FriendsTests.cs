@@ -7,7 +7,7 @@ using SocialFishing.UserProfile;
 using Xunit;
 using FishSpeciesAmount = SocialFishing.Catalog.XMLModel.FishSpeciesAmount;
 
-/// <summary>Issue 13: friends, visits, gifts, help and messages between two accounts on the server stand-in.</summary>
+/// <summary>Friends, visits, gifts, help and messages between two accounts on the server stand-in.</summary>
 public class FriendsTests : IDisposable
 {
     // The social identity of the settings file, back for the tests that come after.

@@ -7,7 +7,7 @@ using SocialFishing.UserProfile;
 using SocialFishing.UserProfile.JSONModel;
 using Xunit;
 
-/// <summary>Issue 3: the rules of the project's helpers, through the first-commit classes that call them.</summary>
+/// <summary>The rules of the project's helpers, through the first-commit classes that call them.</summary>
 public class HelpersTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 using iGUI;
 using Xunit;
 
-/// <summary>Issue 9: start, guest login, the player's own fishery; the saved guest logs in by itself.</summary>
+/// <summary>Start, guest login, the player's own fishery; the saved guest logs in by itself.</summary>
 public class LoginTests
 {
     static bool OnFishery()

@@ -7,7 +7,7 @@ using SocialFishing;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 14: the daily lottery and its notification, sponsors, promotions and cross-promotion rewards from the server on the running fishery.</summary>
+/// <summary>The daily lottery and its notification, sponsors, promotions and cross-promotion rewards from the server on the running fishery.</summary>
 public class LotteryAndPromotionsTests
 {
     static UserProfileManager Manager { get { return UserProfileManager.GetInstance(); } }

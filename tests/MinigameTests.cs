@@ -6,7 +6,7 @@ using UnityEngine;
 using iGUI;
 using Xunit;
 
-/// <summary>Issue 15: go fishing from the fishery's world map, cast, reel, land the fish, and back.</summary>
+/// <summary>Go fishing from the fishery's world map, cast, reel, land the fish, and back.</summary>
 public class MinigameTests
 {
     static bool OnFishery()

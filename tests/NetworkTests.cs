@@ -5,7 +5,7 @@ using SocialFishing.UserSession;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6: the session code against the server stand-in: logins, saves, an ended session, a lost connection.</summary>
+/// <summary>The session code against the server stand-in: logins, saves, an ended session, a lost connection.</summary>
 public class NetworkTests
 {
     static UserSessionManager Session { get { return UserSessionManager.GetInstance(); } }

@@ -6,7 +6,7 @@ using SocialFishing.UserProfile;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5: the player's profile, its manager and its resources.</summary>
+/// <summary>The player's profile, its manager and its resources.</summary>
 public class ProfileTests
 {
     static UserProfileManager NewPlayer()

@@ -4,7 +4,7 @@ using SocialFishing.StoreKit;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 17: buying shiners for real money from the fishery's "+" button (buy-money popup).</summary>
+/// <summary>Buying shiners for real money from the fishery's "+" button (buy-money popup).</summary>
 public class PurchaseTests
 {
     static int Money() { return UserProfileManager.GetInstance().GetProfile().Profile.Money; }

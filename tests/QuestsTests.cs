@@ -5,7 +5,7 @@ using SocialFishing.Catalog;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 12: quests appear on their triggers, progress through the game events, are skipped for money and pay; the tutorial.</summary>
+/// <summary>Quests appear on their triggers, progress through the game events, are skipped for money and pay; the tutorial.</summary>
 public class QuestsTests
 {
     static UserProfileManager Manager { get { return UserProfileManager.GetInstance(); } }

@@ -4,7 +4,7 @@ using SocialFishing;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 19: the crash report and the session emergencies, from their causes.</summary>
+/// <summary>The crash report and the session emergencies, from their causes.</summary>
 public class SessionEmergencyTests : System.IDisposable
 {
     /// <summary>A script whose Update throws, as a fault in the game's code would.</summary>

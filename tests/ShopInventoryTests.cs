@@ -7,7 +7,7 @@ using SocialFishing.UserProfile.JSONModel;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 10: the shop, the inventory and the resources panel on the player's own fishery.</summary>
+/// <summary>The shop, the inventory and the resources panel on the player's own fishery.</summary>
 public class ShopInventoryTests
 {
     static UserProfileManager Manager { get { return UserProfileManager.GetInstance(); } }

@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 using FishSpeciesAmount = SocialFishing.Catalog.XMLModel.FishSpeciesAmount;
 
-/// <summary>Issue 11: lakes, buildings and clients of the player's fishery, clicked on the site.</summary>
+/// <summary>Lakes, buildings and clients of the player's fishery, clicked on the site.</summary>
 public class SiteTests
 {
     /// <summary>A new guest on the fishery with the popups closed; the level and coins are the test's own.</summary>

@@ -5,7 +5,7 @@ using SocialFishing.Catalog;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 16 (with issue 15's fishing): a tournament from the location panel's cup to its end popup and back.</summary>
+/// <summary>A tournament from the location panel's cup to its end popup and back.</summary>
 public class TournamentFlowTests
 {
     internal static void Login()
@@ -80,7 +80,7 @@ public class TournamentFlowTests
         Assert.True(GameRun.RunUntil(() => GameRun.Label("globalTournamentDetailsPopup") == name), "no details");
     }
 
-    /// <summary>Issue 29: a global tournament from the tools panel's list to its end popup and back; its final results later.</summary>
+    /// <summary>A global tournament from the tools panel's list to its end popup and back; its final results later.</summary>
     [Fact]
     public void AGlobalTournamentIsJoinedFromTheToolsPanelsList_ContinuedAfterLeaving_AndEndsWithTheStandings_ItsFinalResultsShownLater()
     {
@@ -139,7 +139,7 @@ public class TournamentFlowTests
     }
 }
 
-/// <summary>Issue 16 (with issue 15's fishing): a record competition from a friend's records building.</summary>
+/// <summary>A record competition from a friend's records building.</summary>
 public class RecordFlowTests
 {
     [Fact]
@@ -170,7 +170,7 @@ public class RecordFlowTests
         GameRun.Click("competeButton");
         Assert.True(GameRun.RunUntil(() => MiniGameGUIDirector.LogicDirector != null && MiniGameGUIDirector.LogicDirector.CurrentRecordCompetition != null), "no record competition");
 
-        // The catch itself is issue 15's fight; the fish goes into the competition's bag as the landing does.
+        // The catch itself is the fight MinigameTests covers; the fish goes into the competition's bag as the landing does.
         var competition = MiniGameGUIDirector.LogicDirector.CurrentRecordCompetition;
         var species = CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.perch");
         competition.AddFishToPlayerBag(new FishInstance(species, 3.5f, 3.5f, false));

@@ -5,7 +5,7 @@ using SocialFishing.Common;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: smart prefabs, button wrappers, dialogs and alerts, through first-commit screens.</summary>
+/// <summary>Smart prefabs, button wrappers, dialogs and alerts, through first-commit screens.</summary>
 public class UiTests
 {
     /// <summary>A fresh engine with a screen root holding the main screen, and the display over it.</summary>
