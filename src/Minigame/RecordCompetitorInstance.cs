@@ -89,8 +89,8 @@ namespace Minigame
 
         float CalculateScoreInBag()
         {
-            // LARGEST scores the heaviest fish; any other term scores total weight. An empty bag
-            // scores 0.
+            // MaximumFishWeight scores the heaviest fish; any other term scores total weight. An
+            // empty bag scores 0.
             if (m_term == RecordTerm.MaximumFishWeight)
             {
                 // Running maximum seeded at 0, so weights 2, 5, 3 give 5.
