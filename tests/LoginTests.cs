@@ -2,7 +2,7 @@ using UnityEngine;
 using iGUI;
 using Xunit;
 
-/// <summary>Issue 9: start, guest login, the player's own fishery; the saved guest logs in by itself.</summary>
+/// <summary>Start, guest login, the player's own fishery; the saved guest logs in by itself.</summary>
 public class LoginTests
 {
     static bool OnFishery()
@@ -40,6 +40,6 @@ public class LoginTests
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginFacebookButton") != null), "no login screen");
         GameRun.Click("loginFacebookButton");
         Assert.True(GameRun.RunUntil(OnFishery), "no fishery after the social sign-in");
-        Assert.Equal("fbk:" + FBCommonBinding.Shared().getAccessToken().Substring("local:".Length), UserProfileManager.GetInstance().GetUserID());
+        Assert.Equal("fbk:" + FBCommonBinding.Shared().getAccessToken().Substring(FBCommonBinding.TokenPrefix.Length), UserProfileManager.GetInstance().GetUserID());
     }
 }

@@ -5,10 +5,10 @@ using SocialFishing.Catalog;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 16 (with issue 15's fishing): a tournament from the location panel's cup to its end popup and back.</summary>
+/// <summary>A tournament from the location panel's cup to its end popup and back.</summary>
 public class TournamentFlowTests
 {
-    static void Login()
+    internal static void Login()
     {
         GameRun.Start();
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
@@ -80,7 +80,7 @@ public class TournamentFlowTests
         Assert.True(GameRun.RunUntil(() => GameRun.Label("globalTournamentDetailsPopup") == name), "no details");
     }
 
-    /// <summary>Issue 29: a global tournament from the tools panel's list to its end popup and back; its final results later.</summary>
+    /// <summary>A global tournament from the tools panel's list to its end popup and back; its final results later.</summary>
     [Fact]
     public void AGlobalTournamentIsJoinedFromTheToolsPanelsList_ContinuedAfterLeaving_AndEndsWithTheStandings_ItsFinalResultsShownLater()
     {
@@ -130,7 +130,7 @@ public class TournamentFlowTests
         string userId = UserProfileManager.GetInstance().GetUserID();
         string final = GlobalTournament("gt.perch", "Perch cup").Replace("finished: false}", "finished: true, topSessions: [{id: 's1', userName: 'Rival', userId: 'u2', startTime: '2020-01-02T00:00:00', points: 2.5, castsLeft: 0}, "
             + "{id: 's2', userName: 'Incognito', userId: '" + userId + "', startTime: '2020-01-02T00:00:00', points: 1.5, castsLeft: 0}]}");
-        GameRun.Server.SendEvent(userId, new Newtonsoft.Json.Linq.JObject { ["type"] = 11, ["params"] = new Newtonsoft.Json.Linq.JObject { ["tournament"] = final } });
+        GameRun.Server.SendEvent(userId, new Newtonsoft.Json.Linq.JObject { ["type"] = (int)SocialFishing.UserProfile.UPEvent.EventType.GlobalTournamentResult, ["params"] = new Newtonsoft.Json.Linq.JObject { ["tournament"] = final } });
         MainTimer.InitTimer(MainTimer.Now.AddMinutes(1));
         Assert.True(GameRun.RunUntil(() => GameRun.Label("globalTournamentResults") == "Perch cup"), "no final results");
         Assert.Equal(new[] { "Rival", "Incognito" }, GameRun.Find<iGUIPanel>("globalTournamentResults").GetComponentsInChildren<iGUISmartPrefab_ObjPlacePanelRedObject>().Select(r => r.labelName.label.text));
@@ -139,14 +139,14 @@ public class TournamentFlowTests
     }
 }
 
-/// <summary>Issue 16 (with issue 15's fishing): a record competition from a friend's records building.</summary>
+/// <summary>A record competition from a friend's records building.</summary>
 public class RecordFlowTests
 {
     [Fact]
     public void ARecordCompetitionPutsTheHeavierFishOnTheOwnersRecordsTable()
     {
         // The owner: a player with a records building by the lake.
-        TournamentFlowTestsAccess.Login();
+        TournamentFlowTests.Login();
         var manager = UserProfileManager.GetInstance();
         string ownerId = manager.GetUserID();
         Building records = CatalogManager.Shared.BuildingManager.GetAllBuildings().First(b => b.Abilities.Any(a => a is RecordsUnlock));
@@ -157,7 +157,7 @@ public class RecordFlowTests
         Assert.True(GameRun.RunUntil(() => GameRun.Server.GetProfile(ownerId).ToString().Contains(records.XmlModel.id)), "the building was not saved");
 
         // The visitor opens the owner's fishery, the records building, and competes.
-        TournamentFlowTestsAccess.Login();
+        TournamentFlowTests.Login();
         manager = UserProfileManager.GetInstance();
         SocialFishing.UserProfile.UPUser owner = null;
         UserSessionManager.GetInstance().GetUserProfiles(new[] { ownerId }, r => owner = r.Profiles[0], e => Assert.Fail(e.ToString()));
@@ -170,7 +170,7 @@ public class RecordFlowTests
         GameRun.Click("competeButton");
         Assert.True(GameRun.RunUntil(() => MiniGameGUIDirector.LogicDirector != null && MiniGameGUIDirector.LogicDirector.CurrentRecordCompetition != null), "no record competition");
 
-        // The catch itself is issue 15's fight; the fish goes into the competition's bag as the landing does.
+        // The catch itself is the fight MinigameTests covers; the fish goes into the competition's bag as the landing does.
         var competition = MiniGameGUIDirector.LogicDirector.CurrentRecordCompetition;
         var species = CatalogManager.Shared.FishSpeciesManager.GetFishSpecies("fish.perch");
         competition.AddFishToPlayerBag(new FishInstance(species, 3.5f, 3.5f, false));
@@ -185,16 +185,5 @@ public class RecordFlowTests
         Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIElement>("tournamentEndPopup") != null), "no end popup");
         GameRun.Click("tournamentEndCrossButton");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "not back at the fishery");
-    }
-}
-
-static class TournamentFlowTestsAccess
-{
-    public static void Login()
-    {
-        GameRun.Start();
-        Assert.True(GameRun.RunUntil(() => GameRun.Find<iGUIButton>("loginGuestButton") != null), "no login screen");
-        GameRun.Click("loginGuestButton");
-        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "management" && GameRun.Find<iGUILabel>("levelAmountLabel") != null), "no fishery");
     }
 }

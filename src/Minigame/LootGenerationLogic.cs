@@ -26,13 +26,13 @@ namespace Minigame
                 bonus = fishFinder.ProbabilityBonus;
             }
 
-            foreach ( var collectionStampPair in collections )
+            foreach ( var collectionWeight in collections )
             {
-                collectionProbailityMuls[collectionStampPair.Key] = collectionStampPair.Value + bonus;
+                collectionProbailityMuls[collectionWeight.Key] = collectionWeight.Value + bonus;
             }
 			// The empty collection with weight 1000 usually outweighs real collections, so most
 			// rolls give no loot.
-			collectionProbailityMuls.Add (new LootsCollection(null), 1000);
+			collectionProbailityMuls.Add (new LootsCollection(null), CatchableGenerationConstants.NoLootWeight);
 
             var selectedCollection = SelectFromDictionary<LootsCollection>.SelectRandomKey( collectionProbailityMuls );
             
@@ -51,12 +51,12 @@ namespace Minigame
 
             // Integer Range excludes the upper bound, so the index is always valid; an empty Loots
             // array would fail here.
-            int num = UnityEngine.Random.Range( 0, lootsCollection.Loots.Length );
-            SocialFishing.Catalog.Loot lootModel = lootsCollection.Loots[num];
+            int lootIndex = UnityEngine.Random.Range( 0, lootsCollection.Loots.Length );
+            SocialFishing.Catalog.Loot lootModel = lootsCollection.Loots[lootIndex];
             return new LootInstance( lootModel, 
                                      lootsCollection.XmlModel.Weight,
                                      lootsCollection.XmlModel.Aggressiveness,
-                                     1.0f,
+                                     CatchableGenerationConstants.LootStrenght,
                                      (int)lootsCollection.XmlModel.ExperienceValue);
         }
     }

@@ -255,9 +255,7 @@ namespace iGUI
                     break;
             }
 
-            var activeArrowInScreen2 = new Vector2(activeArrowXInScreen, activeArrowYInScreen);
-            var activeArrowInContainer = activeArrowContainer.PointToClient(activeArrowInScreen2);
-			activeArrow.setPosition(activeArrowInContainer);
+			activeArrow.setPosition(activeArrowContainer.PointToClient(new Vector2(activeArrowXInScreen, activeArrowYInScreen)));
 		}
 		
 		/// <summary>

@@ -7,8 +7,8 @@ using SocialFishing;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 14: the daily lottery and its notification, sponsors, promotions and cross-promotion rewards from the server on the running fishery.</summary>
-public class SmallJobsTests
+/// <summary>The daily lottery and its notification, sponsors, promotions and cross-promotion rewards from the server on the running fishery.</summary>
+public class LotteryAndPromotionsTests
 {
     static UserProfileManager Manager { get { return UserProfileManager.GetInstance(); } }
 
@@ -50,7 +50,7 @@ public class SmallJobsTests
         return GameRun.RunUntil(() =>
         {
             if (shown()) return true;
-            foreach (string name in Others.Concat(closers))
+            foreach (string name in DefaultClosers.Concat(closers))
             {
                 var button = GameRun.Find<iGUIButton>(name);
                 if (button != null && button.isClickable) button.click();
@@ -66,7 +66,7 @@ public class SmallJobsTests
         Assert.True(GameRun.RunUntil(OnFishery), "the saved guest was not logged in again");
     }
 
-    static readonly string[] Others = { "crossButton", "continueButton", "questCompleteCrossButton" };
+    static readonly string[] DefaultClosers = { "crossButton", "continueButton", "questCompleteCrossButton" };
 
     static bool Shown(string name) { return GameRun.Find<iGUIElement>(name) != null; }
 
@@ -136,7 +136,7 @@ public class SmallJobsTests
     [Fact]
     public void APromotionFromTheServerIsShownOnce()
     {
-        var promo = new JObject { ["type"] = 5, ["params"] = new JObject { ["action_enabled"] = "true", ["action_title"] = "Spring sale", ["action_description"] = "Half price rods" } };
+        var promo = new JObject { ["type"] = (int)SocialFishing.UserProfile.UPEvent.EventType.PromoEvent, ["params"] = new JObject { ["action_enabled"] = "true", ["action_title"] = "Spring sale", ["action_description"] = "Half price rods" } };
         Start(true);
         GameRun.Server.ActionAnswers["get_promo_action"] = new List<JObject> { promo };
         try
@@ -195,7 +195,7 @@ public class SmallJobsTests
     [Fact]
     public void TheServersWhatsNewNotesShowOnTheFirstFishery_AndNotOnTheNextStart()
     {
-        var notes = new JObject { ["type"] = 6, ["params"] = new JObject { ["new_version"] = "1.0", ["new_changes"] = "Faster boats" } };
+        var notes = new JObject { ["type"] = (int)SocialFishing.UserProfile.UPEvent.EventType.WhatsNewEvent, ["params"] = new JObject { ["new_version"] = "1.0", ["new_changes"] = "Faster boats" } };
         Start(true);
         var old = GameRun.Server.ActionAnswers["get_whats_new"];
         GameRun.Server.ActionAnswers["get_whats_new"] = new List<JObject> { notes };
@@ -223,7 +223,7 @@ public class SmallJobsTests
         ToFishery();
         Assert.True(GameRun.CloseDialogsUntil(() => !AppVersion.SharedInstance.IsNewAppVersion()));
         string id = Manager.GetUserID();
-        GameRun.Server.SendEvent(id, new JObject { ["type"] = 12, ["params"] = new JObject { ["shinersReward"] = "25", ["appName"] = "Reef Racer",
+        GameRun.Server.SendEvent(id, new JObject { ["type"] = (int)SocialFishing.UserProfile.UPEvent.EventType.CrossPromotionRewardGiven, ["params"] = new JObject { ["shinersReward"] = "25", ["appName"] = "Reef Racer",
             ["appIconUrl"] = "http://127.0.0.1:" + GameRun.Server.Port + "/icon.png" } });
         Assert.True(GameRun.RunUntil(() => (int?)GameRun.Server.GetProfile(id)["money"] == Manager.GetProfile().Profile.Money), "not saved");
         int money = Manager.GetProfile().Profile.Money;

@@ -123,7 +123,7 @@ namespace Minigame
 
 			m_currentFishStrength = m_catchable.Strenght;
 
-			const float randomRange = 0.2f;
+			const float randomRange = CatchingConstants.CastRandomValue;
 			// Starting line is ten times rod length, plus or minus 20%: a 10 ft rod gives 80 to
 			// 120.
 			m_currentLineLength = m_inventory.Rod.Length * 10 * UnityEngine.Random.Range( 1.0f - randomRange, 1.0f + randomRange );
@@ -267,7 +267,7 @@ namespace Minigame
 			float lineRetrive;
 			float fishSpeed;
 			float agressiveForceAffect;
-			float reelDragAffectToDeltaTime;
+			float lineOut;
 			
 			if( m_isLineReleased )
 			{
@@ -281,14 +281,14 @@ namespace Minigame
 
 				// Heavier fish run slower for the same force; this divides by Weight, so a zero
 				// weight catchable would give infinity.
-				fishSpeed = (float)( CatchingConstants.ForceSpeedCoefficient * fishSpeed / m_catchable.Weight );
+				fishSpeed = CatchingConstants.ForceSpeedCoefficient * fishSpeed / m_catchable.Weight;
 
-				reelDragAffectToDeltaTime = fishSpeed * deltaTime;
+				lineOut = fishSpeed * deltaTime;
 				
-				lineRetrive = reelDragAffectToDeltaTime;
+				lineRetrive = lineOut;
 				
 				// Line given out turns the reel backwards, tracked in degrees for display.
-				float reelTurns = reelDragAffectToDeltaTime / ( m_inventory.ReelAndLine.Retrive * CatchingConstants.ReelingTurnSpeedCoefficient );
+				float reelTurns = lineOut / ( m_inventory.ReelAndLine.Retrive * CatchingConstants.ReelingTurnSpeedCoefficient );
 				m_reelOffDegree += reelTurns * 360.0f;
 			}
 			else
@@ -329,7 +329,7 @@ namespace Minigame
 				// An aggressive fish calms faster once tired, since full strength over current
 				// strength grows as it weakens.
 				agressiveProbability =
-					0.2f
+					CatchingConstants.CalmTimeCoefficient
 					* ( 1.0f - m_catchable.Aggressiveness )
 					* ( m_catchable.Strenght / m_currentFishStrength );
 			}
@@ -357,16 +357,16 @@ namespace Minigame
 				m_currentFishStrength = 0.0f;
 			}
 			
-			float affect = ( m_isFishAgressive == false ) ? 0.0f : CatchingConstants.AggressiveForce;
+			float aggressiveForce = ( m_isFishAgressive == false ) ? 0.0f : CatchingConstants.AggressiveForce;
 			if ( m_isLineReleased )
 			{
 				// With line out the pull is capped by drag, so tension can never exceed the drag
 				// effect.
-				m_pullingForce = System.Math.Min( m_currentFishStrength * ( 1.0f +  affect ), reelDragAffect );
+				m_pullingForce = System.Math.Min( m_currentFishStrength * ( 1.0f +  aggressiveForce ), reelDragAffect );
 			}
 			else
 			{
-				m_pullingForce = m_currentFishStrength * ( 1.0f +  affect ) + CatchingConstants.ReelingWaterFriction * m_catchable.Weight * reelingSpeed / CatchingConstants.MaxReelingSpeed;
+				m_pullingForce = m_currentFishStrength * ( 1.0f +  aggressiveForce ) + CatchingConstants.ReelingWaterFriction * m_catchable.Weight * reelingSpeed / CatchingConstants.MaxReelingSpeed;
 			}
 			// Tension moves toward the pull with lag set by rod Action; a larger Action means
 			// slower change.
@@ -401,7 +401,7 @@ namespace Minigame
 			
 			// Zero or negative while tension is at or below rod power, so the rod can only break
 			// when overloaded.
-			float rodBreakProbability = (float)( ( m_lineTension - m_inventory.Rod.Power ) / ( m_inventory.Rod.Power * CatchingConstants.RodBreakCoefficient ) );
+			float rodBreakProbability = ( m_lineTension - m_inventory.Rod.Power ) / ( m_inventory.Rod.Power * CatchingConstants.RodBreakCoefficient );
             if ( UnityEngine.Random.value < rodBreakProbability * deltaTime )
 			{
 				m_gameState = FishingState.Done;
@@ -409,18 +409,18 @@ namespace Minigame
 			}
 
 			
-			float lineBreakProbability = (float)( ( m_lineTension - m_inventory.ReelAndLine.Strenght ) / ( m_inventory.ReelAndLine.Strenght * CatchingConstants.LineBreakCoefficient ) );
+			float lineBreakProbability = ( m_lineTension - m_inventory.ReelAndLine.Strenght ) / ( m_inventory.ReelAndLine.Strenght * CatchingConstants.LineBreakCoefficient );
             if ( UnityEngine.Random.value < lineBreakProbability * deltaTime )
 			{
 				m_gameState = FishingState.Done;
 				m_gameResult = FishingResult.LineIsBroken;
 			}
 
-			float lineRetrive = m_inventory.ReelAndLine.Strenght;
+			float lineStrength = m_inventory.ReelAndLine.Strenght;
 
 			// The same shape as line breaking but with a fixed 5, so under equal tension escape is
 			// as likely as a line break.
-			float fishEscapeProbability = (float)( ( m_lineTension - lineRetrive ) / ( m_inventory.ReelAndLine.Strenght * 5.0f ) );
+			float fishEscapeProbability = ( m_lineTension - lineStrength ) / ( m_inventory.ReelAndLine.Strenght * CatchingConstants.FishOffHookCoefficient );
             if (UnityEngine.Random.value < fishEscapeProbability * deltaTime)
             {
                 m_gameState = FishingState.Done;
