@@ -177,31 +177,31 @@ namespace SocialFishing.UserProfile.JSONModel_1_1
 
 			// Each array is read element by element into a typed array and then turned into a
 			// List. This gives the same mutable lists that the other constructors set up.
-			fishes = ((JMFish[]) obj.GetJToken<JArray> ("fishes").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMFish>, typeof(JMFish[]))).CreateList ();
-			fishes_stock = ((JMLargeStockOfFishes[]) obj.GetJToken<JArray> ("fishes_stock").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMLargeStockOfFishes>, typeof(JMLargeStockOfFishes[]))).CreateList ();
-			loots = ((JMLoot[]) obj.GetJToken<JArray> ("loots").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMLoot>, typeof(JMLoot[]))).CreateList ();
-			items = ((JMItem[]) obj.GetJToken<JArray> ("items").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMItem>, typeof(JMItem[]))).CreateList ();
+			fishes = obj.GetJToken<JArray> ("fishes").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMFish>, typeof(JMFish[])).CreateList ();
+			fishes_stock = obj.GetJToken<JArray> ("fishes_stock").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMLargeStockOfFishes>, typeof(JMLargeStockOfFishes[])).CreateList ();
+			loots = obj.GetJToken<JArray> ("loots").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMLoot>, typeof(JMLoot[])).CreateList ();
+			items = obj.GetJToken<JArray> ("items").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMItem>, typeof(JMItem[])).CreateList ();
 			
 			// sponsors and app_versions hold plain strings, so each element is read with
 			// ReadString instead of being mapped to a typed object.
-			sponsors = ((string[]) obj.GetJToken<JArray> ("sponsors").ReadArray<string> ((jt) => jt.ReadString (), typeof(string[]))).CreateList ();
+			sponsors = obj.GetJToken<JArray> ("sponsors").ReadArray<string> ((jt) => jt.ReadString (), typeof(string[])).CreateList ();
 			
-			friends = ((JMFriend[]) obj.GetJToken<JArray> ("friends").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMFriend>, typeof(JMFriend[]))).CreateList ();
-			friend_requests = ((JMFriendRequest[]) obj.GetJToken<JArray> ("friend_requests").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMFriendRequest>, typeof(JMFriendRequest[]))).CreateList ();
+			friends = obj.GetJToken<JArray> ("friends").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMFriend>, typeof(JMFriend[])).CreateList ();
+			friend_requests = obj.GetJToken<JArray> ("friend_requests").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMFriendRequest>, typeof(JMFriendRequest[])).CreateList ();
 			stats = obj.GetJToken<JObject> ("stats").ReadStronglyTypedObject<JMStats> ();				
 			field = obj.GetJToken<JObject> ("field").ReadStronglyTypedObject<JMField> ();
 			
-			lakes = ((JMLake[]) obj.GetJToken<JArray> ("lakes").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMLake>, typeof(JMLake[]))).CreateList ();
-			locations = ((JMFishingLocation[]) obj.GetJToken<JArray> ("locations").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMFishingLocation>, typeof(JMFishingLocation[]))).CreateList ();
+			lakes = obj.GetJToken<JArray> ("lakes").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMLake>, typeof(JMLake[])).CreateList ();
+			locations = obj.GetJToken<JArray> ("locations").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMFishingLocation>, typeof(JMFishingLocation[])).CreateList ();
 
 			equipped = obj.GetJToken<JObject> ("equipped").ReadStronglyTypedObject<JMEquippedItems> ();
-			clients = ((JMClient[]) obj.GetJToken<JArray> ("clients").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMClient>, typeof(JMClient[]))).CreateList ();
+			clients = obj.GetJToken<JArray> ("clients").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMClient>, typeof(JMClient[])).CreateList ();
 
-			last_tournaments = ((JMLastTournament[]) obj.GetJToken<JArray> ("last_tournaments").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMLastTournament>, typeof(JMLastTournament[]))).CreateList ();
-			tournaments = ((JMTournament[]) obj.GetJToken<JArray> ("tournaments").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMTournament>, typeof(JMTournament[]))).CreateList ();
-			quests = ((JMQuest[]) obj.GetJToken<JArray> ("quests").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMQuest>, typeof(JMQuest[]))).CreateList ();
-			quests_completed = ((JMQuestCompleted[]) obj.GetJToken<JArray> ("quests_completed").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMQuestCompleted>, typeof(JMQuestCompleted[]))).CreateList ();
-			app_versions = ((string[]) obj.GetJToken<JArray> ("app_versions").ReadArray<string> ((jt) => jt.ReadString (), typeof(string[]))).CreateList ();
+			last_tournaments = obj.GetJToken<JArray> ("last_tournaments").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMLastTournament>, typeof(JMLastTournament[])).CreateList ();
+			tournaments = obj.GetJToken<JArray> ("tournaments").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMTournament>, typeof(JMTournament[])).CreateList ();
+			quests = obj.GetJToken<JArray> ("quests").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMQuest>, typeof(JMQuest[])).CreateList ();
+			quests_completed = obj.GetJToken<JArray> ("quests_completed").ReadArray (JsonClassHelper.ReadStronglyTypedObject<JMQuestCompleted>, typeof(JMQuestCompleted[])).CreateList ();
+			app_versions = obj.GetJToken<JArray> ("app_versions").ReadArray<string> ((jt) => jt.ReadString (), typeof(string[])).CreateList ();
 		}
     }
 }
