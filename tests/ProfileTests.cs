@@ -53,6 +53,16 @@ public class ProfileTests
         }), "the stored profile does not read back equal");
         Assert.Equal(user.Profile.Items.Objects.Length, read.Profile.Items.Objects.Length);
 
+        // A counter stored as another type keeps its value; one that is no number fails the parse instead of becoming 1.
+        var other = (JObject)account.DeepClone();
+        other["profile"]["money"] = 120.0;
+        other["profile"]["coins"] = "7";
+        var converted = deserializer.DeserializeUserFromObject((JObject)other.DeepClone());
+        Assert.Equal(120, converted.Profile.Money);
+        Assert.Equal(7, converted.Profile.Coins);
+        other["profile"]["money"] = "lots";
+        Assert.Null(deserializer.DeserializeUserFromObject(other));
+
         // The same account in format 1.0 (its time stamp a number), created at a known time: every step runs up to the current format.
         account["profile"]["format_version"] = "1.0";
         account["profile"]["timestamp"] = 0;

@@ -278,8 +278,8 @@ namespace SocialFishing.UserProfile.JSONModel
 			name = JsonClassHelper.ReadString( JsonClassHelper.GetJToken<JValue>( obj, @"name" ) );
             // Every loaded profile is expected to carry a non-empty name.
             Debug.Assert (name != null && !name.Equals (string.Empty), "User name must not be empty!");
-			// Counters and currencies go through ReadMaybeObscuredInteger, so a value that cannot
-			// be cast becomes 1.
+			// Counters and currencies go through ReadMaybeObscuredInteger, so a value stored as
+			// another type is converted to its integer.
 			level = ReadMaybeObscuredInteger( obj, @"level" );
 			attraction = ReadMaybeObscuredInteger( obj, @"attraction" );
 			experience = ReadMaybeObscuredInteger( obj, @"experience" );
@@ -378,9 +378,9 @@ namespace SocialFishing.UserProfile.JSONModel
 
         /// <summary>
         /// Reads an integer stored under key and wraps it as an ObscuredInt. If the read throws
-        /// InvalidCastException, the value becomes 1 instead of the exception going to the caller.
-        /// Any other exception still goes to the caller. This applies to level, attraction,
-        /// experience, reputation, money, coins and visitedDaysInRow alike.
+        /// InvalidCastException, the stored value is converted instead (120.0 or "120" give 120);
+        /// a value that cannot be converted throws to the caller. This applies to level,
+        /// attraction, experience, reputation, money, coins and visitedDaysInRow alike.
         /// </summary>
         ObscuredInt ReadMaybeObscuredInteger(JObject obj, string key)
         {
@@ -389,9 +389,7 @@ namespace SocialFishing.UserProfile.JSONModel
                 return (ObscuredInt)JsonClassHelper.ReadInteger(JsonClassHelper.GetJToken<JValue>(obj, key));
             }catch(InvalidCastException)
             {
-                // The same fallback of 1 applies whichever field is being read, currencies
-                // included.
-                return 1;
+                return Convert.ToInt32(JsonClassHelper.GetJToken<JValue>(obj, key).Value, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 	}
